@@ -64,7 +64,7 @@ public class AdMobController : SingletonBehaviour<AdMobController> {
 			// cleared on success or failure.
 			if(!preloading){
 				preloading = true;
-				AdMob.requestInterstital(PluginsConfiguration.adMobAndroidAINDInterstitialId, PluginsConfiguration.adMobIOSAINDInterstitialId);
+				AdMob.requestInterstital(PluginsConfiguration.adMobAndroidOBNETECInterstitialId, PluginsConfiguration.adMobIOSAINDInterstitialId);
 			}
 		}
 	}
@@ -86,7 +86,7 @@ public class AdMobController : SingletonBehaviour<AdMobController> {
 			else{
 				// Otherwise the ad is requested and shown once it arrives.
 				showAfterLoad = true;		
-				AdMob.requestInterstital(PluginsConfiguration.adMobAndroidAINDInterstitialId, PluginsConfiguration.adMobIOSAINDInterstitialId);	
+				AdMob.requestInterstital(PluginsConfiguration.adMobAndroidOBNETECInterstitialId, PluginsConfiguration.adMobIOSAINDInterstitialId);	
 			}
 		}
 	}

@@ -129,7 +129,7 @@ public class DestructableObject : MonoBehaviour {
             return;
 
         SingletonBehaviour<ScoreScript>.Instance.OnAchivment(Achievement.EAchivmentType.Obstacle, true);
-        SingletonBehaviour<CharacterManager>.Instance.UpdateRage(SingletonBehaviour<GameManager>.Instance.RageHugePoints);
+        SingletonBehaviour<CharacterManager>.Instance.UpdateRage(SingletonBehaviour<GameManager>.Instance.RageHugePoints, false);
 
         SingletonBehaviour<NGuiHud>.Instance.AddBonusPoints(20, transform.position);
 

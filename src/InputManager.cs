@@ -48,7 +48,7 @@ public class InputManager : SingletonBehaviour<InputManager>
 
                 // A release without a swipe that did not start on a HUD button counts as a tap;
                 // every other frame reports the starting swipe direction.
-                if (TouchInfo.Fingers[0].SwipeDirection == Swipe.None &&
+                if (TouchInfo.Fingers[0].SwipeDirection == TouchManager.SwipeDirection.None &&
                     TouchInfo.Fingers[0].Phase == TouchPhase.Ended &&
                     !NGuiHud.Instance.ButtonPressed)
                 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SingletonPool;
 
 /// <summary>
 /// Runs in edit mode too, so the two EDITOR_ flags work as inspector buttons without entering play

@@ -17,8 +17,8 @@ public class SupersonicController : SingletonBehaviour<SupersonicController> {
 
 	private void Start ()
 	{
-        Supersonic.initRewardedVideo(PluginsConfiguration.SupersonicAINDAndroidAppId, SystemInfo.deviceUniqueIdentifier);
-        Supersonic.initInterstitial(PluginsConfiguration.SupersonicAINDAndroidAppId, SystemInfo.deviceUniqueIdentifier);
+        Supersonic.initRewardedVideo(PluginsConfiguration.SupersonicOBNETECAndroidAppId, SystemInfo.deviceUniqueIdentifier);
+        Supersonic.initInterstitial(PluginsConfiguration.SupersonicOBNETECAndroidAppId, SystemInfo.deviceUniqueIdentifier);
 	}
 
 	public void ShowVideoAd ()

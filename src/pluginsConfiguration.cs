@@ -17,6 +17,7 @@ public class PluginsConfiguration : MonoBehaviour {
 	}
 	
 	public static readonly string appVersion;
+	public static readonly string bundleIdentifier;
 	public static readonly string gcmProjectNumber;
 	public static readonly string googlePublicKey;
 	public static readonly string FacebookAppId;
@@ -107,6 +108,7 @@ public class PluginsConfiguration : MonoBehaviour {
 	/// </summary>
 	static PluginsConfiguration () {
 		appVersion = "1.4.3";
+		bundleIdentifier = "com.ai.vikinglegends";
 		gcmProjectNumber = "YOUR_GCM_PROJECT_NUMBER";
 		googlePublicKey = "YOUR_GOOGLE_PLAY_PUBLIC_KEY";
 		FacebookAppId = "YOUR_FACEBOOK_APP_ID";

@@ -71,6 +71,7 @@ namespace UnityEngine
         public bool Create() { return true; }
         public void Release() { }
         public bool IsCreated() { return true; }
+        public int antiAliasing { get; set; }
     }
 
     public class Mesh : Object
@@ -200,6 +201,7 @@ namespace UnityEngine
         public AnimationBlendMode blendMode;
         public float length { get { return clip != null ? clip.length : 0f; } }
         public float normalizedTime { get { return length > 0 ? time / length : 0f; } set { time = value * length; } }
+        public static implicit operator bool(AnimationState s) { return s != null; }
         public float normalizedSpeed { get { return length > 0 ? speed / length : 0f; } set { speed = value * length; } }
     }
 
@@ -445,6 +447,7 @@ namespace UnityEngine
     public class ParticleEmitter : Component
     {
         public bool emit = true;
+        public Vector3 localVelocity;
         public float minEmission, maxEmission;
         public int particleCount { get { return 0; } }
         public void Emit() { }
@@ -529,4 +532,10 @@ namespace UnityEngine
         public static void DrawWireCube(Vector3 c, Vector3 s) { }
         public static void DrawRay(Vector3 from, Vector3 dir) { }
     }
+}
+
+namespace UnityEngine
+{
+    public class GUIElement : Behaviour { }
+    public class GUITexture : GUIElement { public Texture texture; public Color color = Color.grey; public Rect pixelInset; }
 }

@@ -128,6 +128,7 @@ namespace UnityEngine
             float dt = mode == ForceMode.Force || mode == ForceMode.Acceleration ? Time.fixedDeltaTime : 1f;
             angularVelocity += (mode == ForceMode.Force || mode == ForceMode.Impulse ? torque / mass : torque) * dt;
         }
+        public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { AddTorque(transform.TransformDirection(torque), mode); }
         public void AddExplosionForce(float force, Vector3 at, float radius, float upwards = 0f, ForceMode mode = ForceMode.Force)
         {
             Vector3 d = position - at;

@@ -1,0 +1,9 @@
+/// <summary>
+/// Coin layout a GeneratorBox lays out.
+/// </summary>
+public enum ECoinPresetType
+{
+	STRAIGHT,
+	JUMP,
+	HORIZONTAL_WAVE
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Slope of a segment connection point.
+/// </summary>
+public enum VerticalDirection
+{
+	Flat,
+	Up,
+	Down
+}

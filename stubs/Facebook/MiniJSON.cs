@@ -1,0 +1,17 @@
+// Stand-in for the JSON reader that ships inside the Facebook SDK (Facebook.MiniJSON): the same
+// work as the MiniJSON stand-in, to which it hands every call.
+namespace Facebook.MiniJSON
+{
+    public static class Json
+    {
+        public static object Deserialize(string json)
+        {
+            return global::MiniJSON.Json.Deserialize(json);
+        }
+
+        public static string Serialize(object value)
+        {
+            return global::MiniJSON.Json.Serialize(value);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for NGUI's AnimationOrTween enums: which way UIPlayTween / UIPlayAnimation play, and on
+// which event they start.
+namespace AnimationOrTween
+{
+    public enum Direction { Reverse = -1, Toggle = 0, Forward = 1 }
+    public enum Trigger { OnClick, OnHover, OnPress, OnHoverTrue, OnHoverFalse, OnPressTrue, OnPressFalse, OnActivate, OnActivateTrue, OnActivateFalse, OnDoubleClick, OnSelect, OnSelectTrue, OnSelectFalse }
+}

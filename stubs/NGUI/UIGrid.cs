@@ -1,0 +1,110 @@
+// Stand-in for NGUI's UIGrid and UITable: they lay their children out on Start and on Reposition().
+// UIGrid puts them in cells of cellWidth x cellHeight, in rows (Horizontal) or columns (Vertical),
+// maxPerLine to a line (0: one line); UITable puts them in rows of `columns`, each cell as large as the
+// child's widget plus padding. Inactive children are skipped when hideInactive.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public class UIGrid : MonoBehaviour
+{
+    public enum Arrangement { Horizontal, Vertical }
+    public enum Sorting { None, Alphabetic }
+
+    public Arrangement arrangement = Arrangement.Horizontal;
+    public Sorting sorting = Sorting.None;
+    public int maxPerLine;
+    public float cellWidth = 200f;
+    public float cellHeight = 200f;
+    public bool hideInactive = true;
+    /// <summary>Set to lay the grid out on the next Update.</summary>
+    public bool repositionNow;
+
+    /// <summary>Older NGUI's switch for sorting the children by name.</summary>
+    public bool sorted
+    {
+        get { return sorting == Sorting.Alphabetic; }
+        set { sorting = value ? Sorting.Alphabetic : Sorting.None; }
+    }
+
+    void Start() { Reposition(); }
+
+    void Update()
+    {
+        if (!repositionNow) return;
+        repositionNow = false;
+        Reposition();
+    }
+
+    /// <summary>The children laid out, in their order.</summary>
+    public List<Transform> GetChildList()
+    {
+        List<Transform> list = new List<Transform>();
+        foreach (Transform t in transform)
+            if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
+        if (sorting == Sorting.Alphabetic) list = list.OrderBy(t => t.name, System.StringComparer.Ordinal).ToList();
+        return list;
+    }
+
+    public void Reposition()
+    {
+        int x = 0, y = 0;
+        foreach (Transform t in GetChildList())
+        {
+            float z = t.localPosition.z;
+            t.localPosition = arrangement == Arrangement.Horizontal
+                ? new Vector3(cellWidth * x, -cellHeight * y, z)
+                : new Vector3(cellWidth * y, -cellHeight * x, z);
+            if (++x >= maxPerLine && maxPerLine > 0) { x = 0; y++; }
+        }
+    }
+}
+
+public class UITable : MonoBehaviour
+{
+    public int columns;
+    public Vector2 padding = Vector2.zero;
+    public bool sorted;
+    public bool hideInactive = true;
+    public bool repositionNow;
+
+    void Start() { Reposition(); }
+
+    void Update()
+    {
+        if (!repositionNow) return;
+        repositionNow = false;
+        Reposition();
+    }
+
+    public List<Transform> GetChildList()
+    {
+        List<Transform> list = new List<Transform>();
+        foreach (Transform t in transform)
+            if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
+        if (sorted) list = list.OrderBy(t => t.name, System.StringComparer.Ordinal).ToList();
+        return list;
+    }
+
+    public void Reposition()
+    {
+        float x = 0f, y = 0f, rowHeight = 0f;
+        int col = 0;
+        foreach (Transform t in GetChildList())
+        {
+            UIWidget w = t.GetComponentInChildren<UIWidget>();
+            float width = (w != null ? w.width : 0f) + padding.x * 2f;
+            float height = (w != null ? w.height : 0f) + padding.y * 2f;
+            t.localPosition = new Vector3(x + padding.x, y - padding.y, t.localPosition.z);
+            x += width;
+            rowHeight = Mathf.Max(rowHeight, height);
+            if (columns > 0 && ++col >= columns)
+            {
+                col = 0;
+                x = 0f;
+                y -= rowHeight;
+                rowHeight = 0f;
+            }
+        }
+    }
+}

@@ -1,0 +1,104 @@
+// Stand-in for Prime31's AdMob plugin (the cross-platform AdMob class and the Android event manager
+// AdMobAndroidManager). No ad is fetched: a request is filled at once and an interstitial "shown" is
+// counted; the events fire at once, inside the call, in the plugin's order (received; presenting,
+// then dismissing).
+//
+// For tests (none of these is part of the plugin):
+//   AdMob.StandInNoFill              - true: requests fail (interstitialFailedToReceiveAdEvent).
+//   AdMob.StandInRequests            - interstitial requests made.
+//   AdMob.StandInInterstitialsShown  - interstitials shown.
+//   AdMob.StandInReset()             - clears the counts, the ready ad and every event's handlers.
+using System;
+using UnityEngine;
+
+namespace Prime31
+{
+    public static class AdMob
+    {
+        static bool _ready;
+
+        public static bool StandInNoFill;
+        public static int StandInRequests { get; private set; }
+        public static int StandInInterstitialsShown { get; private set; }
+
+        public static event Action interstitialReceivedAdEvent;
+        public static event Action<string> interstitialFailedToReceiveAdEvent;
+
+        public static void StandInReset()
+        {
+            _ready = false;
+            StandInNoFill = false;
+            StandInRequests = 0;
+            StandInInterstitialsShown = 0;
+            interstitialReceivedAdEvent = null;
+            interstitialFailedToReceiveAdEvent = null;
+            AdMobAndroidManager.StandInReset();
+        }
+
+        public static void requestInterstital(string androidAdUnitId, string iOSAdUnitId)
+        {
+            StandInRequests++;
+            if (StandInNoFill)
+            {
+                _ready = false;
+                if (interstitialFailedToReceiveAdEvent != null)
+                {
+                    interstitialFailedToReceiveAdEvent("No fill");
+                }
+                return;
+            }
+            _ready = true;
+            if (interstitialReceivedAdEvent != null)
+            {
+                interstitialReceivedAdEvent();
+            }
+        }
+
+        public static bool isInterstitalReady()
+        {
+            return _ready;
+        }
+
+        public static void displayInterstital()
+        {
+            if (!_ready)
+            {
+                return;
+            }
+            _ready = false;
+            StandInInterstitialsShown++;
+            Debug.Log("AdMob: interstitial shown");
+            AdMobAndroidManager.RaisePresenting();
+            AdMobAndroidManager.RaiseDismissing();
+        }
+    }
+
+    /// <summary>The Android plugin's screen events, raised by AdMob.</summary>
+    public static class AdMobAndroidManager
+    {
+        public static event Action interstitialPresentingScreenEvent;
+        public static event Action dismissingScreenEvent;
+
+        internal static void RaisePresenting()
+        {
+            if (interstitialPresentingScreenEvent != null)
+            {
+                interstitialPresentingScreenEvent();
+            }
+        }
+
+        internal static void RaiseDismissing()
+        {
+            if (dismissingScreenEvent != null)
+            {
+                dismissingScreenEvent();
+            }
+        }
+
+        internal static void StandInReset()
+        {
+            interstitialPresentingScreenEvent = null;
+            dismissingScreenEvent = null;
+        }
+    }
+}
