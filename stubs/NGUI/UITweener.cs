@@ -127,19 +127,20 @@ public abstract class UITweener : MonoBehaviour
                 v = v - Mathf.Sin(2f * Mathf.PI * v) / (2f * Mathf.PI);
                 break;
             case Method.BounceIn:
-                v = Bounce(v);
+                v = 1f - Bounce(1f - v);
                 break;
             case Method.BounceOut:
-                v = 1f - Bounce(1f - v);
+                v = Bounce(v);
                 break;
         }
         if (animationCurve != null && animationCurve.length > 0) v = animationCurve.Evaluate(v);
         OnUpdate(v, isFinished);
     }
 
+    /// <summary>Rises to 1 with three shrinking bounces at the end.</summary>
     static float Bounce(float v)
     {
-        if (v < 0.363636f) return 7.5685f * v * v;
+        if (v < 0.363636f) return 7.5625f * v * v;
         if (v < 0.727272f) { v -= 0.545454f; return 7.5625f * v * v + 0.75f; }
         if (v < 0.90909f) { v -= 0.818181f; return 7.5625f * v * v + 0.9375f; }
         v -= 0.9545454f;

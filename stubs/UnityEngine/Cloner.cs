@@ -69,6 +69,35 @@ namespace UnityEngine
             return dst;
         }
 
+        /// <summary>
+        /// What Unity's serializer gives a new script: serialized strings, arrays, lists and
+        /// [Serializable] objects are never null.
+        /// </summary>
+        internal static void SerializedDefaults(object target, Type type, int depth)
+        {
+            if (depth > 7) return;
+            for (Type t = type; t != null && !IsEngineBase(t) && t != typeof(object); t = t.BaseType)
+            {
+                if (t.Assembly == _engine) continue;
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsNotSerialized || f.IsLiteral || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
+                    if (f.GetValue(target) != null) continue;
+                    Type ft = f.FieldType;
+                    if (ft == typeof(string)) f.SetValue(target, "");
+                    else if (ft.IsArray) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), new int[ft.GetArrayRank()]));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(ft));
+                    else if (ft.IsClass && !typeof(Object).IsAssignableFrom(ft) && ft.IsDefined(typeof(SerializableAttribute), false)
+                        && !typeof(Delegate).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+                    {
+                        object value = Activator.CreateInstance(ft);
+                        SerializedDefaults(value, ft, depth + 1);
+                        f.SetValue(target, value);
+                    }
+                }
+            }
+        }
+
         static bool IsEngineBase(Type t)
         {
             return t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour) || t == typeof(Transform);

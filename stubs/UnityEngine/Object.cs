@@ -125,6 +125,7 @@ namespace UnityEngine
         {
             if (type == typeof(Transform)) return _transform;
             Component c = (Component)Activator.CreateInstance(type);
+            Cloner.SerializedDefaults(c, type, 0);
             c._gameObject = this;
             _components.Add(c);
             EngineHost.ComponentAdded(c);
