@@ -97,6 +97,12 @@ namespace Host
                 UnityEngine.Object found = UnityEngine.Object.FindObjectOfType(type);
                 if (found != null) return found;
             }
+            // A game script field points at that script on the same object or rig, as scenes wire them.
+            if (typeof(MonoBehaviour).IsAssignableFrom(type) && type.Assembly == _game)
+            {
+                Component near = owner.GetComponent(type) ?? owner.transform.root.GetComponentsInChildren(type, true).FirstOrDefault();
+                if (near != null) return near;
+            }
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 GameObject child = Go(name, owner);

@@ -1,33 +1,37 @@
-// Scene 1, "scene_01": the menu and the run in one scene, as the game has them. The cameras, the
-// managers, the menu panels, the player and the world are built here; the prefabs the code
-// instantiates come from Prefabs.
+// Scene 1, "scene_01": the menu and the run in one scene, as the game has them. This part builds
+// the cameras, the UI root and the managers; Scene01Menu builds the menu, Scene01Extras the menu's
+// reward and service panels, Scene01Run the player, the world and the HUD.
+using System;
 using UnityEngine;
 
 namespace Host
 {
     public static partial class Scene01
     {
+        /// <summary>The parent of the scene's top objects: none, they stand at the scene's root.</summary>
+        static GameObject _root = null;
+
         public static void Build()
         {
-            GameObject root = Kit.Go("scene_01");
-
-            GameObject mainCamera = Kit.Go("Main Camera", root);
+            GameObject mainCamera = Kit.Go("Main Camera");
             mainCamera.tag = "MainCamera";
             mainCamera.AddComponent<Camera>();
-            mainCamera.AddComponent<SmoothFollow>();
 
-            GameObject menuCamera = Kit.Go("MenuCamera", root);
+            // NGUI draws the menu through MenuCamera and the HUD through HudCamera; GameManager
+            // switches the two cameras' objects, and with them what is under them.
+            GameObject uiRoot = Kit.Go("UI Root");
+            uiRoot.AddComponent<UIRoot>();
+            GameObject menuCamera = Kit.Go("MenuCamera", uiRoot);
             menuCamera.tag = "MenuCamera";
             menuCamera.AddComponent<Camera>().orthographic = true;
             menuCamera.AddComponent<UICamera>();
-
-            GameObject hudCamera = Kit.Go("HudCamera", root);
+            GameObject hudCamera = Kit.Go("HudCamera", uiRoot);
             hudCamera.tag = "HudCamera";
             hudCamera.AddComponent<Camera>().orthographic = true;
             hudCamera.AddComponent<UICamera>();
 
-            GameObject managers = Kit.Go("Managers", root);
-            foreach (System.Type type in new[]
+            GameObject managers = Kit.Go("Managers");
+            foreach (Type type in new[]
             {
                 typeof(GameManager), typeof(ObjectManager), typeof(ParticleManager), typeof(WorldManager),
                 typeof(InputManager), typeof(CharacterController), typeof(TimeController), typeof(TutorialController),
@@ -40,37 +44,20 @@ namespace Host
                 Kit.Go(type.Name, managers).AddComponent(type);
             }
 
-            GameObject menu = Kit.Go("Menu", menuCamera);
-            foreach (System.Type type in new[]
-            {
-                typeof(MenuManager), typeof(MenuCharacters), typeof(MenuAchivments), typeof(MenuDailyChallange),
-                typeof(MysteryBoxManager), typeof(MysteryCardsManager), typeof(SummaryScreenMgr), typeof(InfoBoard),
-                typeof(BanerMesh), typeof(NGUIRenderToTexture)
-            })
-            {
-                Kit.Go(type.Name, menu).AddComponent(type);
-            }
+            BuildMenu(uiRoot, menuCamera);
+            BuildExtras(uiRoot, menuCamera);
+            BuildServices(uiRoot, menuCamera);
+            BuildRun(uiRoot, hudCamera);
+            BuildTavern(_root, uiRoot, menuCamera);
 
-            GameObject hud = Kit.Go("Hud", hudCamera);
-            hud.AddComponent<NGuiHud>();
+            foreach (GameObject go in Resources.FindObjectsOfTypeAll(typeof(GameObject)))
+                if (go.transform.parent == null) Kit.Fill(go);
+        }
 
-            GameObject player = Kit.Go("Player", root);
-            player.AddComponent<Rigidbody>().isKinematic = true;
-            player.AddComponent<CapsuleCollider>();
-            player.AddComponent<SplinePositioning>().currentSpline = 1;
-            player.GetComponent<SplinePositioning>().position = 5f;
-            player.AddComponent<SplineMove>();
-            player.AddComponent<MecanimController>();
-            player.AddComponent<CharacterCollision>();
-            player.AddComponent<CharacterSkills>();
-            player.AddComponent<CharacterManager>();
-            player.AddComponent<PlayerMove>();
-            GameObject triggers = Kit.Go("Triggers", player);
-            GameObject position = Kit.Go("CharacterPosition", player);
-            Kit.Go("FrontSurfaceRay", position);
-            player.GetComponent<PlayerMove>().CharacterPosition = position.transform;
-
-            Kit.Fill(root);
+        /// <summary>The scene's one script of that type (on an active object or not).</summary>
+        static T Manager<T>() where T : Component
+        {
+            return (T)System.Linq.Enumerable.FirstOrDefault(Resources.FindObjectsOfTypeAll(typeof(T)));
         }
     }
 }

@@ -22,6 +22,8 @@ namespace Host
             EngineHost.Reset();
             EngineHost.Log = log ?? Console.Error;
             PlayerPrefs.File = prefsFile;
+            // A new process would make the menu's audio object again (a static flag says it was made).
+            MenuManager.IsAudioInit = false;
             Scenes.Register();
         }
 
@@ -128,6 +130,10 @@ namespace Host
             {
                 if (label.enabled && label.text.Trim().Length > 0)
                     sb.AppendLine("  " + label.name + ": " + label.text.Replace("\n", " / "));
+            }
+            foreach (TextMesh mesh in UnityEngine.Object.FindObjectsOfType<TextMesh>())
+            {
+                if (!string.IsNullOrWhiteSpace(mesh.text)) sb.AppendLine("  " + mesh.name + ": " + mesh.text.Replace("\n", " / "));
             }
             GameManager game = UnityEngine.Object.FindObjectOfType<GameManager>();
             if (game != null)

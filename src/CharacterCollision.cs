@@ -297,6 +297,10 @@ public class CharacterCollision : SingletonBehaviour<CharacterCollision>
 				Audio.Instance.PowerUpSound.Play();
 				SingletonBehaviour<ScoreScript>.Instance.OnAchivment(Achievement.EAchivmentType.Collect, true, 1, false);
 				break;
+
+			case "Challenge":
+				DailyChallenge.CollectElement(other.transform);
+				break;
 	
 			case "Grenade":
 				SingletonBehaviour<CharacterManager>.Instance.AddGrenade();

@@ -58,6 +58,8 @@ public class DailyChallenge : SingletonBehaviour<DailyChallenge> {
 		// Rect of one whole picture in the atlas; each part below is a quarter of it.
 		_uvStartRect = new Rect(0.3535f, 0, 1 / 16f, 1 / 16f);
 		DailyInfo.SetActive(false);
+		Load();
+		LoadChallenge();
 	}
 
 	void Start() {

@@ -532,6 +532,10 @@ public class MenuManager : SingletonBehaviour<MenuManager>
 				if (BackgroundPanel.activeSelf == false) BackgroundPanel.SetActive(true);
 				_activePanel = RecordsPanel;
 				break;	
+			case EPanelType.FreeCoins:
+				if (BackgroundPanel.activeSelf == false) BackgroundPanel.SetActive(true);
+				_activePanel = FreeCoinsPanel;
+				break;
 				
 			case EPanelType.Previous:	
 				// With no previous panel, Back closes everything. Otherwise the previous panel is

@@ -10,7 +10,7 @@ using System.Collections;
 public class ResourcesManager : ResourcesData
 {
 	public bool showDebug;
-	private string url = "http://remote-config.example/getdataviking";
+	public string url = "http://remote-config.example/getdataviking";
 	private static bool objectCreated = false;
 	public static Action OnResourcesUpdated = ()=>{};
 

@@ -58,9 +58,9 @@ public class SummaryScreenMgr : SingletonBehaviour<SummaryScreenMgr>
 
     public void DoubleCoins() {
      int coins = UserData.raceCoins*2;
+     UserData.coins += UserData.raceCoins;
      UserData.raceCoins = coins;
      CoinsLabel.text  = coins.ToString();
-     UserData.coins += UserData.raceCoins;
      UserData.Save();
    }
 

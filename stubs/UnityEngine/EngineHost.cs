@@ -78,6 +78,8 @@ namespace UnityEngine
         /// <summary>Forgets every object, scene, timer and input, and sets the clock back: a new start.</summary>
         public static void Reset()
         {
+            // What the last start made is gone, as in a new process: references to it read as null.
+            foreach (GameObject go in _objects) { go._destroyed = true; foreach (Component c in go._components) c._destroyed = true; }
             _objects.Clear(); _behaviours.Clear(); _colliders.Clear(); _invokes.Clear(); _coroutines.Clear();
             _destroyQueue.Clear(); _timedDestroys.Clear(); _scenes.Clear(); _deferred.Clear(); _loads.Clear();
             _assetDepth = 0; _deferDepth = 0; QuitRequested = false;
@@ -102,6 +104,7 @@ namespace UnityEngine
         {
             Time.BeginFrame(dt);
             Input.BeginFrame();
+            RunStarts();
             while (Time._fixedTime + Time.fixedDeltaTime <= Time.time)
             {
                 Time._fixedTime += Time.fixedDeltaTime;
@@ -111,14 +114,10 @@ namespace UnityEngine
                 Time._inFixed = false;
                 RunCoroutines(typeof(WaitForFixedUpdate));
             }
-            foreach (MonoBehaviour mb in Live())
-            {
-                if (mb._started || !mb.isActiveAndEnabled) continue;
-                mb._started = true;
-                IEnumerator r = Call(mb, "Start", null, false) as IEnumerator;
-                if (r != null) StartCoroutine(mb, r, null);
-            }
+            RunStarts();
             foreach (MonoBehaviour mb in Live()) if (mb._started) CallCached(mb, "Update");
+            foreach (Animator animator in Object.FindObjectsOfType<Animator>())
+                if (animator.enabled && !animator._destroyed) animator.Step(Time.deltaTime);
             RunInvokes();
             RunCoroutines(null);
             foreach (MonoBehaviour mb in Live()) if (mb._started) CallCached(mb, "LateUpdate");
@@ -126,6 +125,18 @@ namespace UnityEngine
             RunCoroutines(typeof(WaitForEndOfFrame));
             EndOfFrame();
             Input.EndFrame();
+        }
+
+        /// <summary>Start runs before a script's first FixedUpdate or Update.</summary>
+        static void RunStarts()
+        {
+            foreach (MonoBehaviour mb in Live())
+            {
+                if (mb._started || !mb.isActiveAndEnabled) continue;
+                mb._started = true;
+                IEnumerator r = Call(mb, "Start", null, false) as IEnumerator;
+                if (r != null) StartCoroutine(mb, r, null);
+            }
         }
 
         static MonoBehaviour[] Live()

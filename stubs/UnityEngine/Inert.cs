@@ -271,29 +271,57 @@ namespace UnityEngine
         public IEnumerator GetEnumerator() { return _states.Values.ToList().GetEnumerator(); }
     }
 
-    public class RuntimeAnimatorController : Object { }
+    /// <summary>
+    /// The animator controller asset, as plain data the scene gives: states (with their tag, length,
+    /// exit state and animation events) and the transitions their parameters take.
+    /// </summary>
+    public class RuntimeAnimatorController : Object
+    {
+        public class State
+        {
+            public string Name;
+            public string Tag = "";
+            public float Length = 1f;
+            public bool Loop;
+            /// <summary>Where a state that does not loop goes once played through (null: it stays).</summary>
+            public string Exit;
+            public List<Event> Events = new List<Event>();
+        }
+        /// <summary>An animation event: at Time into the state, Function(Parameter) is sent to the object.</summary>
+        public class Event { public float Time; public string Function; public int Parameter; }
+        /// <summary>From a state (null: any state) to another, when Bool is BoolValue or Int equals IntValue.</summary>
+        public class Transition { public string From; public string To; public string Bool; public bool BoolValue = true; public string Int; public int IntValue; public float Duration = 0.1f; }
+
+        public List<State> States = new List<State>();
+        public List<Transition> Transitions = new List<Transition>();
+        public string DefaultState;
+        internal State Find(string name) { return States.FirstOrDefault(s => s.Name == name); }
+    }
     public class Avatar : Object { }
 
     public struct AnimatorStateInfo
     {
-        internal int _nameHash;
-        internal float _normalizedTime;
-        public int nameHash { get { return _nameHash; } }
+        internal string _name, _tag;
+        internal float _normalizedTime, _length;
+        public int nameHash { get { return Animator.StringToHash("Base Layer." + _name); } }
+        public int tagHash { get { return Animator.StringToHash(_tag ?? ""); } }
         public float normalizedTime { get { return _normalizedTime; } }
-        public float length { get { return 1f; } }
+        public float length { get { return _length; } }
         public bool loop { get { return false; } }
-        public int tagHash { get { return 0; } }
-        public bool IsName(string name) { return Animator.StringToHash(name) == _nameHash || Animator.StringToHash(LastPart(name)) == _nameHash; }
-        public bool IsTag(string tag) { return false; }
-        static string LastPart(string n) { int i = n.LastIndexOf('.'); return i < 0 ? n : n.Substring(i + 1); }
+        public bool IsName(string name) { return _name != null && (name == _name || name == "Base Layer." + _name); }
+        public bool IsTag(string tag) { return _tag == tag; }
     }
 
-    /// <summary>Parameters are kept; the state is the last one played, reported plainly.</summary>
+    /// <summary>
+    /// Parameters are kept. With a controller it runs the controller's states: the transitions
+    /// whose parameter holds, exit once a state is played through, animation events sent on time.
+    /// </summary>
     public class Animator : Behaviour
     {
         readonly Dictionary<int, object> _params = new Dictionary<int, object>();
-        int _state;
-        float _stateStart;
+        RuntimeAnimatorController.State _state, _next;
+        float _stateTime, _transitionTime;
+        RuntimeAnimatorController.Transition _transition;
         public RuntimeAnimatorController runtimeAnimatorController;
         public Avatar avatar;
         public bool applyRootMotion;
@@ -328,18 +356,68 @@ namespace UnityEngine
         public void ResetTrigger(string name) { _params.Remove(StringToHash(name)); }
         public void SetLayerWeight(int layer, float w) { }
         public float GetLayerWeight(int layer) { return 1f; }
-        public void Play(string state, int layer = -1, float normalizedTime = 0f) { Play(StringToHash(LastPart(state)), layer, normalizedTime); }
-        public void Play(int hash, int layer = -1, float normalizedTime = 0f) { _state = hash; _stateStart = Time.time; }
-        public void CrossFade(string state, float duration, int layer = -1, float normalizedTime = 0f) { Play(state, layer, normalizedTime); }
-        public void CrossFade(int hash, float duration, int layer = -1, float normalizedTime = 0f) { Play(hash, layer, normalizedTime); }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
+        public void Play(string state, int layer = -1, float normalizedTime = 0f)
         {
-            return new AnimatorStateInfo { _nameHash = _state, _normalizedTime = (Time.time - _stateStart) * speed };
+            RuntimeAnimatorController.State s = runtimeAnimatorController != null ? runtimeAnimatorController.Find(LastPart(state)) : null;
+            if (s != null) Enter(s);
         }
-        public AnimatorStateInfo GetNextAnimatorStateInfo(int layer) { return new AnimatorStateInfo(); }
-        public bool IsInTransition(int layer) { return false; }
-        public void Rebind() { }
-        public void Update(float dt) { }
+        public void CrossFade(string state, float duration, int layer = -1, float normalizedTime = 0f) { Play(state, layer, normalizedTime); }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return Info(Current, _stateTime); }
+        public AnimatorStateInfo GetNextAnimatorStateInfo(int layer) { return _next != null ? Info(_next, 0f) : new AnimatorStateInfo(); }
+        public bool IsInTransition(int layer) { return _next != null; }
+        public void Rebind() { _state = null; _next = null; }
+        public void Update(float dt) { Step(dt); }
+
+        RuntimeAnimatorController.State Current
+        {
+            get
+            {
+                if (_state == null && runtimeAnimatorController != null) _state = runtimeAnimatorController.Find(runtimeAnimatorController.DefaultState);
+                return _state;
+            }
+        }
+        static AnimatorStateInfo Info(RuntimeAnimatorController.State s, float time)
+        {
+            if (s == null) return new AnimatorStateInfo();
+            return new AnimatorStateInfo { _name = s.Name, _tag = s.Tag, _length = s.Length, _normalizedTime = s.Length > 0f ? time / s.Length : 0f };
+        }
+        void Enter(RuntimeAnimatorController.State s) { _state = s; _next = null; _stateTime = 0f; }
+
+        /// <summary>One frame of the state machine; the engine runs it after the scripts' Update.</summary>
+        internal void Step(float dt)
+        {
+            RuntimeAnimatorController.State current = Current;
+            if (current == null) return;
+            dt *= speed;
+            if (_next != null)
+            {
+                _transitionTime += dt;
+                if (_transitionTime >= _transition.Duration) Enter(_next);
+                return;
+            }
+            float before = _stateTime;
+            _stateTime += dt;
+            foreach (RuntimeAnimatorController.Event e in current.Events.ToArray())
+                if (e.Time >= before && e.Time < _stateTime && _state == current)
+                    gameObject.SendMessage(e.Function, e.Parameter, SendMessageOptions.DontRequireReceiver);
+            if (_state != current) return;
+            foreach (RuntimeAnimatorController.Transition t in runtimeAnimatorController.Transitions)
+            {
+                if ((t.From != null && t.From != current.Name) || t.To == current.Name) continue;
+                bool holds = t.Bool != null ? GetBool(t.Bool) == t.BoolValue : t.Int != null && GetInteger(t.Int) == t.IntValue;
+                if (holds) { Begin(t); return; }
+            }
+            if (current.Loop) { if (current.Length > 0f && _stateTime >= current.Length) _stateTime -= current.Length; }
+            else if (current.Exit != null && _stateTime >= current.Length)
+                Begin(new RuntimeAnimatorController.Transition { From = current.Name, To = current.Exit });
+        }
+        void Begin(RuntimeAnimatorController.Transition t)
+        {
+            _next = runtimeAnimatorController.Find(t.To);
+            if (_next == null) return;
+            _transition = t;
+            _transitionTime = 0f;
+        }
         static string LastPart(string n) { int i = n.LastIndexOf('.'); return i < 0 ? n : n.Substring(i + 1); }
     }
 

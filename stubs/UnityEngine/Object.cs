@@ -119,6 +119,7 @@ namespace UnityEngine
             if (!value && was) EngineHost.Deactivate(this);
             _activeSelf = value;
             if (value && activeInHierarchy) EngineHost.Activate(this);
+            else if (!value && was) EngineHost.DeactivateChanged(this);
         }
 
         public Component AddComponent(Type type)
@@ -149,6 +150,7 @@ namespace UnityEngine
         public T[] GetComponents<T>() { return GetComponents(typeof(T)).Cast<T>().ToArray(); }
         public Component GetComponentInChildren(Type type) { return _transform.GetComponentInChildren(type); }
         public T GetComponentInChildren<T>() { return _transform.GetComponentInChildren<T>(); }
+        public T GetComponentInChildren<T>(bool includeInactive) { return _transform.GetComponentInChildren<T>(includeInactive); }
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return _transform.GetComponentsInChildren(type, includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return _transform.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return _transform.GetComponentInParent<T>(); }
@@ -224,6 +226,7 @@ namespace UnityEngine
         public T[] GetComponents<T>() { return _gameObject.GetComponents<T>(); }
         public Component GetComponentInChildren(Type type) { return _gameObject.GetComponentInChildren(type); }
         public T GetComponentInChildren<T>() { return _gameObject.GetComponentInChildren<T>(); }
+        public T GetComponentInChildren<T>(bool includeInactive) { return _gameObject.GetComponentInChildren<T>(includeInactive); }
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return _gameObject.GetComponentsInChildren(type, includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return _gameObject.GetComponentInParent<T>(); }

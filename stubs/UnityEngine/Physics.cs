@@ -187,8 +187,9 @@ namespace UnityEngine
         public const int AllLayers = -1;
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
         static readonly HashSet<Tuple<Collider, Collider>> _touching = new HashSet<Tuple<Collider, Collider>>();
+        static readonly HashSet<int> _ignoredLayers = new HashSet<int>();
 
-        internal static void Reset() { _touching.Clear(); gravity = new Vector3(0, -9.81f, 0); }
+        internal static void Reset() { _touching.Clear(); _ignoredLayers.Clear(); gravity = new Vector3(0, -9.81f, 0); }
 
         public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit h; return Raycast(new Ray(origin, direction), out h, Mathf.Infinity, DefaultRaycastLayers); }
         public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { RaycastHit h; return Raycast(new Ray(origin, direction), out h, distance, DefaultRaycastLayers); }
@@ -270,7 +271,13 @@ namespace UnityEngine
                 && (c.ClosestPointOnBounds(position) - position).sqrMagnitude <= radius * radius).ToArray();
         }
         public static void IgnoreCollision(Collider a, Collider b, bool ignore = true) { }
-        public static void IgnoreLayerCollision(int a, int b, bool ignore = true) { }
+        /// <summary>The layer collision matrix of the project's physics settings.</summary>
+        public static void IgnoreLayerCollision(int a, int b, bool ignore = true)
+        {
+            if (ignore) { _ignoredLayers.Add(a * 32 + b); _ignoredLayers.Add(b * 32 + a); }
+            else { _ignoredLayers.Remove(a * 32 + b); _ignoredLayers.Remove(b * 32 + a); }
+        }
+        public static bool GetIgnoreLayerCollision(int a, int b) { return _ignoredLayers.Contains(a * 32 + b); }
 
         /// <summary>One physics step: rigidbodies move, then trigger and collision messages are sent.</summary>
         internal static void Step(float dt)
@@ -286,6 +293,7 @@ namespace UnityEngine
                 {
                     if (bodies[i] == null && bodies[j] == null) continue;
                     if (bodies[i] == bodies[j]) continue;
+                    if (_ignoredLayers.Contains(all[i].gameObject.layer * 32 + all[j].gameObject.layer)) continue;
                     bool trigger = all[i].isTrigger || all[j].isTrigger;
                     if (!trigger && (bodies[i] == null || bodies[i].isKinematic) && (bodies[j] == null || bodies[j].isKinematic)) continue;
                     if (!boxes[i].Intersects(boxes[j])) continue;

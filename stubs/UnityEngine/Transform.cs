@@ -149,6 +149,10 @@ namespace UnityEngine
             return null;
         }
         public new T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
+        public new T GetComponentInChildren<T>(bool includeInactive)
+        {
+            return includeInactive ? GetComponentsInChildren<T>(true).FirstOrDefault() : GetComponentInChildren<T>();
+        }
         public new Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
         {
             return Walk(this, includeInactive).SelectMany(t => t.gameObject.GetComponents(type)).ToArray();

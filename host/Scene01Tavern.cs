@@ -1,0 +1,20 @@
+// scene_01's way into the tavern: the TavernMenu button on the main menu and the LevelLoader
+// "TavernLoader" that loads the "Tavern" scene additively.
+using System.Linq;
+using UnityEngine;
+
+namespace Host
+{
+    public static partial class Scene01
+    {
+        static void BuildTavern(GameObject root, GameObject uiRoot, GameObject menuCamera)
+        {
+            // A root object: the loader keeps itself (and the loaded tavern) with DontDestroyOnLoad.
+            Kit.Go("TavernLoader").AddComponent<LevelLoader>()._levelToLoad = "Tavern";
+
+            Transform panel = menuCamera.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == "StaticMenuPanel");
+            GameObject tavern = Kit.Go("TavernMenu", panel != null ? panel.gameObject : menuCamera);
+            Kit.Button("Tavern", tavern, tavern.AddComponent<TavernMenu>(), "OnTavernOpen");
+        }
+    }
+}

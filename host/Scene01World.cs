@@ -1,0 +1,110 @@
+// scene_01's world data: the segment prefabs (lanes, ground, coins, spawn points, obstacles), the
+// prototypes and worlds the WorldManager picks from, and the power-ups it places.
+using UnityEngine;
+
+namespace Host
+{
+    public static partial class Scene01
+    {
+        const float SegmentLength = 40f;
+
+        static void BuildWorld()
+        {
+            WorldManager world = Manager<WorldManager>();
+            world.Prototypes = new[]
+            {
+                Prototype("Start", PrefabPrototype.ESegmentType.Menu, go => CoinRow(go, 0, 15f)),
+                Prototype("Straight", PrefabPrototype.ESegmentType.Forward, go =>
+                {
+                    CoinRow(go, 0, 10f);
+                    Spawn(go, 1, 20f);
+                    Spawn(go, 2, 30f);
+                }),
+                Prototype("Barrier", PrefabPrototype.ESegmentType.Forward, go =>
+                {
+                    GameObject fence = (GameObject)Object.Instantiate(Obstacle("Fence", true));
+                    fence.name = "Fence";
+                    fence.transform.parent = go.transform;
+                    fence.transform.localPosition = new Vector3(0, 0, 30f);
+                    CoinRow(go, 2, 20f);
+                }),
+                Prototype("Bonus", PrefabPrototype.ESegmentType.Bonus, go =>
+                {
+                    CollectableGenerator generator = go.AddComponent<CollectableGenerator>();
+                    generator.CoinPrefab = Kit.Prefab("Item", coin => Coin(coin));
+                    generator.height = SegmentLength;
+                    generator.distanceBetween = 2f;
+                    generator.distanceBetweenLines = LaneWidth;
+                }),
+                Prototype("Arena", PrefabPrototype.ESegmentType.Forward, go => Spawn(go, 1, 30f))
+            };
+            world.Worlds = new[]
+            {
+                new SegmentWorld { Name = "Run", WorldType = WorldManager.EWorldType.Standard, WorldStart = true, WorldProbability = 0.9f,
+                    MinimumSegmentsInRow = 4, StartSegment = 0, EndSegment = 1, SegmentList = new[] { 1, 2 } },
+                new SegmentWorld { Name = "Boss", WorldType = WorldManager.EWorldType.BossBattle, Endless = true, WorldProbability = 0.1f,
+                    MinimumSegmentsInRow = 2, StartSegment = 4, EndSegment = 1, SegmentList = new[] { 1 } }
+            };
+            world.PowerUpManager = new PowerUps
+            {
+                PrefabPowerUpLife = PowerUp("PowerUpLife", "Life"),
+                PrefabPowerUpBonus = PowerUp("PowerUpBonus", "BonusLevel"),
+                PrefabCollectAll = PowerUp("PowerUpMagnet", "CollectAllPowerUp"),
+                PrefabDoublePoints = PowerUp("PowerUpDoublePoints", "DoublePointsPowerUp"),
+                PrefabChallange = PowerUp("ChallengePart", "Challenge"),
+                PrefabMysteryBox = PowerUp("MysteryBox", "MysteryBox"),
+                PrefabTower = PowerUp("Tower", "Tower")
+            };
+        }
+
+        /// <summary>A straight segment prototype: ground, three lanes and what build adds.</summary>
+        static PrefabPrototype Prototype(string name, PrefabPrototype.ESegmentType type, System.Action<GameObject> build)
+        {
+            GameObject prefab = Kit.Prefab(name, go =>
+            {
+                BoxCollider ground = Kit.Child<BoxCollider>("Ground", go);
+                ground.center = new Vector3(0, -0.5f, SegmentLength / 2f);
+                ground.size = new Vector3(LaneWidth * 3f + 1f, 1f, SegmentLength);
+
+                // The lanes: three rows of waypoints in one mesh, as SplineManager reads them.
+                GameObject lanes = Kit.Go("Lanes", go);
+                lanes.tag = "SplineMesh";
+                Vector3[] points = new Vector3[12];
+                for (int lane = 0; lane < 3; lane++)
+                    for (int i = 0; i < 4; i++)
+                        points[lane * 4 + i] = new Vector3((lane - 1) * LaneWidth, 0, SegmentLength * i / 3f);
+                lanes.AddComponent<MeshFilter>().sharedMesh = new Mesh { name = name + "Lanes", vertices = points };
+                build(go);
+            });
+            return new PrefabPrototype { name = name, Type = type, Width = LaneWidth * 3f, Height = SegmentLength, Prefab = prefab, Exits = new ConnectionPoint[0] };
+        }
+
+        static void CoinRow(GameObject segment, int lane, float z)
+        {
+            GameObject row = Kit.Go("Coins", segment);
+            row.transform.localPosition = new Vector3((lane - 1) * LaneWidth, 0.5f, z);
+            for (int i = 0; i < 5; i++) Coin(Kit.Go("Item(Clone)", row)).transform.localPosition = new Vector3(0, 0, i * 2f);
+            row.AddComponent<CollectableGroup>();
+        }
+
+        static void Spawn(GameObject segment, int lane, float z)
+        {
+            GameObject point = Kit.Go("SpawnPoint", segment);
+            point.tag = "SpawnPoint";
+            point.transform.localPosition = new Vector3((lane - 1) * LaneWidth, 0, z);
+            point.transform.localRotation = Quaternion.Euler(0, 180, 0);
+            point.AddComponent<SpawnPoint>();
+        }
+
+        /// <summary>A power-up: its trigger carries the name the player's collision answers to.</summary>
+        static GameObject PowerUp(string name, string trigger)
+        {
+            return Kit.Prefab(name, go =>
+            {
+                GameObject t = Kit.Go(trigger, go);
+                t.transform.localPosition = new Vector3(0, 0.5f, 0);
+                Pickup(t);
+            });
+        }
+    }
+}

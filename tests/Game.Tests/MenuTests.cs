@@ -1,0 +1,137 @@
+// The main menu, the coin shop and store, and the characters, driven through the host's commands.
+using System;
+using System.IO;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class MenuTests
+    {
+        public MenuTests()
+        {
+            IAP.StandInReset();
+        }
+
+        /// <summary>The menu of a new start; prefs runs on the fresh profile before the scene reads it.</summary>
+        static Session Menu(Action prefs = null)
+        {
+            Session s = new Session(null, TextWriter.Null);
+            if (prefs != null) prefs();
+            s.Start();
+            s.Execute("click Skip");
+            s.Execute("wait 1");
+            return s;
+        }
+
+        static Session Run(Action prefs, params string[] commands)
+        {
+            Session s = Menu(prefs);
+            foreach (string c in commands) Assert.Equal("", s.Execute(c));
+            return s;
+        }
+
+        [Fact]
+        public void TheStartReachesTheMainMenuWithAFreshProfile()
+        {
+            string show = Menu().Show();
+            Assert.Contains("scene: scene_01", show);
+            Assert.Contains("state: MainMenu", show);
+            Assert.Contains("buttons: ShopButton, DailyButton, HeroButton", show);
+        }
+
+        [Fact]
+        public void APanelOpenedByAClickShowsAndPreviousReturns()
+        {
+            Session s = Run(null, "click FreeCoinsButton");
+            Assert.Contains("Title: FreeCoinsPanel", s.Show());
+            Assert.DoesNotContain("ShopButton", s.Show());
+            s.Execute("click Back");
+            Assert.DoesNotContain("FreeCoinsPanel", s.Show());
+            Assert.Contains("buttons: ShopButton", s.Show());
+        }
+
+        [Fact]
+        public void EscapeAsksAndNoStaysWhileYesQuits()
+        {
+            Session s = Run(null, "key Escape");
+            Assert.Contains("Message: Are you scared?", s.Show());
+            s.Execute("click No");
+            Assert.False(s.Ended);
+            Assert.DoesNotContain("Are you scared?", s.Show());
+            s.Execute("key Escape");
+            s.Execute("click Yes");
+            Assert.True(s.Ended);
+        }
+
+        [Fact]
+        public void AnUpgradeSpendsCoinsAndRaisesItsLevelUntilTheCoinsRunShort()
+        {
+            Session s = Run(() => PlayerPrefs.SetInt("coins", 600), "click ShopButton", "click UpgradesTab", "click BuyEnergy");
+            Assert.Equal(100, UserData.coins);
+            Assert.Equal(1, PlayerPrefs.GetInt("upgradeLevel_energy"));
+            Assert.Contains("EnergyPrice: 1,000", s.Show());
+            s.Execute("click BuyEnergy");
+            Assert.Contains("InfoLabel: Not Enough Coins", s.Show());
+            Assert.Contains("You need 900 gold", s.Show());
+            Assert.Equal(100, UserData.coins);
+            Assert.Equal(1, PlayerPrefs.GetInt("upgradeLevel_energy"));
+        }
+
+        [Fact]
+        public void AStorePurchaseGrantsOnlyWhenTheStoreReportsItMade()
+        {
+            Session s = Run(null, "click ShopButton", "click DiamondsTab", "click StoreCoinPack1");
+            Assert.Equal(0, PlayerPrefs.GetInt("upgradeLevel_diamonds"));
+            IAP.StandInGrant(ShopController.Instance.GetProductId(ShopController.ShopProductsEnum.coinPack1));
+            s.Execute("click StoreCoinPack1");
+            s.Execute("click StoreCoinPack1");
+            Assert.Equal(50, PlayerPrefs.GetInt("upgradeLevel_diamonds"));
+        }
+
+        [Fact]
+        public void ABoughtCharacterIsOwnedAndPlayStartsWithIt()
+        {
+            Session s = Run(() => PlayerPrefs.SetInt("coins", 6000), "click HeroButton", "click NextCharacter", "click BuyCharacter", "click Back", "click Play");
+            Assert.Equal(1, PlayerPrefs.GetInt("girlRobo"));
+            Assert.Equal(1000, PlayerPrefs.GetInt("coins"));
+            Assert.Contains("state: Run", s.Show());
+            Assert.Equal("Female", CharacterManager.Instance.chosenCharacter.name);
+        }
+
+        [Fact]
+        public void TheLegacy3DButtonsBrowseAndBuyACharacterByTap()
+        {
+            Run(() => PlayerPrefs.SetInt("coins", 6000), "tap CharacterNext3D", "tap BuyRobo");
+            Assert.Equal("Female", CharacterManager.Instance.chosenCharacter.name);
+            Assert.Equal(1, PlayerPrefs.GetInt("girlRobo"));
+            Assert.Equal(1000, PlayerPrefs.GetInt("coins"));
+        }
+
+        [Fact]
+        public void AWeaponIsCompletedWithDiamondsOnlyAfterYes()
+        {
+            Session s = Run(() => PlayerPrefs.SetInt("upgradeLevel_diamonds", 40), "click HeroButton", "click NextWeapon", "click BuyWeapon");
+            Assert.Contains("Message: Use 32# to complete this Item?", s.Show());
+            s.Execute("click No");
+            Assert.Equal(40, PlayerPrefs.GetInt("upgradeLevel_diamonds"));
+            Assert.False(UserData.IsWeaponUnlocked(1));
+            s.Execute("click BuyWeapon");
+            s.Execute("click Yes");
+            Assert.Equal(8, PlayerPrefs.GetInt("upgradeLevel_diamonds"));
+            Assert.True(UserData.IsWeaponUnlocked(1));
+            Assert.Contains("WeaponPrice: Owned", s.Show());
+        }
+
+        [Fact]
+        public void ABannerOutOfOrderIsRefused()
+        {
+            Session s = Run(() => PlayerPrefs.SetInt("coins", 5000), "click BannerButton", "click NextBanner", "click NextBanner", "click BuyBanner");
+            Assert.Contains("InfoLabel: You Need Previous Banners", s.Show());
+            Assert.Contains("BannerLock: Locked", s.Show());
+            Assert.Equal(5000, PlayerPrefs.GetInt("coins"));
+            Assert.False(UserData.IsBannerUnlocked(2));
+        }
+    }
+}

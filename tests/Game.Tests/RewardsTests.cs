@@ -1,0 +1,225 @@
+// Missions and achievements, the daily prize and challenge, chests, the mystery box and cards, driven
+// through the host's menu.
+using System;
+using System.IO;
+using System.Linq;
+using Host;
+using Prime31;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class RewardsTests
+    {
+        public RewardsTests()
+        {
+            // The achievements live in statics, which outlive a Session as they outlive a scene.
+            PlayerPrefs.File = null;
+            AchievementLibrary.Reset();
+            PlayGameServices.StandInReset();
+        }
+
+        /// <summary>The menu of a new start; prefs runs after the profile is read, before the scene.</summary>
+        static Session Menu(string file = null, Action prefs = null)
+        {
+            Session s = new Session(file, TextWriter.Null);
+            if (prefs != null) prefs();
+            s.Start();
+            s.Execute("click Skip");
+            s.Execute("wait 1");
+            return s;
+        }
+
+        static string TempPrefs()
+        {
+            return Path.Combine(Path.GetTempPath(), "rewards-" + Guid.NewGuid() + ".json");
+        }
+
+        /// <summary>Saved chests: the kinds given fill the first slots, the rest of the 24 are empty.</summary>
+        static void Chests(params int[] kinds)
+        {
+            PlayerPrefs.SetString("ChestInventory", string.Concat(Enumerable.Range(0, 24).Select(i => (i < kinds.Length ? kinds[i] : 0) + ";")));
+        }
+
+        /// <summary>A saved daily challenge: its day, pieces, and seconds left counted from secondsAgo.</summary>
+        static Action Challenge(int day, int pieces, float secondsLeft, double secondsAgo)
+        {
+            return () =>
+            {
+                PlayerPrefs.SetInt("ChallangeId", day);
+                PlayerPrefs.SetInt("ChallangePartNumber", pieces);
+                PlayerPrefs.SetFloat("ChallangeTime", secondsLeft);
+                PlayerPrefs.SetString("TimeTicks", DateTime.Now.AddSeconds(-secondsAgo).ToString("O"));
+            };
+        }
+
+        /// <summary>The text of the first label of that name on screen.</summary>
+        static string Label(Session s, string name)
+        {
+            string line = s.Show().Split('\n').FirstOrDefault(l => l.StartsWith("  " + name + ": "));
+            return line == null ? null : line.Substring(name.Length + 4);
+        }
+
+        [Fact]
+        public void ProgressThatReachesATierCompletesItAndIsSaved()
+        {
+            Menu();
+            ScoreScript.Instance.OnAchivment(Achievement.EAchivmentType.Coins, false, 499);
+            Assert.False(AchievementLibrary.dict[0].Elements[0].Done);
+            ScoreScript.Instance.OnAchivment(Achievement.EAchivmentType.Coins, false, 1);
+            Assert.True(AchievementLibrary.dict[0].Elements[0].Done);
+            Assert.StartsWith("0;500;", PlayerPrefs.GetString("Achievements"));
+            Assert.StartsWith("True;False;False;False;", PlayerPrefs.GetString("AchievementsComplete"));
+            Assert.Single(PlayGameServices.StandInAchievements);
+        }
+
+        [Fact]
+        public void ADistanceTierShowsDoneAndItsChestCollectsOnce()
+        {
+            Session s = Menu();
+            ScoreScript.Instance.OnAchivment(Achievement.EAchivmentType.Distance, false, 2000);
+            Application.LoadLevel(1);
+            s.Execute("wait 1");
+            s.Execute("click MissionsButton");
+            Assert.Contains("MissionSetInfo: 1/48", s.Show());
+            Assert.Equal("Collect", Row(11).text);
+            s.Execute("click 11_0");
+            s.Execute("wait 1");
+            Assert.Equal("Reward", Row(11).text);
+            Assert.StartsWith("no button", s.Execute("click 11_0"));
+            Assert.Equal(new[] { (int)ChestManager.EChestType.Rare }, ChestManager.Instance.Inventory.Where(c => c > 0));
+        }
+
+        /// <summary>The collect button's label of a missions row.</summary>
+        static UILabel Row(int set)
+        {
+            return UnityEngine.Object.FindObjectOfType<MenuAchivments>().ButtonInfo[set];
+        }
+
+        [Fact]
+        public void AchievementsSurviveARestart()
+        {
+            string file = TempPrefs();
+            Menu(file);
+            ScoreScript.Instance.OnAchivment(Achievement.EAchivmentType.Distance, false, 2000);
+            PlayerPrefs.File = null;
+            AchievementLibrary.Reset();
+            Session s = Menu(file);
+            s.Execute("click MissionsButton");
+            Assert.Contains("MissionSetInfo: 1/48", s.Show());
+            Assert.Equal("Collect", Row(11).text);
+            File.Delete(file);
+        }
+
+        [Fact]
+        public void TheDailyPrizeOpensOnANewDayAndNotAgainThatDay()
+        {
+            string file = TempPrefs();
+            Session s = Menu(file, () => PlayerPrefs.SetInt("DailyPrizeDay", DateTime.Now.Day % 28 + 1));
+            Assert.Contains("DailyPrizeLabel: New Day Has Come, Collect Your Reward!", s.Show());
+            s.Execute("click DailyPrizeCollect");
+            Assert.Equal((int)ChestManager.EChestType.Daily, ChestManager.Instance.Inventory[0]);
+            s.Quit();
+            s = Menu(file);
+            Assert.DoesNotContain("DailyPrizeLabel", s.Show());
+            File.Delete(file);
+        }
+    
+
+        [Fact]
+        public void TheFourthChallengePieceCompletesTheChallengeAndPaysOnce()
+        {
+            Menu(null, Challenge(2, 3, 3600, 0));
+            int coins = UserData.coins;
+            GameObject piece = new GameObject("Challenge");
+            piece.AddComponent<MeshRenderer>();
+            piece.AddComponent<Collectable>().displayObject = piece.transform;
+            Collider trigger = piece.AddComponent<SphereCollider>();
+            CharacterCollision.Instance.OnTriggerEnter(trigger);
+            CharacterCollision.Instance.OnTriggerEnter(trigger);
+            Assert.Equal(coins + 300, UserData.coins);
+            Assert.Null(DailyChallenge.Instance.GetCollectable());
+        }
+
+        [Fact]
+        public void AnExpiredChallengeStartsAgain()
+        {
+            Session s = Menu(null, Challenge(3, 2, 60, 3600));
+            s.Execute("click DailyButton");
+            Assert.StartsWith("23:59:5", Label(s, "ChallengeTimer"));
+            Assert.Equal(0, DailyChallenge.Instance.ChallengeId);
+            Assert.Equal(0, DailyChallenge.Instance.PartNumber);
+        }
+
+        [Fact]
+        public void AFinishedChallengeMovesToTheNextDayAtExpiry()
+        {
+            Menu(null, Challenge(3, 4, 60, 3600));
+            Assert.Equal(4, DailyChallenge.Instance.ChallengeId);
+            Assert.Equal(0, DailyChallenge.Instance.PartNumber);
+        }
+
+        [Fact]
+        public void OpeningAChestPaysItsCardAndFreesTheSlot()
+        {
+            Session s = Menu(null, () => Chests((int)ChestManager.EChestType.Standard));
+            s.Execute("click MysteryBoxButton");
+            s.Execute("click Slot_1_1");
+            s.Execute("click ChestLottery");
+            string card = Label(s, "Card");
+            int coins = UserData.coins;
+            s.Execute("click ChestLottery");
+            int[] pay = { 25, 100, 500, 1000 };
+            Assert.Equal(coins + pay[card[4] - '1'], UserData.coins);
+            Assert.Equal(0, ChestManager.Instance.Inventory[0]);
+            Assert.Null(Label(s, "Slot_1_1"));
+        }
+
+        [Fact]
+        public void AFullInventoryRefusesAChest()
+        {
+            Session s = Menu(null, () =>
+            {
+                Chests(Enumerable.Repeat(1, 24).ToArray());
+                PlayerPrefs.SetInt("coins", 5000);
+            });
+            s.Execute("click ShopButton");
+            s.Execute("click ItemsTab");
+            s.Execute("click BuyChestStandard");
+            Assert.Equal("Inventory is full", Label(s, "InfoLabel"));
+            Assert.Equal(5000, UserData.coins);
+        }
+
+        [Fact]
+        public void TheMysteryBoxPaysAndSpendsOneAndWithNoneSaysSo()
+        {
+            Session s = Menu(null, () => PlayerPrefs.SetInt("MysteryBoxes", 1));
+            s.Execute("click MysteryBoxButton");
+            s.Execute("click MysteryBoxOpen");
+            Assert.Equal(0, UserData.MysteryBoxes);
+            Assert.Equal(1, UserData.coins / 500 + UserData.upgradeLevel_immortal + UserData.upgradeLevel_diamonds);
+            Assert.Equal("Left: 0", Label(s, "MysteryBoxLeft"));
+            s.Execute("click MysteryBoxOpen");
+            Assert.Equal("0 Mystery Spheres", Label(s, "InfoLabel"));
+        }
+
+        [Fact]
+        public void ASecondMysteryCardRoundWithoutDiamondsIsRefused()
+        {
+            Session s = Menu(null, () => Chests((int)ChestManager.EChestType.MysteryCard));
+            s.Execute("click MysteryBoxButton");
+            s.Execute("click Slot_1_1");
+            s.Execute("click CardsBegin");
+            s.Execute("wait 1");
+            s.Execute("click 00");
+            Assert.Equal("Tap the prize to collect!", Label(s, "GameInfoLabel"));
+            s.Execute("click " + Label(s, "Prize"));
+            Assert.Equal("x1", Label(s, "CardsNextGame"));
+            UserData.upgradeLevel_diamonds = 0;
+            s.Execute("click CardsNextGame");
+            Assert.StartsWith("You need 1 / diamonds", Label(s, "MoreDiamondsText"));
+            Assert.Equal("Tap the button to start lottery!", Label(s, "GameInfoLabel"));
+        }
+    }
+}
