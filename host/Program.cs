@@ -15,7 +15,7 @@ namespace Host
 
             Session session = new Session(prefs);
             session.Start();
-            Console.WriteLine("Started. Commands: click NAME, tap NAME, swipe left|right|up|down, key NAME, type TEXT, wait SECONDS, show, quit.");
+            Console.WriteLine("Started. Commands: click NAME, tap [NAME], swipe left|right|up|down, key NAME, type TEXT, wait SECONDS, show, quit.");
             string line;
             while (!session.Ended && (line = Console.ReadLine()) != null)
             {

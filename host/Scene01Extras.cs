@@ -1,5 +1,5 @@
 // scene_01's reward panels: missions and achievements, daily prize, daily challenge, weekly hunt,
-// chest inventory, mystery box and mystery cards (and the services' scripts' objects).
+// chest inventory, mystery box and mystery cards.
 using System.Linq;
 using UnityEngine;
 
@@ -10,7 +10,7 @@ namespace Host
         /// <summary>A slot's visuals, by ChestManager.EChestType - 1; the seventh is always hidden.</summary>
         static readonly string[] ChestKinds = { "Standard", "Daily", "Rare", "Epic", "Legendary", "MysteryCard", "Lock" };
 
-        /// <summary>The chest lottery's prize groups (card names are AddItem's): chest kind k draws from the first k + 1.</summary>
+        /// <summary>The chest lottery's cards (named as AddItem's prizes), by group: chest kind k draws one from each of the first k + 1.</summary>
         static readonly string[][] PrizeGroups =
         {
             new[] { "Coin1", "Coin2", "Coin3", "Coin4" },
@@ -48,7 +48,7 @@ namespace Host
             list.MissionSetInfo = Kit.Label("MissionSetInfo", panel);
             list.MultiplierInfo = Kit.Label("MultiplierInfo", panel);
             list.CountInfo = Kit.Label("CountInfo", panel);
-            Kit.Go("OpenAchievements", panel).AddComponent<OpenAchievements>().gameObject.AddComponent<BoxCollider>();
+            Kit.Child<OpenAchievements>("OpenAchievements", panel).gameObject.AddComponent<BoxCollider>();
             list.GridController = Kit.Child<UIGrid>("Grid", panel);
             list.AchivmentsContent = list.GridController.transform;
             GameObject row = list.ItemObject = Kit.Go("M00", list.GridController.gameObject);
@@ -113,7 +113,7 @@ namespace Host
             return Enumerable.Range(1, DailyChallenge.TotalParts).Select(i => Kit.Child<UITexture>("Piece" + i, parent)).ToArray();
         }
 
-        /// <summary>24 slots of ChestSlot_row_column, each with one visual a kind; the lottery panel.</summary>
+        /// <summary>The 24 slots (Slot_row_column, one visual a chest kind) and the panel that opens a chest.</summary>
         static void BuildChests(GameObject panel)
         {
             ChestManager chests = Manager<ChestManager>();

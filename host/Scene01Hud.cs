@@ -16,7 +16,9 @@ namespace Host
             hud.PointsCounter.gameObject.AddComponent<UIPlayTween>();
 
             hud.TextObject = Kit.Go("TextObject", panel);
-            hud.TextObject.AddComponent<UIPlayAnimation>();
+            UIPlayAnimation text = hud.TextObject.AddComponent<UIPlayAnimation>();
+            text.ifDisabledOnPlay = AnimationOrTween.EnableCondition.EnableThenPlay;
+            text.disableWhenFinished = AnimationOrTween.DisableCondition.DisableAfterReverse;
             hud.InfoLabel = Kit.Label("InfoLabel", hud.TextObject);
             hud.SideTextObject = Kit.Go("SideTextObject", panel);
             hud.SideTextObject.AddComponent<TweenPosition>().enabled = false;

@@ -69,21 +69,15 @@ namespace Host
         /// <summary>Coin shop items (ItemController per EItemType, paid in coins or diamonds) and the store's products.</summary>
         static void BuildShop(MenuManager mm)
         {
-            foreach (EItemType type in new[] { EItemType.EIT_ENERGY, EItemType.EIT_MULTIPLIER, EItemType.EIT_ROCKETS_UPGRADE, EItemType.EIT_GRENADES_UPGRADE, EItemType.EIT_IMMORTAL, EItemType.EIT_BONUSLEVEL })
+            for (EItemType type = EItemType.EIT_ENERGY; type <= EItemType.EIT_IMMORTAL; type++)
                 CoinShopItem(mm.ShopUpgradesPanel, type, 0, type == EItemType.EIT_ROCKETS_UPGRADE || type == EItemType.EIT_GRENADES_UPGRADE ? 3 : 5);
             int[] packCosts = { 10, 20, 50, 100, 150 };
             for (int i = 0; i < packCosts.Length; i++) CoinShopItem(mm.ShopCoinsPanel, EItemType.EIT_COIN_PACK_1 + i, packCosts[i], 0);
-            foreach (var item in new[]
-            {
-                Tuple.Create(EItemType.EIT_SKIPMISSION_1, 1000), Tuple.Create(EItemType.EIT_SKIPMISSION_2, 1000), Tuple.Create(EItemType.EIT_SKIPMISSION_3, 1000),
-                Tuple.Create(EItemType.EIT_MYSTERYBOX, 2000), Tuple.Create(EItemType.EIT_CHEST_DAILY, 500), Tuple.Create(EItemType.EIT_CHEST_STANDARD, 1000),
-                Tuple.Create(EItemType.EIT_CHEST_RARE, 2500), Tuple.Create(EItemType.EIT_CHEST_EPIC, 5000), Tuple.Create(EItemType.EIT_CHEST_LEGENDARY, 10000),
-                Tuple.Create(EItemType.EIT_MYSTERY_CARD, 1500), Tuple.Create(EItemType.EIT_HEALTH, 500), Tuple.Create(EItemType.EIT_ROCKETS, 500),
-                Tuple.Create(EItemType.EIT_AQUAGEAR, 10000), Tuple.Create(EItemType.EIT_JETPACK, 20000)
-            })
-            {
-                CoinShopItem(mm.ShopItemsPanel, item.Item1, item.Item2, 0);
-            }
+            // Mission skips, the mystery box, chests, the mystery card, grenade and rocket refills; then the level unlocks.
+            int[] itemCosts = { 1000, 1000, 1000, 2000, 500, 1000, 2500, 5000, 10000, 1500, 500, 500 };
+            for (int i = 0; i < itemCosts.Length; i++) CoinShopItem(mm.ShopItemsPanel, EItemType.EIT_SKIPMISSION_1 + i, itemCosts[i], 0);
+            CoinShopItem(mm.ShopItemsPanel, EItemType.EIT_AQUAGEAR, 10000, 0);
+            CoinShopItem(mm.ShopItemsPanel, EItemType.EIT_JETPACK, 20000, 0);
             foreach (ShopController.ShopProductsEnum product in Enum.GetValues(typeof(ShopController.ShopProductsEnum)))
             {
                 string name = "Store" + char.ToUpper(product.ToString()[0]) + product.ToString().Substring(1);
@@ -143,8 +137,8 @@ namespace Host
             mc.SkinLockLabel = Kit.Label("SkinPrice", hero);
             mc.WeaponNameLabel = Kit.Label("WeaponName", hero);
             mc.WeaponLockLabel = Kit.Label("WeaponPrice", hero);
-            mc.CharacterGrid = SkinGrid("MaleSkins", hero);
-            mc.CharacterGridFemale = SkinGrid("FemaleSkins", hero);
+            mc.CharacterGrid = Kit.Child<UIGrid>("MaleSkins", hero);
+            mc.CharacterGridFemale = Kit.Child<UIGrid>("FemaleSkins", hero);
             mc.ItemSkin = SkinItem("ItemSkin", hero);
             mc.ItemSkinFemale = SkinItem("ItemSkinFemale", hero);
 
@@ -269,13 +263,6 @@ namespace Host
         static MenuCharacters.CharacterItem[] CharacterItems(string name, int count, Func<int, int> price, Func<int, UserData.EPartsType> part)
         {
             return Enumerable.Range(0, count).Select(i => new MenuCharacters.CharacterItem { Name = name + " " + (i + 1), Price = price(i), PartType = part(i) }).ToArray();
-        }
-
-        static UIGrid SkinGrid(string name, GameObject parent)
-        {
-            UIGrid grid = Kit.Child<UIGrid>(name, parent);
-            grid.gameObject.AddComponent<UICenterOnChild>();
-            return grid;
         }
 
         /// <summary>A skin item template: clicked at its root; its model's parent tweens; the model animates.</summary>

@@ -1,7 +1,6 @@
-// scene_01's settings, records, Facebook, shares, Google Play and summary contents, and the inspector
-// values of the service managers (remote settings address, ads).
+// scene_01's settings, records, Facebook, shares, Google Play and summary contents, and the remote
+// settings address.
 using System;
-using System.Linq;
 using UnityEngine;
 
 namespace Host
@@ -19,7 +18,7 @@ namespace Host
             remote.url = RemoteSettingsUrl;
             MenuManager menu = Manager<MenuManager>();
 
-            GameObject settings = Panel(menuCamera, "SettingsPanel");
+            GameObject settings = menu.SettingsPanel;
             MuteSound mute = Kit.Child<MuteSound>("MuteSound", settings);
             mute.SoundOnInfo = Kit.Label("SoundOn", settings, "Sound On").gameObject;
             mute.SoundOffInfo = Kit.Label("SoundOff", settings, "Sound Off").gameObject;
@@ -53,7 +52,7 @@ namespace Host
             board.PoinstText = Kit.Label("Points", bar);
             board.RocketsText = Kit.Label("Rockets", bar);
             board.LevelLabel = Kit.Label("Level", bar);
-            GameObject records = Panel(menuCamera, "RecordsPanel");
+            GameObject records = menu.RecordsPanel;
             board.RecBestScore = Kit.Label("BestScore", records);
             board.RecTotalDistance = Kit.Label("TotalDistance", records);
             board.RecLongestDistance = Kit.Label("LongestDistance", records);
@@ -67,7 +66,7 @@ namespace Host
             board.RecWeaponCollectedParts = Kit.Label("WeaponParts", records);
 
             FacebookController fb = Manager<FacebookController>();
-            GameObject boards = Panel(menuCamera, "LeaderBoardsPanel");
+            GameObject boards = menu.LeaderBoardsPanel;
             fb.InfoTexts = Kit.Label("FacebookInfo", boards);
             fb.FBLogText = Kit.Label("FacebookLog", boards);
             Kit.Button("FacebookConnect", boards, menu, "OnFacebookConnect");
@@ -83,7 +82,7 @@ namespace Host
                 Kit.Child<UITexture>("FBPhoto", row);
             }
             fb.PlayerMark = Kit.Go("PlayerMark", table);
-            GameObject debug = Panel(menuCamera, "FBDebugPanel");
+            GameObject debug = menu.FBDebugPanel;
             fb.InitInfo = Kit.Label("InitInfo", debug);
             fb.LoginInfo = Kit.Label("LoginInfo", debug);
             fb.ScoreInfo = Kit.Label("ScoreInfo", debug);
@@ -97,14 +96,14 @@ namespace Host
             Kit.Button("GooglePlayLeaderboards", boards, gpg, "ShowLeaderboards");
             Kit.Child<OpenAchievements>("GooglePlayAchievements", boards).gameObject.AddComponent<BoxCollider>();
 
-            GameObject shares = Kit.Go("ShareButtons3D", Panel(menuCamera, "MorePanel"));
+            GameObject shares = Kit.Go("ShareButtons3D", menu.MorePanel);
             shares.AddComponent<InFrontOfCamera>();
             Legacy("FacebookShareWeb", shares, typeof(fbShare), -0.5f, -0.4f);
             Legacy("TwitterShare", shares, typeof(twitterShare), 0f, -0.4f);
             Legacy("TweeterShare", shares, typeof(GameManager).Assembly.GetType("TweeterShare"), 0.5f, -0.4f);
 
             SummaryScreenMgr summary = Manager<SummaryScreenMgr>();
-            GameObject panel = Panel(menuCamera, "SummaryPanel");
+            GameObject panel = menu.SummaryPanel;
             summary.PointsLabel = Kit.Label("PointsLabel", panel);
             summary.CoinsLabel = Kit.Label("CoinsLabel", panel);
             summary.DistanceLabel = Kit.Label("DistanceLabel", panel);
@@ -122,13 +121,6 @@ namespace Host
             ads.gem = Kit.Label("Gem", ads.earnBtn, "+1 Diamond").gameObject;
             ads.playAgainBtn = Kit.Button("SummaryPlayAgain", panel, menu, "StartRun");
             ads.backBtn = Kit.Button("SummaryBack", panel, menu, "OnClosePanel");
-        }
-
-        /// <summary>The menu's panel of that name (built by BuildMenu).</summary>
-        static GameObject Panel(GameObject menuCamera, string name)
-        {
-            Transform found = menuCamera.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == name);
-            return found != null ? found.gameObject : Kit.Go(name, menuCamera, false);
         }
 
         static UILabel Counter(string name, GameObject parent)

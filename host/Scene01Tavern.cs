@@ -1,5 +1,4 @@
-// scene_01's way into the tavern: the TavernMenu button on the main menu and the LevelLoader
-// "TavernLoader" that loads the "Tavern" scene additively.
+// scene_01's way into the tavern: the TavernMenu button and the LevelLoader "TavernLoader".
 using System.Linq;
 using UnityEngine;
 

@@ -1,9 +1,13 @@
 // The host's command loop: each command is played into the engine as the player's input, and the
 // frames run on. Tests drive the game through the same commands.
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text;
 using UnityEngine;
 
@@ -16,18 +20,47 @@ namespace Host
 
         public bool Ended { get { return EngineHost.QuitRequested; } }
 
+        static Dictionary<FieldInfo, object> _statics;
+
         /// <summary>A new start of the game. prefsFile: where PlayerPrefs live (null: in memory).</summary>
         public Session(string prefsFile, TextWriter log = null)
         {
             EngineHost.Reset();
+            ResetStatics();
             EngineHost.Log = log ?? Console.Error;
             PlayerPrefs.File = prefsFile;
-            // A new process would make the menu's audio object again (a static flag says it was made).
-            MenuManager.IsAudioInit = false;
             Scenes.Register();
         }
 
         /// <summary>Loads the intro scene and lets it run its first frame.</summary>
+        /// <summary>
+        /// The game's static fields as a fresh process has them: noted on the first start and put
+        /// back on each later one (tests start the game many times in one process).
+        /// </summary>
+        static void ResetStatics()
+        {
+            bool first = _statics == null;
+            if (first) _statics = new Dictionary<FieldInfo, object>();
+            foreach (Type type in typeof(GameManager).Assembly.GetTypes())
+            {
+                if (type.ContainsGenericParameters) continue;
+                if (first) RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+                foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsLiteral || f.IsInitOnly) continue;
+                    if (first) _statics[f] = Copy(f.GetValue(null));
+                    else if (_statics.ContainsKey(f)) f.SetValue(null, Copy(_statics[f]));
+                }
+            }
+        }
+
+        static object Copy(object value)
+        {
+            if (value is Array) return ((Array)value).Clone();
+            if (value is ICollection && value.GetType().GetConstructor(new[] { value.GetType() }) != null) return Activator.CreateInstance(value.GetType(), value);
+            return value;
+        }
+
         public void Start()
         {
             EngineHost.Start(0);
@@ -77,9 +110,15 @@ namespace Host
             return "";
         }
 
-        /// <summary>A touch at the object's point on the main camera's screen, as a finger would.</summary>
+        /// <summary>A touch at the object's point on the main camera's screen (no name: the screen's middle).</summary>
         string Tap(string name)
         {
+            if (name.Length == 0)
+            {
+                EngineHost.Tap(new Vector2(Screen.width / 2f, Screen.height / 2f));
+                PlayInput();
+                return "";
+            }
             GameObject go = GameObject.Find(name);
             if (go == null || Camera.main == null) return "no object named " + name + " on screen";
             Vector3 p = Camera.main.WorldToScreenPoint(go.collider != null ? go.collider.bounds.center : go.transform.position);

@@ -1,5 +1,4 @@
-// Scene 2, "Tavern": the card game's table and room, loaded additively into scene_01 by the LevelLoader
-// named "TavernLoader", which looks its root "SceneRoot" up by name and keeps it.
+// Scene 2, "Tavern": the card game's room and table under "SceneRoot", loaded additively by "TavernLoader".
 using CardJackPot;
 using UnityEngine;
 

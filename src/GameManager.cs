@@ -126,6 +126,13 @@ public class GameManager : SingletonBehaviour<GameManager>
             UpdateDifficulty();
             UpdateSpeed();
 
+            // The bonus level lasts BonusLevelTime, set when it is prepared.
+            if (IsBonusLevel && _bonusLevelTimer > 0)
+            {
+                _bonusLevelTimer -= Time.deltaTime;
+                if (_bonusLevelTimer <= 0) OnBonusLevelExit();
+            }
+
             // MonsterCount is one more than the index of the first time threshold not yet reached;
             // past the last threshold it keeps its last value.
             for (int i = 0; i < MonsterCountTimes.Length; i++)

@@ -12,10 +12,16 @@ public class UIPlayAnimation : MonoBehaviour
     public Trigger trigger = Trigger.OnClick;
     public Direction playDirection = Direction.Forward;
     public bool resetOnPlay;
+    public EnableCondition ifDisabledOnPlay = EnableCondition.DoNothing;
+    /// <summary>The target's object is switched off once a play in that direction ends (the clips are inert: at once).</summary>
+    public DisableCondition disableWhenFinished = DisableCondition.DoNotDisable;
 
     public void Play(bool forward)
     {
         bool fwd = playDirection == Direction.Toggle || (forward ? playDirection == Direction.Forward : playDirection == Direction.Reverse);
+        GameObject go = target != null ? target.gameObject : gameObject;
+        if (!go.activeSelf && ifDisabledOnPlay == EnableCondition.EnableThenPlay) go.SetActive(true);
+        if ((int)disableWhenFinished == (fwd ? 1 : -1)) go.SetActive(false);
         Animation anim = target != null ? target : GetComponentInChildren<Animation>();
         if (anim != null)
         {

@@ -83,11 +83,23 @@ namespace Game.Tests
         public void AStorePurchaseGrantsOnlyWhenTheStoreReportsItMade()
         {
             Session s = Run(null, "click ShopButton", "click DiamondsTab", "click StoreCoinPack1");
+            Assert.Contains("StoreCoinPack1Price: 0.99 USD", s.Show());
             Assert.Equal(0, PlayerPrefs.GetInt("upgradeLevel_diamonds"));
             IAP.StandInGrant(ShopController.Instance.GetProductId(ShopController.ShopProductsEnum.coinPack1));
             s.Execute("click StoreCoinPack1");
             s.Execute("click StoreCoinPack1");
             Assert.Equal(50, PlayerPrefs.GetInt("upgradeLevel_diamonds"));
+        }
+
+        [Fact]
+        public void AnOwnedStoreProductIsGrantedAgainAtTheNextStart()
+        {
+            Session s = Menu();
+            IAP.StandInGrant(ShopController.Instance.GetProductId(ShopController.ShopProductsEnum.doubleCoins));
+            foreach (string c in new[] { "click ShopButton", "click DiamondsTab", "click StoreDoubleCoins" }) s.Execute(c);
+            Assert.Equal(1, PlayerPrefs.GetInt("doubleCoins"));
+            Menu();
+            Assert.Equal(1, PlayerPrefs.GetInt("doubleCoins"));
         }
 
         [Fact]

@@ -79,7 +79,7 @@ namespace Game.Tests
         {
             Session s = Menu();
             ScoreScript.Instance.OnAchivment(Achievement.EAchivmentType.Distance, false, 2000);
-            Application.LoadLevel(1);
+            Application.LoadLevel(1); // back to the menu, as the end of a run goes
             s.Execute("wait 1");
             s.Execute("click MissionsButton");
             Assert.Contains("MissionSetInfo: 1/48", s.Show());
@@ -103,7 +103,7 @@ namespace Game.Tests
             string file = TempPrefs();
             Menu(file);
             ScoreScript.Instance.OnAchivment(Achievement.EAchivmentType.Distance, false, 2000);
-            PlayerPrefs.File = null;
+            PlayerPrefs.File = null; // a new process: what is kept is in the file
             AchievementLibrary.Reset();
             Session s = Menu(file);
             s.Execute("click MissionsButton");

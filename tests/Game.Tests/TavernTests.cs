@@ -1,5 +1,4 @@
-// Tests of the tavern and its card game (jobs 23, 24): the 10-diamond gate, a hand won and a hand
-// lost with the diamonds saved, and the tavern's card deck.
+// Tests of the tavern and its card game (jobs 23, 24) and of the tavern's card deck.
 using System.Collections.Generic;
 using System.Linq;
 using CardJackPot;

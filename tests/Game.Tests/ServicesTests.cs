@@ -1,0 +1,203 @@
+// Settings, reset, records, Facebook, ads and remote settings, driven through the host's commands.
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using Prime31;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class ServicesTests
+    {
+        /// <summary>The host started anew, as a new process would be (the game's process-wide statics too), in the menu.</summary>
+        static Host.Session Menu(string prefs = null)
+        {
+            MenuManager.IsAudioInit = false;
+            FacebookController.isInit = false;
+            ResourcesManager.ready = false;
+            typeof(ResourcesManager).GetField("objectCreated", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            FB.StandInReset();
+            Supersonic.StandInReset();
+            AdMob.StandInReset();
+            PlayGameServices.StandInReset();
+            Host.Session s = new Host.Session(prefs, TextWriter.Null);
+            s.Start();
+            s.Execute("click Skip");
+            s.Execute("wait 1");
+            return s;
+        }
+
+        [Fact]
+        public void MuteThenUnmuteRestoresTheVolumes()
+        {
+            Host.Session s = Menu();
+            s.Execute("click SettingsButton");
+            s.Execute("click Mute");
+            Assert.Equal(0f, AudioListener.volume);
+            Assert.Equal(0f, PlayerPrefs.GetFloat("SFXVolume"));
+            Assert.Contains("Sound Off", s.Show());
+            s.Execute("click Mute");
+            Assert.Equal(1f, AudioListener.volume);
+            Assert.Equal(1f, PlayerPrefs.GetFloat("SFXVolume"));
+        }
+
+        [Fact]
+        public void TypedNameSurvivesARestartAndAnEmptyOneIsNotSaved()
+        {
+            string prefs = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
+            try
+            {
+                Host.Session s = Menu(prefs);
+                s.Execute("click SettingsButton");
+                s.Execute("type Ragnar");
+                s.Execute("tap SaveNewPlayer");
+                s = Menu(prefs);
+                s.Execute("click SettingsButton");
+                Assert.Contains("PlayerName: Ragnar", s.Show());
+                s.Execute("type");
+                s.Execute("tap SaveNewPlayer");
+                Menu(prefs);
+                Assert.Equal("Ragnar", UserData.playerName);
+            }
+            finally
+            {
+                File.Delete(prefs);
+            }
+        }
+
+        [Fact]
+        public void ResetAfterARunLeavesRecordsAndCoinsFresh()
+        {
+            Host.Session s = Menu();
+            EndRun(s, 60);
+            Assert.NotEqual(0, PlayerPrefs.GetInt("coins"));
+            s.Execute("click SummaryBack");
+            s.Execute("click SettingsButton");
+            s.Execute("tap ResetProfile");
+            s.Execute("click Close");
+            s.Execute("click RecordsButton");
+            string show = s.Show();
+            Assert.Contains("BestScore: 0", show);
+            Assert.Contains("TotalDistance: 0m.", show);
+            Assert.Contains("CollectedCoins: 0", show);
+            Assert.Contains("  Coins: 0", show);
+            Assert.Equal(0, PlayerPrefs.GetInt("coins"));
+            Assert.Equal(0, PlayerPrefs.GetInt("globalPoints"));
+        }
+
+        [Fact]
+        public void FacebookSharePaysTenOnceNotTwice()
+        {
+            Host.Session s = Menu();
+            s.Execute("click LeaderBoardsButton");
+            s.Execute("click FacebookConnect");
+            Assert.Contains("FacebookInfo: You are logged to Facebook", s.Show());
+            s.Execute("click FacebookShare");
+            Assert.Equal(10, PlayerPrefs.GetInt("upgradeLevel_diamonds"));
+            s.Execute("click FacebookShare");
+            Assert.Equal(10, PlayerPrefs.GetInt("upgradeLevel_diamonds"));
+            Assert.Equal(2, FB.StandInFeeds.Count);
+        }
+
+        [Fact]
+        public void SummaryVideoDoublesTheRunsCoins()
+        {
+            Host.Session s = Menu();
+            EndRun(s, 60);
+            Assert.Equal(60, PlayerPrefs.GetInt("coins"));
+            Assert.Equal(new long[] { 6000 }, PlayGameServices.StandInScores.Values.Single());
+            s.Execute("click SummaryEarn");
+            Assert.Equal(120, PlayerPrefs.GetInt("coins"));
+            Assert.Contains("CoinsLabel: 120", s.Show());
+        }
+
+        [Fact]
+        public void RemoteSettingsServedLocallyChangeTheAdIntervalAndNoAnswerKeepsIt()
+        {
+            string prefs = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
+            string url = Host.Scene01.RemoteSettingsUrl;
+            int port = FreePort();
+            try
+            {
+                using (HttpListener server = new HttpListener())
+                {
+                    server.Prefixes.Add("http://127.0.0.1:" + port + "/");
+                    server.Start();
+                    server.GetContextAsync().ContinueWith(t =>
+                    {
+                        byte[] body = Encoding.UTF8.GetBytes("{\"defaults\":[{\"key\":\"summary_interestitial_inverval\",\"value\":\"7\"}]}");
+                        t.Result.Response.OutputStream.Write(body, 0, body.Length);
+                        t.Result.Response.Close();
+                    });
+                    Host.Scene01.RemoteSettingsUrl = "http://127.0.0.1:" + port + "/";
+                    Host.Session s = Menu(prefs);
+                    for (int i = 0; i < 100 && !ResourcesManager.ready; i++)
+                    {
+                        Thread.Sleep(20);
+                        s.Execute("wait 0.1");
+                    }
+                    Assert.Equal(7, ResourcesData.summaryInterestitialInverval.value);
+                    s.Quit();
+                }
+                Host.Session again = Menu(prefs);
+                Thread.Sleep(300);
+                again.Execute("wait 0.5");
+                Assert.False(ResourcesManager.ready);
+                Assert.Equal(7, ResourcesData.summaryInterestitialInverval.value);
+            }
+            finally
+            {
+                Host.Scene01.RemoteSettingsUrl = url;
+                File.Delete(prefs);
+            }
+        }
+
+        [Fact]
+        public void WithRemoveAdsNoInterstitialIsAskedFor()
+        {
+            Host.Session s = Menu();
+            ResourcesData.summaryInterestitialStart.value = 0;
+            ResourcesData.summaryInterestitialInverval.value = 1;
+            ResourcesData.summaryVideoAdsInterval.value = 100000;
+            EndRun(s, 0);
+            Assert.Equal(1, Supersonic.StandInInterstitialsShown);
+            GameSettings.REMOVE_ADS = true;
+            try
+            {
+                s.Execute("click SummaryBack");
+                EndRun(s, 0);
+                Assert.Equal(1, Supersonic.StandInInterstitialsShown);
+                Assert.Equal(0, AdMob.StandInRequests);
+            }
+            finally
+            {
+                GameSettings.REMOVE_ADS = false;
+            }
+        }
+
+        /// <summary>A first run that ends, with coins collected, by Escape during the tutorial: back to the menu's summary.</summary>
+        static void EndRun(Host.Session s, int coins)
+        {
+            s.Execute("click Play");
+            s.Execute("wait 1");
+            NGuiHud.Coins = coins;
+            s.Execute("key Escape");
+            s.Execute("wait 3");
+        }
+
+        static int FreePort()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+    }
+}
