@@ -1,6 +1,5 @@
-// The heroes' model as the run needs it: the bones the code looks up by name, the weapons in each
-// hand, and the Animator with the hero's animator controller (its states, transitions and the
-// animation events that strike and throw).
+// The heroes' animator controller: their states, the transitions their parameters take and the
+// animation events that strike and throw.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,27 +9,7 @@ namespace Host
     {
         static RuntimeAnimatorController _controller;
 
-        /// <summary>A hero model named name (a Viking rig: "Male" or another name for the female rig).</summary>
-        public static GameObject Build(string name, GameObject parent = null)
-        {
-            GameObject hero = Kit.Go(name, parent);
-            hero.AddComponent<Animator>().runtimeAnimatorController = Controller;
-            hero.AddComponent<AnimatorEvents>();
-            GameObject mesh = Kit.Go("Body", hero);
-            mesh.AddComponent<SkinnedMeshRenderer>();
-            GameObject spine = Kit.Go("Bip01 Spine2", hero);
-            Kit.Go("Bip01 Grenade", spine);
-            Kit.Go("Bip01 LLegAnkle", hero);
-            Kit.Go("Bip01 RLegAnkle", hero);
-            foreach (string hand in new[] { "Bip01 LeftHand", "Bip01 RightHand" })
-            {
-                GameObject weapons = Kit.Go("weapons", Kit.Go(hand, spine));
-                for (int i = 0; i < 12; i++) Kit.Go("Weapon" + i, weapons, i == 0);
-            }
-            return hero;
-        }
-
-        static RuntimeAnimatorController Controller
+        public static RuntimeAnimatorController Controller
         {
             get { return _controller ?? (_controller = MakeController()); }
         }

@@ -231,6 +231,7 @@ namespace Host
             Legacy<CharacterChangeButton>("CharacterNext3D", mcGo).type = ChangeDirection.Previous;
             Legacy<CharacterChangeButton>("CharacterPrev3D", mcGo).type = ChangeDirection.Next;
             Legacy<BuyRoboButton>("BuyRobo");
+            for (int level = 1; level <= 3; level++) Legacy<Play>("PlayLevel" + level).LevelIndex = level;
             MenuSwipeContent content = Kit.Go("SwipeContent", legacy).AddComponent<MenuSwipeContent>();
             content.transform.localPosition = Slot(slot++);
             content.gameObject.AddComponent<BoxCollider>();

@@ -8,7 +8,7 @@ namespace Host
     public static partial class Scene01
     {
         /// <summary>Physics layers of the run; the layers that must not meet are kept apart.</summary>
-        public const int PlayerLayer = 11, PartsLayer = 12, PickupLayer = 13, AttackLayer = 14, ObstacleLayer = 15, DetectorLayer = 16, DebrisLayer = 17, EnemyLayer = 25;
+        public const int PlayerLayer = 11, PartsLayer = 12, PickupLayer = 13, AttackLayer = 18, ObstacleLayer = 15, DetectorLayer = 16, DebrisLayer = 17, EnemyLayer = 25;
         const float LaneWidth = 1.85f;
 
         static void BuildRun(GameObject uiRoot, GameObject hudCamera)
@@ -111,7 +111,10 @@ namespace Host
             GameObject model = Kit.Go("Model", player);
             model.AddComponent<TweenScale>().enabled = false;
             character.Model = model;
-            character.chosenCharacter = Hero.Build("Male", model);
+            foreach (GameObject hero in CharacterPrefabs) hero.GetComponent<Animator>().runtimeAnimatorController = Hero.Controller;
+            character.chosenCharacter = (GameObject)UnityEngine.Object.Instantiate(CharacterPrefabs[0]);
+            character.chosenCharacter.name = CharacterPrefabs[0].name;
+            character.chosenCharacter.transform.parent = model.transform;
             attackSystem.AnimatorState = character.chosenCharacter.GetComponent<AnimatorEvents>();
 
             GameObject position = Kit.Go("CharacterPosition", player);

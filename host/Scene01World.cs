@@ -51,7 +51,7 @@ namespace Host
                 PrefabPowerUpBonus = PowerUp("PowerUpBonus", "BonusLevel"),
                 PrefabCollectAll = PowerUp("PowerUpMagnet", "CollectAllPowerUp"),
                 PrefabDoublePoints = PowerUp("PowerUpDoublePoints", "DoublePointsPowerUp"),
-                PrefabChallange = PowerUp("ChallengePart", "Challenge"),
+                PrefabChallange = PowerUp("ChallengePart", "Challenge", true),
                 PrefabMysteryBox = PowerUp("MysteryBox", "MysteryBox"),
                 PrefabTower = PowerUp("Tower", "Tower")
             };
@@ -97,13 +97,15 @@ namespace Host
         }
 
         /// <summary>A power-up: its trigger carries the name the player's collision answers to.</summary>
-        static GameObject PowerUp(string name, string trigger)
+        static GameObject PowerUp(string name, string trigger, bool collectable = false)
         {
             return Kit.Prefab(name, go =>
             {
                 GameObject t = Kit.Go(trigger, go);
                 t.transform.localPosition = new Vector3(0, 0.5f, 0);
                 Pickup(t);
+                // A challenge piece shows its picture in the daily challenge once collected.
+                if (collectable) t.AddComponent<Collectable>().displayObject = t.transform;
             });
         }
     }

@@ -88,6 +88,11 @@ public class TalvemexInputManager : MonoBehaviour
 	{		
 		
 		
+		// On Android, the Escape key is the back button.
+		if ( Application.platform == RuntimePlatform.Android ){
+    if ( Input.GetKey (KeyCode.Escape))
+        Application.Quit();
+}
 		
 		//handle mouse or touch first
 		foreach (Touch touch in Input.touches) 

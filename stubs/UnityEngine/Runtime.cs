@@ -55,7 +55,7 @@ namespace UnityEngine
         public static bool isLoadingLevel { get { return EngineHost._loads.Count > 0; } }
         public static bool isPlaying { get { return true; } }
         public static bool isEditor { get { return false; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static int targetFrameRate { get; set; }
         public static bool runInBackground { get; set; }
         public static string persistentDataPath { get { return Path.GetTempPath(); } }

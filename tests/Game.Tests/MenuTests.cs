@@ -18,7 +18,8 @@ namespace Game.Tests
         static Session Menu(Action prefs = null)
         {
             Session s = new Session(null, TextWriter.Null);
-            if (prefs != null) prefs();
+            // A saved profile: the legacy Play resets one that never saved (Level1unLocked 0).
+            if (prefs != null) { PlayerPrefs.SetInt("Level1unLocked", 1); prefs(); }
             s.Start();
             s.Execute("click Skip");
             s.Execute("wait 1");
@@ -98,7 +99,7 @@ namespace Game.Tests
             IAP.StandInGrant(ShopController.Instance.GetProductId(ShopController.ShopProductsEnum.doubleCoins));
             foreach (string c in new[] { "click ShopButton", "click DiamondsTab", "click StoreDoubleCoins" }) s.Execute(c);
             Assert.Equal(1, PlayerPrefs.GetInt("doubleCoins"));
-            Menu();
+            Menu(() => { });
             Assert.Equal(1, PlayerPrefs.GetInt("doubleCoins"));
         }
 

@@ -24,7 +24,8 @@ namespace Game.Tests
         static Session Menu(string file = null, Action prefs = null)
         {
             Session s = new Session(file, TextWriter.Null);
-            if (prefs != null) prefs();
+            // A saved profile: the legacy Play resets one that never saved (Level1unLocked 0).
+            if (prefs != null) { PlayerPrefs.SetInt("Level1unLocked", 1); prefs(); }
             s.Start();
             s.Execute("click Skip");
             s.Execute("wait 1");
