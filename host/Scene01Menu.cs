@@ -298,7 +298,9 @@ namespace Host
             {
                 if (Camera.main == null) return;
                 Transform camera = Camera.main.transform;
-                transform.position = camera.position + camera.forward * 10f;
+                // The board belongs to the menu: during a run it stands out of the way.
+                bool menu = GameManager.Instance.State == GameManager.EGameState.MainMenu;
+                transform.position = menu ? camera.position + camera.forward * 10f : Vector3.one * -10000f;
                 transform.rotation = camera.rotation;
             }
         }

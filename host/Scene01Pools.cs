@@ -10,7 +10,6 @@ namespace Host
         static void BuildPools()
         {
             List<ObjectCache> caches = new List<ObjectCache>();
-            GameObject pool = Kit.Go("Pool");
 
             // Enemies: type 0 main, 1 chop, 2 double chop, 3 spin, 4 explode, 5 mage; name, type, hearts.
             foreach (object[] e in new[]
@@ -21,42 +20,44 @@ namespace Host
                 new object[] { "Skeleton_Demon_A", 3, 2 }
             })
             {
-                caches.Add(Cache((string)e[0], Enemy((string)e[0], (int)e[1], (int)e[2]), 2, pool));
+                caches.Add(Cache((string)e[0], Enemy((string)e[0], (int)e[1], (int)e[2]), 2));
             }
 
             caches.Add(Cache("CoinSpawner", Kit.Prefab("Item(Clone)", go =>
             {
                 Coin(go);
                 go.AddComponent<CoinDropController>();
-            }), 3, pool));
+            }), 3));
             caches.Add(Cache("CoinWave", Kit.Prefab("CoinWave", go =>
             {
                 for (int i = 0; i < 5; i++) Coin(Kit.Go("Item(Clone)", go)).transform.localPosition = new Vector3(0, 0.5f, i * 2f);
                 go.AddComponent<CollectableWaveController>();
-            }), 2, pool));
+            }), 2));
 
             foreach (string name in new[] { "Gunpowder", "GunpowderMax", "Fence", "Palisade" })
-                caches.Add(Cache(name, Obstacle(name, false), 2, pool));
+                caches.Add(Cache(name, Obstacle(name, false), 2));
 
             caches.Add(Cache("ThrowAxe", Kit.Prefab("ThrowAxe", go =>
             {
+                go.layer = ProjectileLayer;
                 go.AddComponent<Rigidbody>().useGravity = false;
                 go.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.4f, 0.4f);
                 go.AddComponent<ThrowingAxeController>();
-            }), 3, pool));
+            }), 3));
             caches.Add(Cache("Rocket", Kit.Prefab("Rocket1_good", go =>
             {
-                go.AddComponent<Rigidbody>().useGravity = false;
+                go.layer = ProjectileLayer;
+                go.AddComponent<Rigidbody>();
                 go.AddComponent<SphereCollider>().radius = 0.4f;
                 go.AddComponent<RocketBehaviour>();
-            }), 3, pool));
+            }), 3));
             caches.Add(Cache("MageBall", Kit.Prefab("MageBall", go =>
             {
                 go.tag = "Bullet";
                 go.AddComponent<Rigidbody>().isKinematic = true;
                 go.AddComponent<SphereCollider>().radius = 0.3f;
                 go.AddComponent<MageBallController>();
-            }), 2, pool));
+            }), 2));
 
             // The pickups CachedCollectable draws, each named as the player's collision expects.
             foreach (object[] p in new[]
@@ -74,19 +75,20 @@ namespace Host
                 {
                     Pickup(go);
                     go.AddComponent<CachedCollectable>().CacheType = (CachedCollectable.ECollectableCache)p[2];
-                }), 2, pool));
+                }), 2));
             }
             Manager<ObjectManager>().Caches = caches.ToArray();
 
             List<ObjectCache> effects = new List<ObjectCache>();
             foreach (string name in new[] { "RocketExplosion", "SkeletonsCrush" })
-                effects.Add(Cache(name, Kit.Prefab(name, go => go.AddComponent<ParticleSystem>().duration = 1f), 2, pool));
+                effects.Add(Cache(name, Kit.Prefab(name, go => go.AddComponent<ParticleSystem>().duration = 1f), 2));
             Manager<ParticleManager>().ParticleCaches = effects.ToArray();
         }
 
-        static ObjectCache Cache(string name, GameObject prefab, int size, GameObject parent)
+        /// <summary>A pool whose instances stand at the scene's root (the enemies' own checks look at their root).</summary>
+        static ObjectCache Cache(string name, GameObject prefab, int size)
         {
-            return new ObjectCache { NameId = name, Prefab = prefab, InitialSize = size, Parent = parent.transform };
+            return new ObjectCache { NameId = name, Prefab = prefab, InitialSize = size };
         }
 
         /// <summary>A coin: a trigger with its spin animation.</summary>

@@ -8,7 +8,7 @@ namespace Host
     public static partial class Scene01
     {
         /// <summary>Physics layers of the run; the layers that must not meet are kept apart.</summary>
-        public const int PlayerLayer = 11, PartsLayer = 12, PickupLayer = 13, AttackLayer = 18, ObstacleLayer = 15, DetectorLayer = 16, DebrisLayer = 17, EnemyLayer = 25;
+        public const int PlayerLayer = 11, PartsLayer = 12, PickupLayer = 13, AttackLayer = 18, ObstacleLayer = 15, DetectorLayer = 16, DebrisLayer = 17, ProjectileLayer = 19, EnemyLayer = 25;
         const float LaneWidth = 1.85f;
 
         static void BuildRun(GameObject uiRoot, GameObject hudCamera)
@@ -19,7 +19,9 @@ namespace Host
                 new[] { PartsLayer, PlayerLayer }, new[] { AttackLayer, PickupLayer }, new[] { AttackLayer, PlayerLayer },
                 new[] { DetectorLayer, ObstacleLayer }, new[] { DetectorLayer, PickupLayer }, new[] { DetectorLayer, PartsLayer },
                 new[] { DetectorLayer, PlayerLayer }, new[] { DetectorLayer, AttackLayer }, new[] { DebrisLayer, PartsLayer },
-                new[] { DebrisLayer, PlayerLayer }, new[] { DebrisLayer, AttackLayer }, new[] { DebrisLayer, DetectorLayer }
+                new[] { DebrisLayer, PlayerLayer }, new[] { DebrisLayer, AttackLayer }, new[] { DebrisLayer, DetectorLayer },
+                new[] { ProjectileLayer, PlayerLayer }, new[] { ProjectileLayer, PartsLayer }, new[] { ProjectileLayer, AttackLayer },
+                new[] { ProjectileLayer, DetectorLayer }, new[] { ProjectileLayer, PickupLayer }, new[] { ProjectileLayer, ProjectileLayer }
             })
             {
                 Physics.IgnoreLayerCollision(pair[0], pair[1]);
@@ -152,6 +154,7 @@ namespace Host
             // The magnet pulls the coins around the player while it runs.
             GameObject magnet = Kit.Go("Magnet", player, false);
             magnet.layer = PlayerLayer;
+            magnet.AddComponent<Rigidbody>().isKinematic = true;
             SphereCollider pull = magnet.AddComponent<SphereCollider>();
             pull.isTrigger = true;
             pull.radius = 5f;

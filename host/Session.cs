@@ -69,7 +69,9 @@ namespace Host
 
         public void Quit()
         {
-            if (!Ended) Application.Quit();
+            if (Ended) return;
+            Application.Quit();
+            EngineHost.Frame(EngineHost.FrameTime);
         }
 
         public string Execute(string line)
@@ -95,7 +97,7 @@ namespace Host
                     return "";
                 case "show": return Show();
                 case "quit":
-                    Application.Quit();
+                    Quit();
                     return "bye";
                 default: return "unknown command: " + command;
             }

@@ -125,6 +125,7 @@ namespace UnityEngine
             RunCoroutines(typeof(WaitForEndOfFrame));
             EndOfFrame();
             Input.EndFrame();
+            if (QuitRequested) Shutdown();
         }
 
         /// <summary>Start runs before a script's first FixedUpdate or Update.</summary>
@@ -142,6 +143,14 @@ namespace UnityEngine
         static MonoBehaviour[] Live()
         {
             return _behaviours.Where(mb => !mb._destroyed && mb._enabled && mb._gameObject.activeInHierarchy).ToArray();
+        }
+
+        /// <summary>The application ends: every object is destroyed, as Unity does on quitting, and the prefs are written.</summary>
+        static void Shutdown()
+        {
+            foreach (GameObject go in _objects.ToArray())
+                if (!go._destroyed && go.transform.parent == null) DestroyNow(go);
+            PlayerPrefs.Save();
         }
 
         static void EndOfFrame()

@@ -31,6 +31,13 @@ namespace UnityEngine
         {
             get
             {
+                SphereCollider sphere = this as SphereCollider;
+                if (sphere != null)
+                {
+                    Vector3 s = transform.lossyScale;
+                    float r = sphere.radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
+                    return new Bounds(transform.TransformPoint(sphere.center), Vector3.one * r * 2f);
+                }
                 Bounds local = LocalBox;
                 Vector3 e = local.extents;
                 Bounds b = new Bounds(transform.TransformPoint(local.center), Vector3.zero);

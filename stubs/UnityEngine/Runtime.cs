@@ -84,7 +84,6 @@ namespace UnityEngine
         public static void Quit()
         {
             foreach (MonoBehaviour mb in Object.FindObjectsOfType<MonoBehaviour>()) EngineHost.Call(mb, "OnApplicationQuit", null, false);
-            PlayerPrefs.Save();
             EngineHost.QuitRequested = true;
         }
         internal static void Reset() { _loadedLevel = -1; _loadedLevelName = ""; }
