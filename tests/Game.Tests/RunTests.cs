@@ -16,9 +16,13 @@ namespace Game.Tests
         {
             IAP.StandInReset();
             Session s = new Session(null, TextWriter.Null);
-            if (tutorialDone) PlayerPrefs.SetInt("Tutorial", 1);
-            // A saved profile: the legacy Play resets one that never saved (Level1unLocked 0).
-            if (prefs != null) { PlayerPrefs.SetInt("Level1unLocked", 1); prefs(); }
+            // A profile past its first run (the legacy Play resets one that never saved).
+            if (tutorialDone)
+            {
+                PlayerPrefs.SetInt("Tutorial", 1);
+                PlayerPrefs.SetInt("Level1unLocked", 1);
+            }
+            if (prefs != null) prefs();
             WorldManager.Random = new System.Random(seed);
             s.Start();
             s.Execute("click Skip");
@@ -97,6 +101,86 @@ namespace Game.Tests
             float distance = PlayerMove.Instance.TotalDistance;
             s.Execute("wait 3");
             Assert.True(PlayerMove.Instance.TotalDistance > distance);
+        }
+
+        /// <summary>Every coin group of the nodes laid from now on gives up a coin to the power-up asked for.</summary>
+        static void PowerUpsOf(float lifeBound, float bonusBound, float doubleBound, float magnetBound)
+        {
+            PowerUps p = WorldManager.Instance.PowerUpManager;
+            p.Probability = 1f;
+            p.LifeSpawnProbability = lifeBound;
+            p.BonusLevelSpawnProbability = bonusBound;
+            p.DoublePointsSpawnProbability = doubleBound;
+            p.CollectAllSpawnProbability = magnetBound;
+        }
+
+        [Fact]
+        public void AMagnetPullsACoinFromAnotherLane()
+        {
+            Session s = Run();
+            s.Execute("wait 1");
+            s.Execute("swipe left");
+            PowerUpsOf(0, 0, 0, 1);
+            WaitUntil(s, () => CharacterManager.Instance.Magnet.activeSelf, 60);
+            Transform player = PlayerMove.Instance.transform;
+            Func<Collectable> farCoin = () => UnityEngine.Object.FindObjectsOfType<Collectable>().FirstOrDefault(c => c.name == "Item(Clone)"
+                && c.collider.enabled && Mathf.Abs(c.transform.position.x - player.position.x) > 3f && c.transform.position.z > player.position.z);
+            WaitUntil(s, () => farCoin() != null, 10);
+            Collectable coin = farCoin();
+            WaitUntil(s, () => !coin.collider.enabled, 10);
+            Assert.Equal(0, SplineMove.Instance.currentSpline);
+        }
+
+        [Fact]
+        public void ARocketFromTheHudDestroysAnEnemyAheadAndSpendsARocket()
+        {
+            Session s = Run();
+            s.Execute("wait 1");
+            s.Execute("swipe left");
+            Transform player = PlayerMove.Instance.transform;
+            Func<StairDismount> ahead = () => UnityEngine.Object.FindObjectsOfType<StairDismount>().FirstOrDefault(e => e.IsAlive
+                && e.transform.position.z > player.position.z && e.transform.position.z < player.position.z + 20f);
+            WaitUntil(s, () => ahead() != null, 60);
+            StairDismount enemy = ahead();
+            int rockets = UserData.RocketsCount;
+            s.Execute("click RocketsButton");
+            s.Execute("wait 2");
+            Assert.Equal(rockets - 1, UserData.RocketsCount);
+            Assert.Equal(0, enemy.GetComponent<EnemyBaseController>().HitPoints);
+        }
+
+        [Fact]
+        public void TheBonusLevelStartsAndEndsAfterItsTime()
+        {
+            Session s = Run();
+            s.Execute("wait 1");
+            s.Execute("swipe left");
+            PowerUpsOf(0, 1, 1, 1);
+            WaitUntil(s, () => GameManager.IsBonusLevel, 60);
+            Assert.True(WorldManager.Instance.BonusLevelEnabled);
+            s.Execute("wait " + (GameManager.Instance.BonusLevelTime - 1f));
+            Assert.True(GameManager.IsBonusLevel);
+            s.Execute("wait 3");
+            Assert.False(GameManager.IsBonusLevel);
+            Assert.False(WorldManager.Instance.BonusLevelEnabled);
+        }
+
+        [Fact]
+        public void TheTutorialWaitsForItsSwipeAndThenGoesOn()
+        {
+            Session s = Run(tutorialDone: false);
+            s.Execute("wait 1");
+            Assert.Contains("Welcome to this tutorial", s.Show());
+            s.Execute("tap");
+            WaitUntil(s, () => s.Show().Contains("Swipe Left To Attack On Your Left"), 20);
+            s.Execute("wait 3");
+            Assert.Equal(0, TutorialController.Instance.ActivePart);
+            Assert.Equal(0f, Time.timeScale);
+            s.Execute("swipe left");
+            s.Execute("wait 1");
+            Assert.Equal(1, TutorialController.Instance.ActivePart);
+            Assert.Equal(0, NGuiHud.Score);
+            Assert.Equal(0, PlayerPrefs.GetInt("Tutorial"));
         }
     }
 }
