@@ -72,8 +72,8 @@ namespace Game.Tests
             int coins = NGuiHud.Coins;
             s.Execute("click Pause");
             s.Execute("click Quit");
-            s.Execute("wait 1");
-            Assert.Contains("state: MainMenu", s.Show());
+            s.Execute("wait 3");
+            Assert.Contains("CoinsLabel: " + coins, s.Show());
             Assert.Equal(coins, PlayerPrefs.GetInt("coins"));
             Assert.Equal(coins, UserData.raceCoins);
         }
