@@ -122,6 +122,24 @@ namespace Host
             return null;
         }
 
+        /// <summary>
+        /// Holds a board of legacy 3D buttons Distance before the main camera while the menu is up,
+        /// where TalvemexInputManager's raycast finds them; during a run it stands out of the way.
+        /// </summary>
+        public class FrontOfCamera : MonoBehaviour
+        {
+            public float Distance = 2f;
+
+            void LateUpdate()
+            {
+                Camera camera = Camera.main;
+                if (camera == null) return;
+                bool menu = GameManager.Instance.State == GameManager.EGameState.MainMenu;
+                transform.position = menu ? camera.transform.position + camera.transform.forward * Distance : Vector3.one * -10000f;
+                transform.rotation = camera.transform.rotation;
+            }
+        }
+
         static bool IsSingleton(Type type)
         {
             for (Type t = type; t != null; t = t.BaseType)

@@ -114,7 +114,7 @@ namespace Host
 
             // The legacy 3D buttons stay in front of the main camera, where its raycast finds them.
             GameObject legacy = Kit.Go("LegacyMenu", menu);
-            legacy.AddComponent<BeforeMainCamera>();
+            legacy.AddComponent<Kit.FrontOfCamera>().Distance = 10f;
             legacy.AddComponent<TalvemexInputManager>();
             GameObject mcGo = Kit.Go("MenuCharacters", legacy);
             MenuCharacters mc = mcGo.AddComponent<MenuCharacters>();
@@ -292,19 +292,6 @@ namespace Host
         }
 
         /// <summary>Keeps its object 10 units before the main camera, facing the same way, wherever it moves.</summary>
-        class BeforeMainCamera : MonoBehaviour
-        {
-            void LateUpdate()
-            {
-                if (Camera.main == null) return;
-                Transform camera = Camera.main.transform;
-                // The board belongs to the menu: during a run it stands out of the way.
-                bool menu = GameManager.Instance.State == GameManager.EGameState.MainMenu;
-                transform.position = menu ? camera.position + camera.forward * 10f : Vector3.one * -10000f;
-                transform.rotation = camera.rotation;
-            }
-        }
-
         /// <summary>NGUI buttons "Name:Method" calling target's methods.</summary>
         static void WireButtons(GameObject parent, MonoBehaviour target, params string[] wiring)
         {

@@ -30,7 +30,7 @@ namespace Host
 
             // The settings' legacy 3D buttons, reached by TalvemexInputManager's raycast.
             GameObject legacy = Kit.Go("SettingsButtons3D", settings);
-            legacy.AddComponent<InFrontOfCamera>();
+            legacy.AddComponent<Kit.FrontOfCamera>();
             deviceSelector device = (deviceSelector)Legacy("DeviceHud", legacy, typeof(deviceSelector), -0.5f, 0.8f);
             device.marker = Kit.Go("DeviceMarker", legacy);
             device.deviceType = EDeviceMode.EDM_HUD;
@@ -97,7 +97,7 @@ namespace Host
             Kit.Child<OpenAchievements>("GooglePlayAchievements", boards).gameObject.AddComponent<BoxCollider>();
 
             GameObject shares = Kit.Go("ShareButtons3D", menu.MorePanel);
-            shares.AddComponent<InFrontOfCamera>();
+            shares.AddComponent<Kit.FrontOfCamera>();
             Legacy("FacebookShareWeb", shares, typeof(fbShare), -0.5f, -0.4f);
             Legacy("TwitterShare", shares, typeof(twitterShare), 0f, -0.4f);
             Legacy("TweeterShare", shares, typeof(GameManager).Assembly.GetType("TweeterShare"), 0.5f, -0.4f);
@@ -138,18 +138,6 @@ namespace Host
             go.transform.localPosition = new Vector3(x, y, 0f);
             go.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 0.05f);
             return go.AddComponent(type);
-        }
-
-        /// <summary>Holds a board of legacy 3D buttons before the main camera, wherever it moves.</summary>
-        class InFrontOfCamera : MonoBehaviour
-        {
-            void LateUpdate()
-            {
-                Camera camera = Camera.main;
-                if (camera == null) return;
-                transform.position = camera.transform.position + camera.transform.forward * 2f;
-                transform.rotation = camera.transform.rotation;
-            }
         }
     }
 }

@@ -229,9 +229,6 @@ namespace UnityEngine
         }
         internal static IEnumerable<Collider> Colliders() { return _colliders.Where(c => !c._destroyed && c._enabled && c._gameObject.activeInHierarchy).ToArray(); }
 
-        internal static void Activate(GameObject go) { Refresh(go); }
-        internal static void Deactivate(GameObject go) { }
-        internal static void DeactivateChanged(GameObject go) { Refresh(go); }
         internal static void EnabledChanged(Behaviour b) { if (b is MonoBehaviour) RefreshOne((MonoBehaviour)b); }
 
         /// <summary>Brings every script under go in line with its object's state: Awake, OnEnable, OnDisable.</summary>

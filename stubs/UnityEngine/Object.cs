@@ -116,10 +116,8 @@ namespace UnityEngine
         {
             if (_activeSelf == value) return;
             bool was = activeInHierarchy;
-            if (!value && was) EngineHost.Deactivate(this);
             _activeSelf = value;
-            if (value && activeInHierarchy) EngineHost.Activate(this);
-            else if (!value && was) EngineHost.DeactivateChanged(this);
+            if (activeInHierarchy != was) EngineHost.Refresh(this);
         }
 
         public Component AddComponent(Type type)

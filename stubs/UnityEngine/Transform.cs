@@ -57,8 +57,7 @@ namespace UnityEngine
                 _localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
             }
             bool isActive = gameObject.activeInHierarchy;
-            if (wasActive && !isActive) EngineHost.DeactivateChanged(gameObject);
-            if (!wasActive && isActive) EngineHost.Activate(gameObject);
+            if (wasActive != isActive) EngineHost.Refresh(gameObject);
         }
         static float Div(float a, float b) { return Mathf.Abs(b) < 1E-9f ? a : a / b; }
 
