@@ -37,12 +37,15 @@ public class UIGrid : MonoBehaviour
     }
 
     /// <summary>The children laid out, in their order.</summary>
-    public List<Transform> GetChildList()
+    public List<Transform> GetChildList() { return Children(transform, hideInactive, sorting == Sorting.Alphabetic); }
+
+    /// <summary>The children a grid or table lays out: active ones only if asked, by name if sorted.</summary>
+    internal static List<Transform> Children(Transform parent, bool hideInactive, bool sorted)
     {
         List<Transform> list = new List<Transform>();
-        foreach (Transform t in transform)
+        foreach (Transform t in parent)
             if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
-        if (sorting == Sorting.Alphabetic) list = list.OrderBy(t => t.name, System.StringComparer.Ordinal).ToList();
+        if (sorted) list = list.OrderBy(t => t.name, System.StringComparer.Ordinal).ToList();
         return list;
     }
 
@@ -66,31 +69,14 @@ public class UITable : MonoBehaviour
     public Vector2 padding = Vector2.zero;
     public bool sorted;
     public bool hideInactive = true;
-    public bool repositionNow;
 
     void Start() { Reposition(); }
-
-    void Update()
-    {
-        if (!repositionNow) return;
-        repositionNow = false;
-        Reposition();
-    }
-
-    public List<Transform> GetChildList()
-    {
-        List<Transform> list = new List<Transform>();
-        foreach (Transform t in transform)
-            if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
-        if (sorted) list = list.OrderBy(t => t.name, System.StringComparer.Ordinal).ToList();
-        return list;
-    }
 
     public void Reposition()
     {
         float x = 0f, y = 0f, rowHeight = 0f;
         int col = 0;
-        foreach (Transform t in GetChildList())
+        foreach (Transform t in UIGrid.Children(transform, hideInactive, sorted))
         {
             UIWidget w = t.GetComponentInChildren<UIWidget>();
             float width = (w != null ? w.width : 0f) + padding.x * 2f;
