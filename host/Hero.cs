@@ -28,11 +28,11 @@ namespace Host
             // Strikes: the swing's phases (1 perfect, 2 hit, 3 back, 0 done) reach AnimatorEvents.
             foreach (string strike in new[] { "Roll", "AttackLeft", "AttackRight" })
             {
-                RuntimeAnimatorController.State s = new RuntimeAnimatorController.State { Name = strike, Tag = strike == "Roll" ? "Roll" : "Attack", Length = 0.5f, Exit = "Run" };
+                RuntimeAnimatorController.State s = new RuntimeAnimatorController.State { Name = strike, Tag = strike == "Roll" ? "Roll" : "Attack", Length = 0.85f, Exit = "Run" };
                 s.Events.Add(new RuntimeAnimatorController.Event { Time = 0f, Function = "OnAttackPhase", Parameter = 1 });
-                s.Events.Add(new RuntimeAnimatorController.Event { Time = 0.1f, Function = "OnAttackPhase", Parameter = 2 });
-                s.Events.Add(new RuntimeAnimatorController.Event { Time = 0.3f, Function = "OnAttackPhase", Parameter = 3 });
-                s.Events.Add(new RuntimeAnimatorController.Event { Time = 0.45f, Function = "OnAttackPhase", Parameter = 0 });
+                s.Events.Add(new RuntimeAnimatorController.Event { Time = 0.15f, Function = "OnAttackPhase", Parameter = 2 });
+                s.Events.Add(new RuntimeAnimatorController.Event { Time = 0.7f, Function = "OnAttackPhase", Parameter = 3 });
+                s.Events.Add(new RuntimeAnimatorController.Event { Time = 0.8f, Function = "OnAttackPhase", Parameter = 0 });
                 c.States.Add(s);
             }
             // Throws: the axe (0) or the grenade (1) leaves the hand partway through.

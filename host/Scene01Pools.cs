@@ -14,7 +14,7 @@ namespace Host
             // Enemies: type 0 main, 1 chop, 2 double chop, 3 spin, 4 explode, 5 mage; name, type, hearts.
             foreach (object[] e in new[]
             {
-                new object[] { "Skeleton_SwordsMan", 1, 1 }, new object[] { "Skeleton_Archer", 4, 1 },
+                new object[] { "Skeleton_SwordsMan", 1, 2 }, new object[] { "Skeleton_Archer", 4, 1 },
                 new object[] { "Skeleton_Mage", 5, 1 }, new object[] { "Skeleton_Grunt_A", 0, 1 },
                 new object[] { "Skeleton_Grunt_B", 0, 1 }, new object[] { "Skeleton_King", 2, 3 },
                 new object[] { "Skeleton_Demon_A", 3, 2 }
@@ -35,7 +35,7 @@ namespace Host
             }), 2));
 
             foreach (string name in new[] { "Gunpowder", "GunpowderMax", "Fence", "Palisade" })
-                caches.Add(Cache(name, Obstacle(name, false), 2));
+                caches.Add(Cache(name, Obstacle(name), 2));
 
             caches.Add(Cache("ThrowAxe", Kit.Prefab("ThrowAxe", go =>
             {
@@ -113,8 +113,8 @@ namespace Host
             go.AddComponent<MeshRenderer>();
         }
 
-        /// <summary>An obstacle that breaks into pieces; placed ones stand always, spawned ones half the time.</summary>
-        static GameObject Obstacle(string name, bool alwaysStanding)
+        /// <summary>An obstacle that breaks into pieces; it stands half the time it is spawned.</summary>
+        static GameObject Obstacle(string name)
         {
             return Kit.Prefab(name, go =>
             {
@@ -125,7 +125,6 @@ namespace Host
                 box.center = new Vector3(0, 0.6f, 0);
                 box.size = new Vector3(1.2f, 1.2f, 0.4f);
                 DestructableObject destructable = go.AddComponent<DestructableObject>();
-                destructable.DontRandomize = alwaysStanding;
                 destructable.usedColliders = EColliders.BOX_C;
                 destructable.primaryObject = Kit.Go("Whole", go);
                 destructable.destructiveObject = Kit.Go("Pieces", go);
@@ -150,6 +149,7 @@ namespace Host
                 CapsuleCollider body = go.AddComponent<CapsuleCollider>();
                 body.center = new Vector3(0, 0.9f, 0);
                 body.height = 1.8f;
+                body.radius = 0.3f;
                 StairDismount dismount = go.AddComponent<StairDismount>();
                 dismount.CacheName = name;
                 dismount.EnemyType = type;

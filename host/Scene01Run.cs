@@ -66,7 +66,9 @@ namespace Host
             player.AddComponent<CharacterSkills>();
             CharacterManager character = player.AddComponent<CharacterManager>();
             PlayerMove move = player.AddComponent<PlayerMove>();
-            // Gravity as a jump leaves it: the upward force used up in jumpTime.
+            // A jump rises 3 m (jumpForce * jumpTime / 2), the top of the jetpack's heights; gravity as
+            // a jump leaves it: the upward force used up in jumpTime.
+            move.jumpForce = 15f;
             move.gravityDamping = -move.jumpForce / move.jumpTime;
 
             // The lane colliders that tell a hit from the front or the sides.
@@ -93,10 +95,10 @@ namespace Host
 
             GameObject attack = Kit.Go("AttackZone", player);
             attack.layer = AttackLayer;
-            attack.transform.localPosition = new Vector3(0, 0.85f, 0.6f);
+            attack.transform.localPosition = new Vector3(0, 0.85f, 0.3f);
             SphereCollider reach = attack.AddComponent<SphereCollider>();
             reach.isTrigger = true;
-            reach.radius = 0.8f;
+            reach.radius = 0.5f;
             PlayerAttack attackSystem = attack.AddComponent<PlayerAttack>();
             character.AttackSystem = attackSystem;
             GameObject detector = Kit.Go("TargetDetector", player);

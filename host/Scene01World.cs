@@ -22,10 +22,7 @@ namespace Host
                 }),
                 Prototype("Barrier", PrefabPrototype.ESegmentType.Forward, go =>
                 {
-                    GameObject fence = (GameObject)Object.Instantiate(Obstacle("Fence", true));
-                    fence.name = "Fence";
-                    fence.transform.parent = go.transform;
-                    fence.transform.localPosition = new Vector3(0, 0, 30f);
+                    for (int lane = 0; lane < 3; lane++) Spawn(go, lane, 30f).EnemySpawnPoint = false;
                     CoinRow(go, 2, 20f);
                 }),
                 Prototype("Bonus", PrefabPrototype.ESegmentType.Bonus, go =>
@@ -41,7 +38,7 @@ namespace Host
             world.Worlds = new[]
             {
                 new SegmentWorld { Name = "Run", WorldType = WorldManager.EWorldType.Standard, WorldStart = true, WorldProbability = 0.9f,
-                    MinimumSegmentsInRow = 4, StartSegment = 0, EndSegment = 1, SegmentList = new[] { 1, 2 } },
+                    MinimumSegmentsInRow = 8, StartSegment = 0, EndSegment = 1, SegmentList = new[] { 1, 2 } },
                 new SegmentWorld { Name = "Boss", WorldType = WorldManager.EWorldType.BossBattle, Endless = true, WorldProbability = 0.1f,
                     MinimumSegmentsInRow = 2, StartSegment = 4, EndSegment = 1, SegmentList = new[] { 1 } }
             };
@@ -87,13 +84,13 @@ namespace Host
             row.AddComponent<CollectableGroup>();
         }
 
-        static void Spawn(GameObject segment, int lane, float z)
+        static SpawnPoint Spawn(GameObject segment, int lane, float z)
         {
             GameObject point = Kit.Go("SpawnPoint", segment);
             point.tag = "SpawnPoint";
             point.transform.localPosition = new Vector3((lane - 1) * LaneWidth, 0, z);
             point.transform.localRotation = Quaternion.Euler(0, 180, 0);
-            point.AddComponent<SpawnPoint>();
+            return point.AddComponent<SpawnPoint>();
         }
 
         /// <summary>A power-up: its trigger carries the name the player's collision answers to.</summary>

@@ -18,12 +18,15 @@ public class CharacterController : SingletonBehaviour<CharacterController>
 
 	private TouchManager.SwipeDirection _lastSwipe = TouchManager.SwipeDirection.None;
 
+	private bool _tapDone;
+
 	/// <summary>
 	/// Reported on every frame of a touch with the swipe it started, so a swipe acts once, when it
 	/// is first recognised.
 	/// </summary>
 	public void OnSwipe(TouchManager.SwipeDirection direction)
 	{
+		_tapDone = false;
 		if (direction == _lastSwipe)
 			return;
 
@@ -54,11 +57,17 @@ public class CharacterController : SingletonBehaviour<CharacterController>
 	}
 
 	/// <summary>
-	/// A tap throws an axe.
+	/// A tap throws an axe. It is reported on every frame while the lifted finger waits for a
+	/// second tap, so it acts once, on the first.
 	/// </summary>
 	public void OnDoubleTap()
 	{
 		_lastSwipe = TouchManager.SwipeDirection.None;
+
+		if (_tapDone)
+			return;
+
+		_tapDone = true;
 
 		if (!IsRunning)
 			return;

@@ -391,15 +391,17 @@ namespace UnityEngine
             dt *= speed;
             if (_next != null)
             {
+                // The state being entered plays during the cross-fade, its events with it.
+                RuntimeAnimatorController.State next = _next;
+                float from = _transitionTime;
                 _transitionTime += dt;
-                if (_transitionTime >= _transition.Duration) Enter(_next);
+                Fire(next, from, _transitionTime, () => _next == next);
+                if (_next == next && _transitionTime >= _transition.Duration) { Enter(next); _stateTime = _transitionTime; }
                 return;
             }
             float before = _stateTime;
             _stateTime += dt;
-            foreach (RuntimeAnimatorController.Event e in current.Events.ToArray())
-                if (e.Time >= before && e.Time < _stateTime && _state == current)
-                    gameObject.SendMessage(e.Function, e.Parameter, SendMessageOptions.DontRequireReceiver);
+            Fire(current, before, _stateTime, () => _state == current && _next == null);
             if (_state != current) return;
             foreach (RuntimeAnimatorController.Transition t in runtimeAnimatorController.Transitions)
             {
@@ -410,6 +412,12 @@ namespace UnityEngine
             if (current.Loop) { if (current.Length > 0f && _stateTime >= current.Length) _stateTime -= current.Length; }
             else if (current.Exit != null && _stateTime >= current.Length)
                 Begin(new RuntimeAnimatorController.Transition { From = current.Name, To = current.Exit });
+        }
+        void Fire(RuntimeAnimatorController.State s, float from, float to, Func<bool> playing)
+        {
+            foreach (RuntimeAnimatorController.Event e in s.Events.ToArray())
+                if (e.Time >= from && e.Time < to && playing())
+                    gameObject.SendMessage(e.Function, e.Parameter, SendMessageOptions.DontRequireReceiver);
         }
         void Begin(RuntimeAnimatorController.Transition t)
         {

@@ -166,13 +166,14 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheTutorialWaitsForItsSwipeAndThenGoesOn()
+        public void TheTutorialWaitsForItsSwipesAndTapsToItsEndAndThenRunsCount()
         {
             Session s = Run(tutorialDone: false);
             s.Execute("wait 1");
             Assert.Contains("Welcome to this tutorial", s.Show());
             s.Execute("tap");
             WaitUntil(s, () => s.Show().Contains("Swipe Left To Attack On Your Left"), 20);
+            s.Execute("swipe right");
             s.Execute("wait 3");
             Assert.Equal(0, TutorialController.Instance.ActivePart);
             Assert.Equal(0f, Time.timeScale);
@@ -180,7 +181,30 @@ namespace Game.Tests
             s.Execute("wait 1");
             Assert.Equal(1, TutorialController.Instance.ActivePart);
             Assert.Equal(0, NGuiHud.Score);
-            Assert.Equal(0, PlayerPrefs.GetInt("Tutorial"));
+            // Each hint, then the swipe or tap it asks for.
+            foreach (string[] step in new[]
+            {
+                new[] { "Good Job", "tap" }, new[] { "Swipe Right", "swipe right" }, new[] { "Perfect Hit", "tap" },
+                new[] { "Swiping Down", "swipe down" }, new[] { "getting better", "tap" }, new[] { "Swipe Up", "swipe up" },
+                new[] { "Attack from above", "swipe down" }, new[] { "Amazing Hit", "tap" }, new[] { "Tap To Throw", "tap" },
+                new[] { "Tap Again", "tap" }, new[] { "Nicely done", "tap" }, new[] { "Combo Attack", "swipe down" }
+            })
+            {
+                WaitUntil(s, () => s.Show().Contains(step[0]), 20);
+                Assert.Equal(0, PlayerPrefs.GetInt("Tutorial"));
+                s.Execute(step[1]);
+            }
+            WaitUntil(s, () => s.Show().Contains("ready to go"), 5);
+            s.Execute("tap");
+            Assert.Equal(1, PlayerPrefs.GetInt("Tutorial"));
+            s.Execute("click Pause");
+            s.Execute("click Quit");
+            s.Execute("wait 3");
+            s.Execute("click SummaryBack");
+            Assert.Equal("", s.Execute("click Play"));
+            s.Execute("wait 3");
+            Assert.True(NGuiHud.Score > 0 && PlayerMove.Instance.TotalDistance > 0);
+            Assert.DoesNotContain("tutorial", s.Show());
         }
     }
 }
