@@ -5,10 +5,6 @@
 //
 // For tests (none of these is part of the SDK):
 //   FB.StandInUserId / FB.StandInUserName  - who a login signs in as.
-//   FB.StandInRefuseLogin                  - true: the next logins are cancelled by the "player".
-//   FB.StandInCancelFeed                   - true: feed dialogs answer {"cancelled":true}.
-//   FB.StandInAddScore(id, name, score)    - puts a friend's score on the leaderboard.
-//   FB.StandInScoreOf(id)                  - the score kept for a user (null if none).
 //   FB.StandInFeeds                        - the links of the feed posts made, in order.
 //   FB.StandInReset()                      - forgets the session, the scores and the feeds.
 using System;
@@ -33,23 +29,10 @@ public static class FB
 
     public static string StandInUserId = "100000000000001";
     public static string StandInUserName = "Player";
-    public static bool StandInRefuseLogin;
-    public static bool StandInCancelFeed;
 
     public static IReadOnlyList<string> StandInFeeds
     {
         get { return _feeds.AsReadOnly(); }
-    }
-
-    public static void StandInAddScore(string id, string name, long score)
-    {
-        Keep(id, name, score);
-    }
-
-    public static long? StandInScoreOf(string id)
-    {
-        ScoreEntry e = _scores.FirstOrDefault(s => s.Id == id);
-        return e != null ? e.Score : (long?)null;
     }
 
     public static void StandInReset()
@@ -63,8 +46,6 @@ public static class FB
         AccessToken = "";
         StandInUserId = "100000000000001";
         StandInUserName = "Player";
-        StandInRefuseLogin = false;
-        StandInCancelFeed = false;
     }
 
     public static bool IsInitialized { get; private set; }
@@ -88,10 +69,6 @@ public static class FB
         if (!IsInitialized)
         {
             result = Failure("FB.Init() has not been called.");
-        }
-        else if (StandInRefuseLogin)
-        {
-            result = new FBResult("{\"cancelled\":true}");
         }
         else
         {
@@ -233,10 +210,6 @@ public static class FB
         if (!IsInitialized)
         {
             result = Failure("FB.Init() has not been called.");
-        }
-        else if (StandInCancelFeed)
-        {
-            result = new FBResult("{\"cancelled\":true}");
         }
         else
         {

@@ -5,8 +5,7 @@ namespace Facebook
     public enum HttpMethod
     {
         GET,
-        POST,
-        DELETE
+        POST
     }
 
     /// <summary>Called with the answer to a login, Graph API call or dialog.</summary>

@@ -8,10 +8,5 @@ namespace Facebook.MiniJSON
         {
             return global::MiniJSON.Json.Deserialize(json);
         }
-
-        public static string Serialize(object value)
-        {
-            return global::MiniJSON.Json.Serialize(value);
-        }
     }
 }

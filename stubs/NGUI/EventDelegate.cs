@@ -18,18 +18,8 @@ public class EventDelegate
 
     [NonSerialized] Callback mCallback;
 
-    public EventDelegate() { }
     public EventDelegate(Callback call) { Set(call); }
     public EventDelegate(MonoBehaviour target, string methodName) { Set(target, methodName); }
-
-    public MonoBehaviour target { get { return mTarget; } set { mTarget = value; mCallback = null; } }
-    public string methodName { get { return mMethodName; } set { mMethodName = value; mCallback = null; } }
-
-    /// <summary>True when there is something to call.</summary>
-    public bool isValid
-    {
-        get { return mCallback != null || (mTarget != null && !string.IsNullOrEmpty(mMethodName)); }
-    }
 
     public void Set(Callback call)
     {
@@ -99,12 +89,6 @@ public class EventDelegate
         return mTarget != null && ReferenceEquals(call.Target, mTarget) && call.Method.Name == mMethodName;
     }
 
-    public override string ToString()
-    {
-        if (mTarget != null) return mTarget.GetType().Name + "/" + mMethodName;
-        return mCallback != null ? mCallback.Method.Name : "[delegate]";
-    }
-
     /// <summary>Runs every delegate of the list in order; one-shot ones are taken out after they ran.</summary>
     public static void Execute(List<EventDelegate> list)
     {
@@ -118,23 +102,6 @@ public class EventDelegate
         }
     }
 
-    /// <summary>Makes the list hold only this callback.</summary>
-    public static EventDelegate Set(List<EventDelegate> list, Callback callback)
-    {
-        if (list == null) return null;
-        list.Clear();
-        EventDelegate del = new EventDelegate(callback);
-        list.Add(del);
-        return del;
-    }
-
-    public static void Set(List<EventDelegate> list, EventDelegate del)
-    {
-        if (list == null) return;
-        list.Clear();
-        list.Add(del);
-    }
-
     public static EventDelegate Add(List<EventDelegate> list, Callback callback) { return Add(list, callback, false); }
 
     /// <summary>Adds the callback unless the list already has it.</summary>
@@ -145,24 +112,5 @@ public class EventDelegate
         EventDelegate del = new EventDelegate(callback) { oneShot = oneShot };
         list.Add(del);
         return del;
-    }
-
-    public static void Add(List<EventDelegate> list, EventDelegate ev) { Add(list, ev, ev != null && ev.oneShot); }
-
-    public static void Add(List<EventDelegate> list, EventDelegate ev, bool oneShot)
-    {
-        if (list == null || ev == null) return;
-        foreach (EventDelegate d in list)
-            if (d == ev || (d != null && d.mCallback == null && ev.mCallback == null && d.mTarget == ev.mTarget && d.mMethodName == ev.mMethodName)) return;
-        EventDelegate copy = new EventDelegate { mTarget = ev.mTarget, mMethodName = ev.mMethodName, mCallback = ev.mCallback, oneShot = oneShot };
-        list.Add(copy);
-    }
-
-    public static bool Remove(List<EventDelegate> list, Callback callback)
-    {
-        if (list == null) return false;
-        for (int i = 0; i < list.Count; i++)
-            if (list[i] != null && list[i].Matches(callback)) { list.RemoveAt(i); return true; }
-        return false;
     }
 }

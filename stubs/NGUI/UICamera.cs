@@ -13,9 +13,6 @@ using UnityEngine;
 
 public class UICamera : MonoBehaviour
 {
-    /// <summary>Layers whose objects take UI events (kept; the host's clicks name their object).</summary>
-    public LayerMask eventReceiverMask = -1;
-
     /// <summary>The object last pressed (NGUI's selection). No OnSelect message is sent.</summary>
     public static GameObject selectedObject;
 

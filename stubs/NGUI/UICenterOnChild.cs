@@ -1,20 +1,12 @@
 // Stand-in for NGUI's UICenterOnChild: on a grid inside a scrolled panel, CenterOn(child) moves the
-// panel above so that the child sits at the panel's centre, at once (no spring), and remembers it.
+// panel above so that the child sits at the panel's centre, at once (no spring).
 using UnityEngine;
 
 public class UICenterOnChild : MonoBehaviour
 {
-    public float springStrength = 8f;
-
-    GameObject mCenteredObject;
-
-    /// <summary>The child last centred on.</summary>
-    public GameObject centeredObject { get { return mCenteredObject; } }
-
     public void CenterOn(Transform target)
     {
         if (target == null) return;
-        mCenteredObject = target.gameObject;
         Transform parent = transform.parent;
         UIPanel panel = parent != null ? parent.GetComponentInParent<UIPanel>() : null;
         if (panel == null) return;

@@ -1,17 +1,15 @@
 // Stand-in for NGUI's UIGrid and UITable: they lay their children out on Start and on Reposition().
-// UIGrid puts them in cells of cellWidth x cellHeight, in rows (Horizontal) or columns (Vertical),
-// maxPerLine to a line (0: one line); UITable puts them in rows of `columns`, each cell as large as the
-// child's widget plus padding. Inactive children are skipped when hideInactive.
+// UIGrid puts them in rows of cells of cellWidth x cellHeight, maxPerLine to a row (0: one row);
+// UITable puts them in rows of `columns`, each cell as large as the child's widget plus padding.
+// Inactive children are skipped when hideInactive.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
-    public enum Arrangement { Horizontal, Vertical }
     public enum Sorting { None, Alphabetic }
 
-    public Arrangement arrangement = Arrangement.Horizontal;
     public Sorting sorting = Sorting.None;
     public int maxPerLine;
     public float cellWidth = 200f;
@@ -19,13 +17,6 @@ public class UIGrid : MonoBehaviour
     public bool hideInactive = true;
     /// <summary>Set to lay the grid out on the next Update.</summary>
     public bool repositionNow;
-
-    /// <summary>Older NGUI's switch for sorting the children by name.</summary>
-    public bool sorted
-    {
-        get { return sorting == Sorting.Alphabetic; }
-        set { sorting = value ? Sorting.Alphabetic : Sorting.None; }
-    }
 
     void Start() { Reposition(); }
 
@@ -55,9 +46,7 @@ public class UIGrid : MonoBehaviour
         foreach (Transform t in GetChildList())
         {
             float z = t.localPosition.z;
-            t.localPosition = arrangement == Arrangement.Horizontal
-                ? new Vector3(cellWidth * x, -cellHeight * y, z)
-                : new Vector3(cellWidth * y, -cellHeight * x, z);
+            t.localPosition = new Vector3(cellWidth * x, -cellHeight * y, z);
             if (++x >= maxPerLine && maxPerLine > 0) { x = 0; y++; }
         }
     }

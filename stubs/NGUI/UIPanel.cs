@@ -1,20 +1,18 @@
-// Stand-in for NGUI's UIPanel (a group of widgets with its own alpha and depth) and UIRoot (the top
+// Stand-in for NGUI's UIPanel (a group of widgets with its own alpha) and UIRoot (the top
 // of the UI, whose activeHeight is the virtual screen height the UI is laid out in).
 using UnityEngine;
 
 public class UIPanel : UIRect
 {
     [SerializeField] float mAlpha = 1f;
-    [SerializeField] int mDepth;
 
     public override float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }
-    public int depth { get { return mDepth; } set { mDepth = value; } }
     public Vector2 clipOffset;
 }
 
 public class UIRoot : MonoBehaviour
 {
-    public enum Scaling { PixelPerfect, FixedSize, FixedSizeOnMobiles }
+    public enum Scaling { PixelPerfect, FixedSize }
 
     public Scaling scalingStyle = Scaling.FixedSize;
     /// <summary>The height in UI units when the size is fixed.</summary>

@@ -29,8 +29,6 @@ public class UIProgressBar : MonoBehaviour
 
 public class UISlider : UIProgressBar
 {
-    /// <summary>Older NGUI's name for value.</summary>
-    public float sliderValue { get { return value; } set { this.value = value; } }
 }
 
 public class UIScrollBar : UIProgressBar

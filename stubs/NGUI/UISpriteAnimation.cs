@@ -1,5 +1,5 @@
 // Stand-in for NGUI's UISpriteAnimation: steps the UISprite on its object through a list of sprite
-// names at framesPerSecond (unscaled time). There is no atlas here, so the names are given in
+// names at mFPS frames per second (unscaled time). There is no atlas here, so the names are given in
 // spriteNames (the host fills it); with none, only the playing state is kept.
 using System.Collections.Generic;
 using UnityEngine;
@@ -7,22 +7,13 @@ using UnityEngine;
 public class UISpriteAnimation : MonoBehaviour
 {
     [SerializeField] int mFPS = 30;
-    [SerializeField] string mPrefix = "";
     [SerializeField] bool mLoop = true;
-    /// <summary>The frames, in order (NGUI reads the atlas's names that start with namePrefix).</summary>
+    /// <summary>The frames, in order (NGUI reads the atlas's names that start with a prefix).</summary>
     public List<string> spriteNames = new List<string>();
 
     float mDelta;
     int mIndex;
     bool mActive = true;
-
-    public int frames { get { return spriteNames.Count; } }
-    public int framesPerSecond { get { return mFPS; } set { mFPS = value; } }
-    public string namePrefix { get { return mPrefix; } set { mPrefix = value; } }
-    public bool loop { get { return mLoop; } set { mLoop = value; } }
-    public bool isPlaying { get { return mActive; } }
-    /// <summary>The frame shown, 0 based.</summary>
-    public int frameIndex { get { return mIndex; } }
 
     void Start() { Show(); }
 
@@ -49,9 +40,6 @@ public class UISpriteAnimation : MonoBehaviour
         UISprite sprite = GetComponent<UISprite>();
         if (sprite != null && mIndex < spriteNames.Count) sprite.spriteName = spriteNames[mIndex];
     }
-
-    public void Play() { mActive = true; }
-    public void Pause() { mActive = false; }
 
     /// <summary>Back to the first frame, playing.</summary>
     public void Reset()

@@ -178,8 +178,5 @@ public abstract class UITweener : MonoBehaviour
         enabled = true;
     }
 
-    public void SetOnFinished(EventDelegate.Callback del) { EventDelegate.Set(onFinished, del); }
-    public void SetOnFinished(EventDelegate del) { EventDelegate.Set(onFinished, del); }
     public void AddOnFinished(EventDelegate.Callback del) { EventDelegate.Add(onFinished, del); }
-    public void AddOnFinished(EventDelegate del) { EventDelegate.Add(onFinished, del); }
 }

@@ -1,26 +1,11 @@
 // Stand-in for NGUI's UIRect and UIWidget: the base of every drawn element. Nothing is drawn; the
-// widget keeps its state (color, alpha, size, depth) for the game and the host to read.
+// widget keeps its state (color, alpha, size) for the game and the host to read.
 using UnityEngine;
 
 /// <summary>Something with an alpha: a widget or a panel (what TweenAlpha drives).</summary>
 public abstract class UIRect : MonoBehaviour
 {
     public abstract float alpha { get; set; }
-
-    /// <summary>Alpha times the alpha of every panel above it.</summary>
-    public virtual float finalAlpha
-    {
-        get
-        {
-            float a = alpha;
-            for (Transform t = transform.parent; t != null; t = t.parent)
-            {
-                UIPanel p = t.GetComponent<UIPanel>();
-                if (p != null) a *= p.alpha;
-            }
-            return a;
-        }
-    }
 }
 
 public class UIWidget : UIRect
@@ -28,17 +13,12 @@ public class UIWidget : UIRect
     [SerializeField] protected Color mColor = Color.white;
     [SerializeField] protected int mWidth = 100;
     [SerializeField] protected int mHeight = 100;
-    [SerializeField] protected int mDepth;
 
     public Color color { get { return mColor; } set { mColor = value; } }
     public override float alpha { get { return mColor.a; } set { mColor.a = value; } }
     public int width { get { return mWidth; } set { mWidth = Mathf.Max(0, value); } }
     public int height { get { return mHeight; } set { mHeight = Mathf.Max(0, value); } }
-    public int depth { get { return mDepth; } set { mDepth = value; } }
     public Vector2 localSize { get { return new Vector2(mWidth, mHeight); } }
-
-    /// <summary>Shown when enabled, active and not fully transparent.</summary>
-    public bool isVisible { get { return enabled && gameObject.activeInHierarchy && finalAlpha > 0.001f; } }
 
     public void SetDimensions(int w, int h)
     {
@@ -46,6 +26,5 @@ public class UIWidget : UIRect
         height = h;
     }
 
-    public virtual void MakePixelPerfect() { }
     public virtual void MarkAsChanged() { }
 }

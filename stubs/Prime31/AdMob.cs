@@ -4,10 +4,8 @@
 // then dismissing).
 //
 // For tests (none of these is part of the plugin):
-//   AdMob.StandInNoFill              - true: requests fail (interstitialFailedToReceiveAdEvent).
 //   AdMob.StandInRequests            - interstitial requests made.
-//   AdMob.StandInInterstitialsShown  - interstitials shown.
-//   AdMob.StandInReset()             - clears the counts, the ready ad and every event's handlers.
+//   AdMob.StandInReset()             - clears the count, the ready ad and every event's handlers.
 using System;
 using UnityEngine;
 
@@ -17,9 +15,7 @@ namespace Prime31
     {
         static bool _ready;
 
-        public static bool StandInNoFill;
         public static int StandInRequests { get; private set; }
-        public static int StandInInterstitialsShown { get; private set; }
 
         public static event Action interstitialReceivedAdEvent;
         public static event Action<string> interstitialFailedToReceiveAdEvent;
@@ -27,9 +23,7 @@ namespace Prime31
         public static void StandInReset()
         {
             _ready = false;
-            StandInNoFill = false;
             StandInRequests = 0;
-            StandInInterstitialsShown = 0;
             interstitialReceivedAdEvent = null;
             interstitialFailedToReceiveAdEvent = null;
             AdMobAndroidManager.StandInReset();
@@ -38,15 +32,6 @@ namespace Prime31
         public static void requestInterstital(string androidAdUnitId, string iOSAdUnitId)
         {
             StandInRequests++;
-            if (StandInNoFill)
-            {
-                _ready = false;
-                if (interstitialFailedToReceiveAdEvent != null)
-                {
-                    interstitialFailedToReceiveAdEvent("No fill");
-                }
-                return;
-            }
             _ready = true;
             if (interstitialReceivedAdEvent != null)
             {
@@ -66,7 +51,6 @@ namespace Prime31
                 return;
             }
             _ready = false;
-            StandInInterstitialsShown++;
             Debug.Log("AdMob: interstitial shown");
             AdMobAndroidManager.RaisePresenting();
             AdMobAndroidManager.RaiseDismissing();

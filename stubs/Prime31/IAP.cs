@@ -8,7 +8,6 @@
 //                                  IAP.androidPurchasedItems (a consumable is used up at once, as the
 //                                  plugin consumes it before calling back). One call, one purchase.
 //   IAP.StandInPurchaseRequests  - the product ids the game asked to buy, in order.
-//   IAP.StandInInitKey           - the key IAP.init was given (null before).
 //   IAP.StandInReset()           - forgets approvals, requests and owned products.
 using System;
 using System.Collections.Generic;
@@ -19,8 +18,6 @@ public static class IAP
     static readonly List<string> _grants = new List<string>();
     static readonly List<string> _requests = new List<string>();
     static readonly List<GooglePurchase> _owned = new List<GooglePurchase>();
-
-    public static string StandInInitKey { get; private set; }
 
     public static IReadOnlyList<string> StandInPurchaseRequests
     {
@@ -37,12 +34,10 @@ public static class IAP
         _grants.Clear();
         _requests.Clear();
         _owned.Clear();
-        StandInInitKey = null;
     }
 
     public static void init(string androidPublicKey)
     {
-        StandInInitKey = androidPublicKey;
     }
 
     /// <summary>Answers with one product per Android id, at a placeholder price.</summary>
@@ -110,9 +105,7 @@ public class GooglePurchase
 {
     public enum GooglePurchaseState
     {
-        Purchased,
-        Canceled,
-        Refunded
+        Purchased
     }
 
     public string productId;

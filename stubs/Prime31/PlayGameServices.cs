@@ -1,13 +1,11 @@
 // Stand-in for Prime31's Google Play Game Services plugin (PlayGameServices, GPGManager, GPGScore).
-// Sign-in succeeds, scores and achievements are kept in memory, and the leaderboard and achievement
-// screens are reported with a console line. Events fire at once, inside the call.
+// Sign-in succeeds, scores and achievements are kept in memory, and each submitted score and the
+// leaderboard and achievement screens are reported with a console line. Events fire at once, inside
+// the call.
 //
 // For tests (none of these is part of the plugin):
-//   PlayGameServices.StandInRefuseSignIn    - true: authenticate fires authenticationFailedEvent.
-//   PlayGameServices.StandInPlayerId        - the id a sign-in reports.
 //   PlayGameServices.StandInScores          - leaderboard id -> every score submitted, in order.
 //   PlayGameServices.StandInAchievements    - the achievement ids unlocked.
-//   PlayGameServices.StandInScreensShown    - "leaderboards" / "achievements", once per screen asked for.
 //   PlayGameServices.StandInReset()         - signs out and forgets the rest (GPGManager's events too).
 using System;
 using System.Collections.Generic;
@@ -19,12 +17,8 @@ namespace Prime31
     {
         static readonly Dictionary<string, List<long>> _scores = new Dictionary<string, List<long>>();
         static readonly List<string> _achievements = new List<string>();
-        static readonly List<string> _screens = new List<string>();
         static bool _signedIn;
         static bool _debugLog;
-
-        public static bool StandInRefuseSignIn;
-        public static string StandInPlayerId = "gpg-player-1";
 
         public static IReadOnlyDictionary<string, List<long>> StandInScores
         {
@@ -36,20 +30,12 @@ namespace Prime31
             get { return _achievements.AsReadOnly(); }
         }
 
-        public static IReadOnlyList<string> StandInScreensShown
-        {
-            get { return _screens.AsReadOnly(); }
-        }
-
         public static void StandInReset()
         {
             _scores.Clear();
             _achievements.Clear();
-            _screens.Clear();
             _signedIn = false;
             _debugLog = false;
-            StandInRefuseSignIn = false;
-            StandInPlayerId = "gpg-player-1";
             GPGManager.StandInReset();
         }
 
@@ -65,14 +51,8 @@ namespace Prime31
 
         public static void authenticate()
         {
-            if (StandInRefuseSignIn)
-            {
-                _signedIn = false;
-                GPGManager.RaiseAuthenticationFailed("Sign-in refused");
-                return;
-            }
             _signedIn = true;
-            GPGManager.RaiseAuthenticationSucceeded(StandInPlayerId);
+            GPGManager.RaiseAuthenticationSucceeded("gpg-player-1");
         }
 
         public static void submitScore(string leaderboardId, long score, string scoreTag)
@@ -88,10 +68,7 @@ namespace Prime31
                 _scores[leaderboardId] = list = new List<long>();
             }
             list.Add(score);
-            if (_debugLog)
-            {
-                Debug.Log("Google Play: score " + score + " submitted to " + leaderboardId);
-            }
+            Debug.Log("Google Play: score " + score + " submitted to " + leaderboardId);
             GPGManager.RaiseSubmitScoreSucceeded(leaderboardId, new Dictionary<string, object>
             {
                 { "leaderboardId", leaderboardId },
@@ -101,13 +78,11 @@ namespace Prime31
 
         public static void showLeaderboards()
         {
-            _screens.Add("leaderboards");
             Debug.Log("Google Play: the leaderboards screen was asked for");
         }
 
         public static void showAchievements()
         {
-            _screens.Add("achievements");
             Debug.Log("Google Play: the achievements screen was asked for");
         }
 
@@ -140,14 +115,6 @@ namespace Prime31
             if (authenticationSucceededEvent != null)
             {
                 authenticationSucceededEvent(playerId);
-            }
-        }
-
-        internal static void RaiseAuthenticationFailed(string error)
-        {
-            if (authenticationFailedEvent != null)
-            {
-                authenticationFailedEvent(error);
             }
         }
 

@@ -4,12 +4,8 @@
 // SDK's order (credited, then closed).
 //
 // For tests (none of these is part of the SDK):
-//   Supersonic.StandInHasVideo            - false: no video offer (init reports no ad units and
-//                                           "no more offers"; a show fails).
-//   Supersonic.StandInHasInterstitial     - false: isInterstitialAvailable stays false.
-//   Supersonic.StandInRewardedVideosShown - rewarded videos shown (and credited).
 //   Supersonic.StandInInterstitialsShown  - interstitials shown.
-//   Supersonic.StandInReset()             - clears the counts, flags and SupersonicEvents' handlers.
+//   Supersonic.StandInReset()             - clears the count, the init flags and SupersonicEvents' handlers.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -19,18 +15,12 @@ public static class Supersonic
     static bool _videoInit;
     static bool _interstitialInit;
 
-    public static bool StandInHasVideo = true;
-    public static bool StandInHasInterstitial = true;
-    public static int StandInRewardedVideosShown { get; private set; }
     public static int StandInInterstitialsShown { get; private set; }
 
     public static void StandInReset()
     {
         _videoInit = false;
         _interstitialInit = false;
-        StandInHasVideo = true;
-        StandInHasInterstitial = true;
-        StandInRewardedVideosShown = 0;
         StandInInterstitialsShown = 0;
         SupersonicEvents.StandInReset();
     }
@@ -44,12 +34,8 @@ public static class Supersonic
         _videoInit = true;
         SupersonicEvents.RaiseRVInitSuccess(new Dictionary<string, object>
         {
-            { "numOfAdUnits", StandInHasVideo ? 1L : 0L }
+            { "numOfAdUnits", 1L }
         });
-        if (!StandInHasVideo)
-        {
-            SupersonicEvents.RaiseRVNoMoreOffers();
-        }
     }
 
     public static void initInterstitial(string appKey, string userId)
@@ -60,17 +46,16 @@ public static class Supersonic
 
     public static bool isInterstitialAvailable
     {
-        get { return _interstitialInit && StandInHasInterstitial; }
+        get { return _interstitialInit; }
     }
 
     public static void showRewardedVideo()
     {
-        if (!_videoInit || !StandInHasVideo)
+        if (!_videoInit)
         {
             SupersonicEvents.RaiseRVShowFail("No video available");
             return;
         }
-        StandInRewardedVideosShown++;
         Debug.Log("Supersonic: rewarded video shown");
         SupersonicEvents.RaiseRVAdCredited(1);
         SupersonicEvents.RaiseRVDidClose();
@@ -104,14 +89,6 @@ public static class SupersonicEvents
         if (onRVInitSuccessEvent != null)
         {
             onRVInitSuccessEvent(info);
-        }
-    }
-
-    internal static void RaiseRVNoMoreOffers()
-    {
-        if (onRVNoMoreOffersEvent != null)
-        {
-            onRVNoMoreOffersEvent();
         }
     }
 

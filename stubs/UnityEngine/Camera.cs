@@ -5,8 +5,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f;
@@ -14,28 +12,20 @@ namespace UnityEngine
         public float orthographicSize = 5f;
         public float nearClipPlane = 0.3f;
         public float farClipPlane = 1000f;
-        public float depth;
-        public int cullingMask = -1;
         public Rect rect = new Rect(0, 0, 1, 1);
-        public Color backgroundColor = Color.black;
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public RenderTexture targetTexture;
-        public bool useOcclusionCulling = true;
 
         public static Camera main
         {
             get { return Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.gameObject.CompareTag("MainCamera")); }
         }
         public static Camera mainCamera { get { return main; } }
-        public static Camera current { get { return main; } }
-        public static Camera[] allCameras { get { return Object.FindObjectsOfType<Camera>().Where(c => c.enabled).ToArray(); } }
 
         public Rect pixelRect { get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); } }
         public int pixelWidth { get { return (int)pixelRect.width; } }
         public int pixelHeight { get { return (int)pixelRect.height; } }
         public float aspect { get { return pixelHeight > 0 ? pixelRect.width / pixelRect.height : 1f; } set { } }
         public void Render() { }
-        public void ResetAspect() { }
 
         float TanHalf { get { return Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); } }
 
@@ -58,7 +48,6 @@ namespace UnityEngine
                 : new Vector3(nx * TanHalf * aspect * v.z, ny * TanHalf * v.z, v.z);
             return transform.position + transform.rotation * l;
         }
-        public Vector3 ScreenToWorldPoint(Vector3 s) { return ViewportToWorldPoint(ScreenToViewportPoint(s)); }
         public Ray ViewportPointToRay(Vector3 v)
         {
             Vector3 near = ViewportToWorldPoint(new Vector3(v.x, v.y, nearClipPlane));

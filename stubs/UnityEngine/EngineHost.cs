@@ -73,7 +73,6 @@ namespace UnityEngine
             Debug.LogError("Level '" + name + "' couldn't be loaded because it has not been added to the build settings.");
             return -1;
         }
-        internal static int SceneCount { get { return _scenes.Count; } }
 
         /// <summary>Forgets every object, scene, timer and input, and sets the clock back: a new start.</summary>
         public static void Reset()
@@ -124,7 +123,6 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in Live()) if (mb._started) CallCached(mb, "OnGUI");
             RunCoroutines(typeof(WaitForEndOfFrame));
             EndOfFrame();
-            Input.EndFrame();
             if (QuitRequested) Shutdown();
         }
 
@@ -185,7 +183,6 @@ namespace UnityEngine
             {
                 foreach (GameObject go in _objects.ToArray())
                     if (!go._destroyed && go.transform.parent == null && !go._dontDestroy) DestroyNow(go);
-                Application._loadedLevel = index;
                 Application._loadedLevelName = scene.Name;
                 Time._levelLoadTime = Time.time;
             }
@@ -203,7 +200,7 @@ namespace UnityEngine
         public static void Tap(Vector2 at) { Input.QueueStroke(at, at, 0); }
         /// <summary>A key pressed for one frame.</summary>
         public static void Key(KeyCode key) { Input.QueueKey(key); }
-        /// <summary>Text that the next GUI text field takes.</summary>
+        /// <summary>Text that the next GUI text area takes.</summary>
         public static void Type(string text) { _typed = text; }
         internal static string TakeTyped() { string t = _typed; _typed = null; return t; }
         /// <summary>True while queued touches or keys are still to be played.</summary>
@@ -332,16 +329,6 @@ namespace UnityEngine
                 if (parts.Length == 1) return go;
                 Transform t = go.transform.Find(string.Join("/", parts.Skip(1)));
                 if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-            }
-            return null;
-        }
-
-        internal static Type FindType(string name)
-        {
-            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                Type t = a.GetType(name);
-                if (t != null) return t;
             }
             return null;
         }

@@ -9,18 +9,12 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
-    public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
-    public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic }
-    public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
-
-    public class PhysicMaterial : Object { }
 
     public class Collider : Component
     {
         internal bool _enabled = true;
         public bool enabled { get { return _enabled; } set { _enabled = value; } }
         public bool isTrigger;
-        public PhysicMaterial material, sharedMaterial;
         public Rigidbody attachedRigidbody
         {
             get { for (Transform t = transform; t != null; t = t.parent) { Rigidbody r = t.gameObject.GetComponent<Rigidbody>(); if (r != null) return r; } return null; }
@@ -46,7 +40,6 @@ namespace UnityEngine
                 return b;
             }
         }
-        public bool Raycast(Ray ray, out RaycastHit hit, float distance) { return Physics.RayCollider(this, ray, distance, out hit); }
         public Vector3 ClosestPointOnBounds(Vector3 p)
         {
             Bounds b = bounds;
@@ -88,7 +81,6 @@ namespace UnityEngine
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh;
-        public bool convex;
         internal override Bounds LocalBox { get { return sharedMesh != null ? sharedMesh.bounds : new Bounds(Vector3.zero, Vector3.zero); } }
     }
 
@@ -103,10 +95,6 @@ namespace UnityEngine
         public bool useGravity = true;
         public bool isKinematic;
         public bool freezeRotation;
-        public bool detectCollisions = true;
-        public RigidbodyConstraints constraints;
-        public CollisionDetectionMode collisionDetectionMode;
-        public RigidbodyInterpolation interpolation;
         public float maxAngularVelocity = 7f;
         public Vector3 centerOfMass;
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
@@ -114,7 +102,6 @@ namespace UnityEngine
         public Vector3 worldCenterOfMass { get { return transform.TransformPoint(centerOfMass); } }
         public void MovePosition(Vector3 p) { transform.position = p; }
         public void MoveRotation(Quaternion q) { transform.rotation = q; }
-        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
         public void AddForce(Vector3 force, ForceMode mode)
         {
             if (isKinematic) return;
@@ -126,8 +113,6 @@ namespace UnityEngine
                 default: velocity += force; break;
             }
         }
-        public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
-        public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) { AddForce(transform.TransformDirection(force), mode); }
         public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
         public void AddTorque(Vector3 torque, ForceMode mode)
         {
@@ -136,15 +121,8 @@ namespace UnityEngine
             angularVelocity += (mode == ForceMode.Force || mode == ForceMode.Impulse ? torque / mass : torque) * dt;
         }
         public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { AddTorque(transform.TransformDirection(torque), mode); }
-        public void AddExplosionForce(float force, Vector3 at, float radius, float upwards = 0f, ForceMode mode = ForceMode.Force)
-        {
-            Vector3 d = position - at;
-            if (radius > 0f && d.magnitude > radius) return;
-            AddForce((d.normalized + Vector3.up * upwards).normalized * force * (radius > 0f ? 1f - d.magnitude / radius : 1f), mode);
-        }
         public void Sleep() { velocity = angularVelocity = Vector3.zero; }
         public void WakeUp() { }
-        public bool IsSleeping() { return velocity == Vector3.zero && angularVelocity == Vector3.zero; }
 
         internal void Step(float dt)
         {
@@ -167,7 +145,6 @@ namespace UnityEngine
         public float distance { get; set; }
         public Collider collider { get; internal set; }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
     }
 
     public struct ContactPoint
@@ -191,22 +168,13 @@ namespace UnityEngine
     public static class Physics
     {
         public const int DefaultRaycastLayers = ~4;
-        public const int AllLayers = -1;
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
         static readonly HashSet<Tuple<Collider, Collider>> _touching = new HashSet<Tuple<Collider, Collider>>();
         static readonly HashSet<int> _ignoredLayers = new HashSet<int>();
 
         internal static void Reset() { _touching.Clear(); _ignoredLayers.Clear(); gravity = new Vector3(0, -9.81f, 0); }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit h; return Raycast(new Ray(origin, direction), out h, Mathf.Infinity, DefaultRaycastLayers); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { RaycastHit h; return Raycast(new Ray(origin, direction), out h, distance, DefaultRaycastLayers); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) { RaycastHit h; return Raycast(new Ray(origin, direction), out h, distance, layerMask); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) { return Raycast(new Ray(origin, direction), out hit, Mathf.Infinity, DefaultRaycastLayers); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance) { return Raycast(new Ray(origin, direction), out hit, distance, DefaultRaycastLayers); }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance, int layerMask) { return Raycast(new Ray(origin, direction), out hit, distance, layerMask); }
-        public static bool Raycast(Ray ray) { RaycastHit h; return Raycast(ray, out h, Mathf.Infinity, DefaultRaycastLayers); }
-        public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray, out hit, Mathf.Infinity, DefaultRaycastLayers); }
-        public static bool Raycast(Ray ray, out RaycastHit hit, float distance) { return Raycast(ray, out hit, distance, DefaultRaycastLayers); }
         public static bool Raycast(Ray ray, out RaycastHit hit, float distance, int layerMask)
         {
             RaycastHit[] hits = RaycastAll(ray, distance, layerMask);
@@ -214,8 +182,6 @@ namespace UnityEngine
             return hits.Length > 0;
         }
         public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, Mathf.Infinity, DefaultRaycastLayers); }
-        public static RaycastHit[] RaycastAll(Ray ray, float distance) { return RaycastAll(ray, distance, DefaultRaycastLayers); }
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance, int layerMask) { return RaycastAll(new Ray(origin, direction), distance, layerMask); }
         /// <summary>Every collider on the ray within distance, nearest first.</summary>
         public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask)
         {
@@ -271,20 +237,17 @@ namespace UnityEngine
             return true;
         }
 
-        public static Collider[] OverlapSphere(Vector3 position, float radius) { return OverlapSphere(position, radius, AllLayers); }
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
         {
             return EngineHost.Colliders().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0
                 && (c.ClosestPointOnBounds(position) - position).sqrMagnitude <= radius * radius).ToArray();
         }
-        public static void IgnoreCollision(Collider a, Collider b, bool ignore = true) { }
         /// <summary>The layer collision matrix of the project's physics settings.</summary>
         public static void IgnoreLayerCollision(int a, int b, bool ignore = true)
         {
             if (ignore) { _ignoredLayers.Add(a * 32 + b); _ignoredLayers.Add(b * 32 + a); }
             else { _ignoredLayers.Remove(a * 32 + b); _ignoredLayers.Remove(b * 32 + a); }
         }
-        public static bool GetIgnoreLayerCollision(int a, int b) { return _ignoredLayers.Contains(a * 32 + b); }
 
         /// <summary>One physics step: rigidbodies move, then trigger and collision messages are sent.</summary>
         internal static void Step(float dt)

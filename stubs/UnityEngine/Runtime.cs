@@ -3,7 +3,6 @@
 // (in memory, persisted to the file the host names), SystemInfo, LayerMask and the attributes.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text.Json;
@@ -21,11 +20,8 @@ namespace UnityEngine
         public static float time { get { return _inFixed ? _fixedTime : _time; } }
         public static float deltaTime { get { return _inFixed ? fixedDeltaTime : _deltaTime; } }
         public static float unscaledDeltaTime { get { return _unscaledDeltaTime; } }
-        public static float unscaledTime { get { return _realtime; } }
-        public static float fixedTime { get { return _fixedTime; } }
         public static float realtimeSinceStartup { get { return _realtime; } }
         public static float timeSinceLevelLoad { get { return time - _levelLoadTime; } }
-        public static float smoothDeltaTime { get { return deltaTime; } }
         public static int frameCount { get { return _frameCount; } }
         internal static void BeginFrame(float dt)
         {
@@ -42,34 +38,22 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum RuntimePlatform { Android = 11, LinuxPlayer = 13 }
 
     public static class Application
     {
-        internal static int _loadedLevel = -1;
         internal static string _loadedLevelName = "";
-        public static int loadedLevel { get { return _loadedLevel; } }
         public static string loadedLevelName { get { return _loadedLevelName; } }
-        public static int levelCount { get { return EngineHost.SceneCount; } }
         public static bool isLoadingLevel { get { return EngineHost._loads.Count > 0; } }
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static int targetFrameRate { get; set; }
-        public static bool runInBackground { get; set; }
-        public static string persistentDataPath { get { return Path.GetTempPath(); } }
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
-        public static string version { get { return "1.0"; } }
-        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 
         public static void LoadLevel(int index) { Queue(index, false)._progress = 0.9f; }
         public static void LoadLevel(string name) { LoadLevel(EngineHost.SceneIndex(name)); }
-        public static AsyncOperation LoadLevelAsync(int index) { return Queue(index, false); }
         public static AsyncOperation LoadLevelAsync(string name) { return Queue(EngineHost.SceneIndex(name), false); }
         public static void LoadLevelAdditive(int index) { Queue(index, true)._progress = 0.9f; }
         public static void LoadLevelAdditive(string name) { LoadLevelAdditive(EngineHost.SceneIndex(name)); }
-        public static AsyncOperation LoadLevelAdditiveAsync(int index) { return Queue(index, true); }
         public static AsyncOperation LoadLevelAdditiveAsync(string name) { return Queue(EngineHost.SceneIndex(name), true); }
         static AsyncOperation Queue(int index, bool additive)
         {
@@ -86,7 +70,7 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in Object.FindObjectsOfType<MonoBehaviour>()) EngineHost.Call(mb, "OnApplicationQuit", null, false);
             EngineHost.QuitRequested = true;
         }
-        internal static void Reset() { _loadedLevel = -1; _loadedLevelName = ""; }
+        internal static void Reset() { _loadedLevelName = ""; }
     }
 
     public class AsyncOperation : YieldInstruction
@@ -97,7 +81,6 @@ namespace UnityEngine
         public bool allowSceneActivation = true;
         public bool isDone { get { return _done; } }
         public float progress { get { return _progress; } }
-        public int priority { get; set; }
     }
 
     public sealed class WaitForSeconds : YieldInstruction
@@ -109,7 +92,7 @@ namespace UnityEngine
     public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     /// <summary>A real HTTP GET, finished in the background; isDone tells when.</summary>
-    public class WWW : IDisposable
+    public class WWW
     {
         static readonly HttpClient _client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         volatile bool _done;
@@ -118,7 +101,6 @@ namespace UnityEngine
         public byte[] bytes { get; private set; }
         public string error { get; private set; }
         public bool isDone { get { return _done; } }
-        public float progress { get { return _done ? 1f : 0f; } }
         public WWW(string url)
         {
             this.url = url;
@@ -136,48 +118,30 @@ namespace UnityEngine
             });
         }
         public static string EscapeURL(string s) { return Uri.EscapeDataString(s).Replace("%20", "+"); }
-        public void Dispose() { }
     }
 
     public static class Debug
     {
-        public static bool isDebugBuild { get { return true; } }
         public static void Log(object message) { EngineHost.Log.WriteLine(message); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { EngineHost.Log.WriteLine("Warning: " + message); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { EngineHost.Log.WriteLine("Error: " + message); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception e) { EngineHost.Log.WriteLine("Exception: " + e); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
-        public static void Break() { }
     }
 
-    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+    public static class SleepTimeout { public const int NeverSleep = -1; }
 
     public static class Screen
     {
         /// <summary>The host sets the size; a phone held upright by default.</summary>
         public static int width = 640;
         public static int height = 1136;
-        public static float dpi { get { return 326f; } }
         public static int sleepTimeout { get; set; }
-        public static ScreenOrientation orientation { get; set; }
-        public static bool autorotateToPortrait { get; set; }
-        public static bool autorotateToLandscapeLeft { get; set; }
-        public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
     }
 
     public static class SystemInfo
     {
         public static string deviceUniqueIdentifier { get { return "host-device"; } }
-        public static string deviceModel { get { return "host"; } }
-        public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
-        public static int systemMemorySize { get { return 2048; } }
     }
 
     /// <summary>In memory; persisted as JSON to EngineHost's PrefsFile when one is named.</summary>
@@ -215,8 +179,6 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) { _values[key] = value; }
         public static void SetString(string key, string value) { _values[key] = value ?? ""; }
         public static bool HasKey(string key) { return _values.ContainsKey(key); }
-        public static void DeleteKey(string key) { _values.Remove(key); }
-        public static void DeleteAll() { _values.Clear(); }
         public static void Save()
         {
             if (_file == null) return;
@@ -230,19 +192,13 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        int _mask;
-        public int value { get { return _mask; } set { _mask = value; } }
-        public static implicit operator int(LayerMask m) { return m._mask; }
-        public static implicit operator LayerMask(int i) { return new LayerMask { _mask = i }; }
         public static int NameToLayer(string name) { return Array.IndexOf(EngineHost.LayerNames, name); }
-        public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? EngineHost.LayerNames[layer] ?? "" : ""; }
     }
 
     [AttributeUsage(AttributeTargets.All)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.All)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.All)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.All)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.All)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
     [AttributeUsage(AttributeTargets.All)] public sealed class ContextMenu : Attribute { public ContextMenu(string name) { } }
     [AttributeUsage(AttributeTargets.All)] public sealed class ExecuteInEditMode : Attribute { }
     [AttributeUsage(AttributeTargets.All)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
@@ -250,6 +206,5 @@ namespace UnityEngine
     public sealed class RequireComponent : Attribute
     {
         public RequireComponent(Type t) { }
-        public RequireComponent(Type t, Type t2) { }
     }
 }

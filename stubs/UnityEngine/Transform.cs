@@ -20,7 +20,6 @@ namespace UnityEngine
         public Vector3 localPosition { get { return _localPosition; } set { _localPosition = value; } }
         public Quaternion localRotation { get { return _localRotation; } set { _localRotation = value; } }
         public Vector3 localScale { get { return _localScale; } set { _localScale = value; } }
-        public Vector3 localEulerAngles { get { return _localRotation.eulerAngles; } set { _localRotation = Quaternion.Euler(value); } }
 
         public Vector3 position
         {
@@ -32,7 +31,6 @@ namespace UnityEngine
             get { return _parent == null ? _localRotation : _parent.rotation * _localRotation; }
             set { _localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
         }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 lossyScale { get { return _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale); } }
 
         public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
@@ -40,7 +38,6 @@ namespace UnityEngine
         public Vector3 up { get { return rotation * Vector3.up; } }
 
         public Transform parent { get { return _parent; } set { SetParent(value, true); } }
-        public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (p == _parent) return;
@@ -65,11 +62,6 @@ namespace UnityEngine
         public int childCount { get { return _children.Count; } }
         public int GetChildCount() { return _children.Count; }
         public Transform GetChild(int index) { return _children[index]; }
-        public int GetSiblingIndex() { return _parent == null ? 0 : _parent._children.IndexOf(this); }
-        public void SetAsLastSibling() { if (_parent != null) { _parent._children.Remove(this); _parent._children.Add(this); } }
-        public void SetAsFirstSibling() { if (_parent != null) { _parent._children.Remove(this); _parent._children.Insert(0, this); } }
-        public void DetachChildren() { foreach (Transform c in _children.ToArray()) c.parent = null; }
-        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t._parent) if (t == p) return true; return false; }
         public IEnumerator GetEnumerator() { return _children.ToList().GetEnumerator(); }
 
         public Transform Find(string name)
@@ -98,23 +90,17 @@ namespace UnityEngine
             return new Vector3(Div(v.x, _localScale.x), Div(v.y, _localScale.y), Div(v.z, _localScale.z));
         }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-        public Vector3 TransformVector(Vector3 v) { return TransformPoint(v) - TransformPoint(Vector3.zero); }
 
         public void Translate(Vector3 t) { Translate(t, Space.Self); }
         public void Translate(Vector3 t, Space relativeTo) { position += relativeTo == Space.World ? t : TransformDirection(t); }
         public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-        public void Translate(Vector3 t, Transform relativeTo) { position += relativeTo != null ? relativeTo.TransformDirection(t) : t; }
-        public void Rotate(Vector3 euler) { Rotate(euler, Space.Self); }
         public void Rotate(Vector3 euler, Space relativeTo)
         {
             Quaternion q = Quaternion.Euler(euler);
             if (relativeTo == Space.Self) _localRotation = _localRotation * q;
             else rotation = q * rotation;
         }
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
         public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z), relativeTo); }
-        public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
         public void Rotate(Vector3 axis, float angle, Space relativeTo)
         {
             if (relativeTo == Space.Self) _localRotation = _localRotation * Quaternion.AngleAxis(angle, axis);
@@ -126,9 +112,6 @@ namespace UnityEngine
             position = point + q * (position - point);
             rotation = q * rotation;
         }
-        public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-        public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
-        public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
         {
             Vector3 d = worldPosition - position;
@@ -136,9 +119,8 @@ namespace UnityEngine
         }
 
         public Matrix4x4 localToWorldMatrix { get { return Matrix4x4.TRS(position, rotation, lossyScale); } }
-        public Matrix4x4 worldToLocalMatrix { get { return localToWorldMatrix.inverse; } }
 
-        public new Component GetComponentInChildren(Type type)
+        public Component GetComponentInChildren(Type type)
         {
             foreach (Transform t in Walk(this, false))
             {
@@ -148,11 +130,7 @@ namespace UnityEngine
             return null;
         }
         public new T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
-        public new T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return includeInactive ? GetComponentsInChildren<T>(true).FirstOrDefault() : GetComponentInChildren<T>();
-        }
-        public new Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
         {
             return Walk(this, includeInactive).SelectMany(t => t.gameObject.GetComponents(type)).ToArray();
         }
@@ -160,7 +138,7 @@ namespace UnityEngine
         {
             return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
         }
-        public new T GetComponentInParent<T>()
+        public T GetComponentInParent<T>()
         {
             for (Transform t = this; t != null; t = t._parent)
             {
@@ -169,13 +147,6 @@ namespace UnityEngine
                 if (c != null) return c;
             }
             return default(T);
-        }
-        public new T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            List<T> list = new List<T>();
-            for (Transform t = this; t != null; t = t._parent)
-                if (includeInactive || t.gameObject.activeInHierarchy) list.AddRange(t.gameObject.GetComponents<T>());
-            return list.ToArray();
         }
 
         // Depth first, this one first; branches switched off are skipped unless asked for.
@@ -192,7 +163,6 @@ namespace UnityEngine
     {
         // Row-major 3x4 affine part; the last row is 0 0 0 1.
         public float m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23;
-        public static Matrix4x4 identity { get { return TRS(Vector3.zero, Quaternion.identity, Vector3.one); } }
         public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
         {
             Vector3 c0 = q * new Vector3(s.x, 0, 0), c1 = q * new Vector3(0, s.y, 0), c2 = q * new Vector3(0, 0, s.z);
@@ -203,39 +173,9 @@ namespace UnityEngine
                 m20 = c0.z, m21 = c1.z, m22 = c2.z, m23 = pos.z
             };
         }
-        public Vector3 MultiplyPoint(Vector3 p) { return MultiplyVector(p) + new Vector3(m03, m13, m23); }
-        public Vector3 MultiplyPoint3x4(Vector3 p) { return MultiplyPoint(p); }
         public Vector3 MultiplyVector(Vector3 v)
         {
             return new Vector3(m00 * v.x + m01 * v.y + m02 * v.z, m10 * v.x + m11 * v.y + m12 * v.z, m20 * v.x + m21 * v.y + m22 * v.z);
-        }
-        public Matrix4x4 inverse
-        {
-            get
-            {
-                float det = m00 * (m11 * m22 - m12 * m21) - m01 * (m10 * m22 - m12 * m20) + m02 * (m10 * m21 - m11 * m20);
-                float d = Mathf.Abs(det) < 1E-12f ? 0f : 1f / det;
-                Matrix4x4 r = new Matrix4x4
-                {
-                    m00 = (m11 * m22 - m12 * m21) * d, m01 = (m02 * m21 - m01 * m22) * d, m02 = (m01 * m12 - m02 * m11) * d,
-                    m10 = (m12 * m20 - m10 * m22) * d, m11 = (m00 * m22 - m02 * m20) * d, m12 = (m02 * m10 - m00 * m12) * d,
-                    m20 = (m10 * m21 - m11 * m20) * d, m21 = (m01 * m20 - m00 * m21) * d, m22 = (m00 * m11 - m01 * m10) * d
-                };
-                Vector3 t = -r.MultiplyVector(new Vector3(m03, m13, m23));
-                r.m03 = t.x; r.m13 = t.y; r.m23 = t.z;
-                return r;
-            }
-        }
-        public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
-        {
-            Vector3 c0 = a.MultiplyVector(new Vector3(b.m00, b.m10, b.m20)), c1 = a.MultiplyVector(new Vector3(b.m01, b.m11, b.m21));
-            Vector3 c2 = a.MultiplyVector(new Vector3(b.m02, b.m12, b.m22)), t = a.MultiplyPoint(new Vector3(b.m03, b.m13, b.m23));
-            return new Matrix4x4
-            {
-                m00 = c0.x, m01 = c1.x, m02 = c2.x, m03 = t.x,
-                m10 = c0.y, m11 = c1.y, m12 = c2.y, m13 = t.y,
-                m20 = c0.z, m21 = c1.z, m22 = c2.z, m23 = t.z
-            };
         }
     }
 }
