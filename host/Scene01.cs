@@ -8,9 +8,6 @@ namespace Host
 {
     public static partial class Scene01
     {
-        /// <summary>The parent of the scene's top objects: none, they stand at the scene's root.</summary>
-        static GameObject _root = null;
-
         public static void Build()
         {
             GameObject mainCamera = Kit.Go("Main Camera");
@@ -48,7 +45,7 @@ namespace Host
             BuildExtras(uiRoot, menuCamera);
             BuildServices(uiRoot, menuCamera);
             BuildRun(uiRoot, hudCamera);
-            BuildTavern(_root, uiRoot, menuCamera);
+            BuildTavern(menuCamera);
 
             foreach (GameObject go in Resources.FindObjectsOfTypeAll(typeof(GameObject)))
                 if (go.transform.parent == null) Kit.Fill(go);

@@ -291,7 +291,6 @@ namespace Host
             return box.transform;
         }
 
-        /// <summary>Keeps its object 10 units before the main camera, facing the same way, wherever it moves.</summary>
         /// <summary>NGUI buttons "Name:Method" calling target's methods.</summary>
         static void WireButtons(GameObject parent, MonoBehaviour target, params string[] wiring)
         {

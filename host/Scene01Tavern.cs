@@ -6,7 +6,7 @@ namespace Host
 {
     public static partial class Scene01
     {
-        static void BuildTavern(GameObject root, GameObject uiRoot, GameObject menuCamera)
+        static void BuildTavern(GameObject menuCamera)
         {
             // A root object: the loader keeps itself (and the loaded tavern) with DontDestroyOnLoad.
             Kit.Go("TavernLoader").AddComponent<LevelLoader>()._levelToLoad = "Tavern";

@@ -1,13 +1,9 @@
 // The host's command loop: each command is played into the engine as the player's input, and the
 // frames run on. Tests drive the game through the same commands.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Text;
 using UnityEngine;
 
@@ -20,45 +16,13 @@ namespace Host
 
         public bool Ended { get { return EngineHost.QuitRequested; } }
 
-        static Dictionary<FieldInfo, object> _statics;
-
         /// <summary>A new start of the game. prefsFile: where PlayerPrefs live (null: in memory).</summary>
         public Session(string prefsFile, TextWriter log = null)
         {
             EngineHost.Reset();
-            ResetStatics();
             EngineHost.Log = log ?? Console.Error;
             PlayerPrefs.File = prefsFile;
             Scenes.Register();
-        }
-
-        /// <summary>Loads the intro scene and lets it run its first frame.</summary>
-        /// <summary>
-        /// The game's static fields as a fresh process has them: noted on the first start and put
-        /// back on each later one (tests start the game many times in one process).
-        /// </summary>
-        static void ResetStatics()
-        {
-            bool first = _statics == null;
-            if (first) _statics = new Dictionary<FieldInfo, object>();
-            foreach (Type type in typeof(GameManager).Assembly.GetTypes())
-            {
-                if (type.ContainsGenericParameters) continue;
-                if (first) RuntimeHelpers.RunClassConstructor(type.TypeHandle);
-                foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (f.IsLiteral || f.IsInitOnly) continue;
-                    if (first) _statics[f] = Copy(f.GetValue(null));
-                    else if (_statics.ContainsKey(f)) f.SetValue(null, Copy(_statics[f]));
-                }
-            }
-        }
-
-        static object Copy(object value)
-        {
-            if (value is Array) return ((Array)value).Clone();
-            if (value is ICollection && value.GetType().GetConstructor(new[] { value.GetType() }) != null) return Activator.CreateInstance(value.GetType(), value);
-            return value;
         }
 
         public void Start()

@@ -1,9 +1,9 @@
 // The main menu, the coin shop and store, and the characters, driven through the host's commands.
 using System;
-using System.IO;
 using Host;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Setup;
 
 namespace Game.Tests
 {
@@ -14,21 +14,9 @@ namespace Game.Tests
             IAP.StandInReset();
         }
 
-        /// <summary>The menu of a new start; prefs runs on the fresh profile before the scene reads it.</summary>
-        static Session Menu(Action prefs = null)
-        {
-            Session s = new Session(null, TextWriter.Null);
-            // A saved profile: the legacy Play resets one that never saved (Level1unLocked 0).
-            if (prefs != null) { PlayerPrefs.SetInt("Level1unLocked", 1); prefs(); }
-            s.Start();
-            s.Execute("click Skip");
-            s.Execute("wait 1");
-            return s;
-        }
-
         static Session Run(Action prefs, params string[] commands)
         {
-            Session s = Menu(prefs);
+            Session s = Menu(null, prefs);
             foreach (string c in commands) Assert.Equal("", s.Execute(c));
             return s;
         }
@@ -84,9 +72,11 @@ namespace Game.Tests
         public void AStorePurchaseGrantsOnlyWhenTheStoreReportsItMade()
         {
             Session s = Run(null, "click ShopButton", "click DiamondsTab", "click StoreCoinPack1");
-            Assert.Contains("StoreCoinPack1Price: 0.99 USD", s.Show());
+            string id = ShopController.Instance.GetProductId(ShopController.ShopProductsEnum.coinPack1), shown = null;
+            IAP.requestProductData(null, new[] { id }, p => shown = "StoreCoinPack1Price: " + p[0].price + " " + p[0].currencyCode);
+            Assert.Contains(shown, s.Show());
             Assert.Equal(0, PlayerPrefs.GetInt("upgradeLevel_diamonds"));
-            IAP.StandInGrant(ShopController.Instance.GetProductId(ShopController.ShopProductsEnum.coinPack1));
+            IAP.StandInGrant(id);
             s.Execute("click StoreCoinPack1");
             s.Execute("click StoreCoinPack1");
             Assert.Equal(50, PlayerPrefs.GetInt("upgradeLevel_diamonds"));
@@ -99,7 +89,7 @@ namespace Game.Tests
             IAP.StandInGrant(ShopController.Instance.GetProductId(ShopController.ShopProductsEnum.doubleCoins));
             foreach (string c in new[] { "click ShopButton", "click DiamondsTab", "click StoreDoubleCoins" }) s.Execute(c);
             Assert.Equal(1, PlayerPrefs.GetInt("doubleCoins"));
-            Menu(() => { });
+            Menu(null, () => { });
             Assert.Equal(1, PlayerPrefs.GetInt("doubleCoins"));
         }
 

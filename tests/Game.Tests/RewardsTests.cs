@@ -7,6 +7,7 @@ using Host;
 using Prime31;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Setup;
 
 namespace Game.Tests
 {
@@ -18,18 +19,6 @@ namespace Game.Tests
             PlayerPrefs.File = null;
             AchievementLibrary.Reset();
             PlayGameServices.StandInReset();
-        }
-
-        /// <summary>The menu of a new start; prefs runs after the profile is read, before the scene.</summary>
-        static Session Menu(string file = null, Action prefs = null)
-        {
-            Session s = new Session(file, TextWriter.Null);
-            // A saved profile: the legacy Play resets one that never saved (Level1unLocked 0).
-            if (prefs != null) { PlayerPrefs.SetInt("Level1unLocked", 1); prefs(); }
-            s.Start();
-            s.Execute("click Skip");
-            s.Execute("wait 1");
-            return s;
         }
 
         static string TempPrefs()
@@ -221,6 +210,29 @@ namespace Game.Tests
             s.Execute("click CardsNextGame");
             Assert.StartsWith("You need 1 / diamonds", Label(s, "MoreDiamondsText"));
             Assert.Equal("Tap the button to start lottery!", Label(s, "GameInfoLabel"));
+        }
+
+        [Fact]
+        public void TheWeeklyHuntShowsItsDaysAndGoalsAndStartsAgainAWeekLater()
+        {
+            // The timer and first goals of a saved hunt at its second goal, 5 of 25, saved hoursAgo with two days left.
+            Func<int, string> hunt = hoursAgo =>
+            {
+                Session s = Menu(null, () =>
+                {
+                    PlayerPrefs.SetInt("HuntId", 1);
+                    PlayerPrefs.SetInt("HunTreasure", 5);
+                    PlayerPrefs.SetFloat("HuntTime", 2 * 24 * 3600);
+                    PlayerPrefs.SetString("HuntTimeTicks", DateTime.Now.AddHours(-hoursAgo).ToString("O"));
+                });
+                s.Execute("click DailyButton");
+                System.Threading.Thread.Sleep(100); // a full week reads "8 Days left"
+                s.Execute("wait 0.1");
+                return string.Join(", ", new[] { "HuntTimer", "HuntCount1", "HuntCount2" }.Select(n => Label(s, n)));
+            };
+            Assert.Equal("2 Days left, 10/10, 5/25", hunt(1));
+            Assert.Equal("7 Days left, 0/10, 0/25", hunt(7 * 24));
+            Assert.Equal(0, PlayerPrefs.GetInt("HuntId"));
         }
     }
 }

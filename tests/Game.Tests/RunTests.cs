@@ -1,7 +1,6 @@
 // A run, from the menu's Play through the world, the HUD, pickups, fights, the bonus level and the
 // tutorial, driven through the host's commands.
 using System;
-using System.IO;
 using System.Linq;
 using Host;
 using UnityEngine;
@@ -15,18 +14,12 @@ namespace Game.Tests
         static Session Run(bool tutorialDone = true, int seed = 1, Action prefs = null)
         {
             IAP.StandInReset();
-            Session s = new Session(null, TextWriter.Null);
-            // A profile past its first run (the legacy Play resets one that never saved).
-            if (tutorialDone)
+            Session s = Setup.Menu(null, () =>
             {
-                PlayerPrefs.SetInt("Tutorial", 1);
-                PlayerPrefs.SetInt("Level1unLocked", 1);
-            }
-            if (prefs != null) prefs();
-            WorldManager.Random = new System.Random(seed);
-            s.Start();
-            s.Execute("click Skip");
-            s.Execute("wait 1");
+                if (tutorialDone) PlayerPrefs.SetInt("Tutorial", 1);
+                if (prefs != null) prefs();
+                WorldManager.Random = new System.Random(seed);
+            });
             Assert.Equal("", s.Execute("click Play"));
             return s;
         }
@@ -181,6 +174,22 @@ namespace Game.Tests
             Assert.Equal(1, TutorialController.Instance.ActivePart);
             Assert.Equal(0, NGuiHud.Score);
             Assert.Equal(0, PlayerPrefs.GetInt("Tutorial"));
+        }
+
+        [Fact]
+        public void PointsAndDistanceGrowAndEach250mShowsASideNotice()
+        {
+            Session s = Run();
+            s.Execute("wait 1");
+            s.Execute("swipe left");
+            int points = NGuiHud.Score;
+            Assert.DoesNotContain("SideInfoLabel", s.Show());
+            WaitUntil(s, () => PlayerMove.Instance.TotalDistance > 251f, 40);
+            string show = s.Show();
+            Assert.Contains("SideInfoLabel: 250m", show);
+            Assert.Contains("PointsCounter: " + NGuiHud.Score, show);
+            Assert.True(NGuiHud.Score > points + 200);
+            Assert.Contains("distance: 25", show);
         }
     }
 }

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Text;
 using System.Threading;
 using Prime31;
@@ -15,22 +14,14 @@ namespace Game.Tests
 {
     public class ServicesTests
     {
-        /// <summary>The host started anew, as a new process would be (the game's process-wide statics too), in the menu.</summary>
+        /// <summary>A new start in the menu, with the services' stand-ins fresh as in a new process.</summary>
         static Host.Session Menu(string prefs = null)
         {
-            MenuManager.IsAudioInit = false;
-            FacebookController.isInit = false;
-            ResourcesManager.ready = false;
-            typeof(ResourcesManager).GetField("objectCreated", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
             FB.StandInReset();
             Supersonic.StandInReset();
             AdMob.StandInReset();
             PlayGameServices.StandInReset();
-            Host.Session s = new Host.Session(prefs, TextWriter.Null);
-            s.Start();
-            s.Execute("click Skip");
-            s.Execute("wait 1");
-            return s;
+            return Setup.Menu(prefs);
         }
 
         [Fact]
@@ -179,6 +170,20 @@ namespace Game.Tests
             {
                 GameSettings.REMOVE_ADS = false;
             }
+        }
+
+        [Fact]
+        public void TheBrowserSharesOpenTheirAddresses()
+        {
+            Host.Session s = Menu();
+            EngineHost.Log = new StringWriter();
+            s.Execute("click MoreButton");
+            foreach (string share in new[] { "FacebookShareWeb", "TwitterShare", "TweeterShare" }) Assert.Equal("", s.Execute("tap " + share));
+            string opened = Uri.UnescapeDataString(EngineHost.Log.ToString().Replace('+', ' '));
+            Assert.Contains("OpenURL: https://www.facebook.com/dialog/feed?app_id=YOUR_FACEBOOK_APP_ID&link=http://game-page.example/&name=testing&redirect_uri=http://www.facebook.com", opened);
+            Assert.Contains("OpenURL: https://twitter.com/intent/tweet?text=Hey I`ve just play", opened);
+            Assert.Contains("OpenURL: https://twitter.com/intent/tweet?text=Hey, I`ve just finished", opened);
+            Assert.Contains("&url=https://fanclub.example/page", opened);
         }
 
         /// <summary>A first run that ends, with coins collected, by Escape during the tutorial: back to the menu's summary.</summary>

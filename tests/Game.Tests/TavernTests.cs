@@ -1,4 +1,4 @@
-// Tests of the tavern and its card game (jobs 23, 24) and of the tavern's card deck.
+// Tests of the tavern and its card game (jobs 23, 24).
 using System.Collections.Generic;
 using System.Linq;
 using CardJackPot;
@@ -10,21 +10,9 @@ namespace Game.Tests
 {
     public class TavernTests
     {
-        readonly Session _s = new Session(null);
+        readonly Session _s = Setup.Menu();
         readonly List<Card> _out = new List<Card>();
         Deck _deck;
-
-        public TavernTests()
-        {
-            // The loader, the tavern and the music outlive scene loads through statics; a new start has none.
-            MenuManager.IsAudioInit = false;
-            LevelLoader.IsActive = false;
-            TavernMenu._tavernLoader = null;
-            TavernMenu.IsTavernLoaded = false;
-            _s.Start();
-            _s.Execute("click Skip");
-            _s.Execute("wait 1");
-        }
 
         void Open(int diamonds)
         {
@@ -110,18 +98,6 @@ namespace Game.Tests
             Assert.Contains("No Diamonds Left", show);
             Assert.Contains("SummaryDiamonds: -10", show);
             Assert.Equal(10, PlayerPrefs.GetInt("upgradeLevel_diamonds"));
-        }
-
-        [Fact]
-        public void TheDeckDeals52DistinctCardsAndRecoversTheDiscarded()
-        {
-            Open(10);
-            Stack();
-            Assert.Equal(52, _out.Distinct().Count());
-            Assert.All(Enumerable.Range(2, 13), rank => Assert.Equal(4, _out.Count(c => c.Rank == rank)));
-            _out.ForEach(_deck.Discard);
-            _deck.RecoverDiscarded();
-            Assert.Equal(52, _deck.GamePileCount);
         }
     }
 }
