@@ -8,7 +8,7 @@ namespace Host
     public static partial class Scene01
     {
         /// <summary>Physics layers of the run; the layers that must not meet are kept apart.</summary>
-        public const int PlayerLayer = 11, PartsLayer = 12, PickupLayer = 13, AttackLayer = 18, ObstacleLayer = 15, DetectorLayer = 16, DebrisLayer = 17, ProjectileLayer = 19, EnemyLayer = 25;
+        public const int PlayerLayer = 11, PartsLayer = 12, PickupLayer = 13, MagnetLayer = 14, AttackLayer = 18, ObstacleLayer = 15, DetectorLayer = 16, DebrisLayer = 17, ProjectileLayer = 19, EnemyLayer = 25;
         const float LaneWidth = 1.85f;
 
         static void BuildRun(GameObject uiRoot, GameObject hudCamera)
@@ -26,6 +26,9 @@ namespace Host
             {
                 Physics.IgnoreLayerCollision(pair[0], pair[1]);
             }
+            // The magnet meets the pickups alone.
+            for (int layer = 0; layer < 32; layer++)
+                if (layer != PickupLayer) Physics.IgnoreLayerCollision(MagnetLayer, layer);
             BuildPools();
             BuildHud(uiRoot, hudCamera);
             BuildPlayer();
@@ -41,6 +44,7 @@ namespace Host
 
             GameObject boss = Kit.Go("Boss", null, false);
             boss.tag = "Boss";
+            boss.layer = EnemyLayer;
             boss.AddComponent<BoxCollider>().isTrigger = true;
             boss.AddComponent<BossController>();
             Manager<GameManager>().BossCharacter = boss;
@@ -155,7 +159,7 @@ namespace Host
 
             // The magnet pulls the coins around the player while it runs.
             GameObject magnet = Kit.Go("Magnet", player, false);
-            magnet.layer = PlayerLayer;
+            magnet.layer = MagnetLayer;
             magnet.AddComponent<Rigidbody>().isKinematic = true;
             SphereCollider pull = magnet.AddComponent<SphereCollider>();
             pull.isTrigger = true;

@@ -178,6 +178,23 @@ public class CharacterManager : SingletonBehaviour<CharacterManager>
 
 				_addPointTimer = AddPointTime;
 			}
+
+			// The magnet and double points last as long as AddPowerUp set their timers.
+			if (MagnetTimer > 0)
+			{
+				MagnetTimer -= Time.deltaTime;
+				if (MagnetTimer <= 0) Magnet.SetActive(false);
+			}
+
+			if (_MultiplierTimer > 0)
+			{
+				_MultiplierTimer -= Time.deltaTime;
+				if (_MultiplierTimer <= 0)
+				{
+					GameManager.Instance.PointMultiplier = 1;
+					NGuiHud.Instance.MultiplierLabel.text = "x" + NGuiHud.AchievementsMultiplier;
+				}
+			}
 		}
 	}
 

@@ -8,6 +8,12 @@ public class CollectableWaveController : MonoBehaviour
 {
 	private Collectable[] _coins;
 	private Vector3[] _places;
+	private ObjectCache _cache;
+
+	private void Awake()
+	{
+		_cache = SingletonBehaviour<ObjectManager>.Instance.FindCashe("CoinWave");
+	}
 
 	public void Init()
 	{
@@ -37,8 +43,7 @@ public class CollectableWaveController : MonoBehaviour
 	/// </summary>
 	public void Disable()
 	{
-		ObjectCache cache = SingletonBehaviour<ObjectManager>.Instance.FindCashe("CoinWave");
-		if (cache != null)
-			cache.ReleaseElement(gameObject);
+		if (_cache != null)
+			_cache.ReleaseElement(gameObject);
 	}
 }

@@ -107,6 +107,7 @@ namespace UnityEngine
             while (Time._fixedTime + Time.fixedDeltaTime <= Time.time)
             {
                 Time._fixedTime += Time.fixedDeltaTime;
+                RunStarts();
                 Time._inFixed = true;
                 foreach (MonoBehaviour mb in Live()) if (mb._started) CallCached(mb, "FixedUpdate");
                 Physics.Step(Time.fixedDeltaTime);

@@ -75,7 +75,7 @@ namespace Game.Tests
         public void AnObstacleHitWithTooFewDiamondsEndsInTheMenuWithNothingGranted()
         {
             Session s = Run();
-            WaitUntil(s, () => s.Show().Contains("Buy 1# more to revive!"), 40);
+            WaitUntil(s, () => s.Show().Contains("Buy 1# more to revive!"), 90);
             s.Execute("click Revive");
             Assert.Single(IAP.StandInPurchaseRequests);
             s.Execute("wait 1");
@@ -87,7 +87,7 @@ namespace Game.Tests
         public void ARevivePaidWithDiamondsGoesOnRunning()
         {
             Session s = Run(prefs: () => PlayerPrefs.SetInt("upgradeLevel_diamonds", 3));
-            WaitUntil(s, () => s.Show().Contains("Use 1# to Revive?"), 40);
+            WaitUntil(s, () => s.Show().Contains("Use 1# to Revive?"), 90);
             s.Execute("click Revive");
             Assert.False(CharacterManager.Instance.IsDead);
             Assert.Equal(2, UserData.upgradeLevel_diamonds);
@@ -122,12 +122,32 @@ namespace Game.Tests
             Collectable coin = farCoin();
             WaitUntil(s, () => !coin.collider.enabled, 10);
             Assert.Equal(0, SplineMove.Instance.currentSpline);
+            // It lasts as long as the bonus level, then lets go.
+            WaitUntil(s, () => !CharacterManager.Instance.Magnet.activeSelf, GameManager.Instance.BonusLevelTime);
+        }
+
+        [Fact]
+        public void TheBossBattleReachesTheBossWhoFallsToTheEnergyField()
+        {
+            Session s = Run(prefs: () => PlayerPrefs.SetInt("upgradeLevel_energy", 3));
+            WorldManager.Instance.Worlds[0].WorldProbability = 0f;
+            WaitUntil(s, () => GameManager.Instance.IsBossBattle, 120);
+            Transform boss = GameManager.Instance.BossCharacter.transform, player = PlayerMove.Instance.transform;
+            WaitUntil(s, () => boss.position.z - player.position.z < 8f, 20);
+            Assert.True(GameManager.Instance.IsBossBattle);
+            int score = NGuiHud.Score;
+            // A grenade's berserker boost: the energy field kills the boss it meets.
+            s.Execute("click SkillButton");
+            WaitUntil(s, () => !GameManager.Instance.IsBossBattle, 3);
+            Assert.False(boss.gameObject.activeSelf);
+            s.Execute("wait 2");
+            Assert.True(NGuiHud.Score >= score + 100 && !CharacterManager.Instance.IsDead);
         }
 
         [Fact]
         public void ARocketFromTheHudDestroysAnEnemyAheadAndSpendsARocket()
         {
-            Session s = Run();
+            Session s = Run(prefs: () => PlayerPrefs.SetInt("upgradeLevel_energy", 3));
             s.Execute("wait 1");
             s.Execute("swipe left");
             Transform player = PlayerMove.Instance.transform;

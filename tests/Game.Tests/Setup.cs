@@ -21,6 +21,7 @@ namespace Game.Tests
         public static Session Menu(string file = null, Action prefs = null)
         {
             ResetStatics();
+            UnityEngine.Random.seed = 1;
             Session s = new Session(file, TextWriter.Null);
             // A saved profile: the legacy Play resets one that never saved (Level1unLocked 0).
             if (prefs != null) { PlayerPrefs.SetInt("Level1unLocked", 1); prefs(); }
