@@ -231,7 +231,14 @@ namespace Host
             Legacy<CharacterChangeButton>("CharacterNext3D", mcGo).type = ChangeDirection.Previous;
             Legacy<CharacterChangeButton>("CharacterPrev3D", mcGo).type = ChangeDirection.Next;
             Legacy<BuyRoboButton>("BuyRobo");
-            for (int level = 1; level <= 3; level++) Legacy<Play>("PlayLevel" + level).LevelIndex = level;
+            for (int level = 1; level <= 3; level++)
+            {
+                Play play = Legacy<Play>("PlayLevel" + level);
+                play.LevelIndex = level;
+                // The loading screen whose animation plays as the run starts.
+                play.Loading = Kit.Go("Loading", play.gameObject);
+                play.Loading.AddComponent<Animation>();
+            }
             MenuSwipeContent content = Kit.Go("SwipeContent", legacy).AddComponent<MenuSwipeContent>();
             content.transform.localPosition = Slot(slot++);
             content.gameObject.AddComponent<BoxCollider>();

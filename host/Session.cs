@@ -1,9 +1,11 @@
 // The host's command loop: each command is played into the engine as the player's input, and the
 // frames run on. Tests drive the game through the same commands.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 
@@ -139,6 +141,14 @@ namespace Host
             foreach (TextMesh mesh in UnityEngine.Object.FindObjectsOfType<TextMesh>())
             {
                 if (!string.IsNullOrWhiteSpace(mesh.text)) sb.AppendLine("  " + mesh.name + ": " + mesh.text.Replace("\n", " / "));
+            }
+            // The tavern's table as the renderer draws it: each card's rank once it lies face up.
+            CardJackPot.Table table = UnityEngine.Object.FindObjectOfType<CardJackPot.Table>();
+            if (table != null)
+            {
+                List<CardJackPot.Card> cards = (List<CardJackPot.Card>)typeof(CardJackPot.Table).GetField("_cardsOnTable", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(table);
+                if (cards.Count > 0)
+                    sb.AppendLine("  Table: " + string.Join(", ", cards.Select(c => c.transform.localRotation == Quaternion.identity ? c.Rank.ToString() : "face down")));
             }
             GameManager game = UnityEngine.Object.FindObjectOfType<GameManager>();
             if (game != null)

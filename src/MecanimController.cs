@@ -117,7 +117,8 @@ public delegate void AnimationEventDelegate();
 
     private void ShakeCamera ()
     {
-        SmoothFollow follow = Camera.main.GetComponent<SmoothFollow>();
+        // No main camera while the tavern shows: nothing to shake.
+        SmoothFollow follow = Camera.main != null ? Camera.main.GetComponent<SmoothFollow>() : null;
 
         if (follow != null)
             follow.ShakeCamera(SmoothFollow.EShakeType.Deadth);

@@ -21,6 +21,7 @@ namespace Game.Tests
         public static Session Menu(string file = null, Action prefs = null)
         {
             ResetStatics();
+            // The same draws each time (which spawned obstacles stand, for one).
             UnityEngine.Random.seed = 1;
             Session s = new Session(file, TextWriter.Null);
             // A saved profile: the legacy Play resets one that never saved (Level1unLocked 0).
