@@ -103,7 +103,6 @@ namespace UnityEngine
         {
             Time.BeginFrame(dt);
             Input.BeginFrame();
-            RunStarts();
             while (Time._fixedTime + Time.fixedDeltaTime <= Time.time)
             {
                 Time._fixedTime += Time.fixedDeltaTime;
