@@ -59,6 +59,7 @@ namespace Host
 
             hud.BottomRightSkills = Kit.Go("BottomRightSkills", panel);
             Kit.Button("SkillButton", hud.BottomRightSkills, hud, "UseSkillButton");
+            hud.SkillGlow = Kit.Child<UISpriteAnimation>("SkillGlow", hud.BottomRightSkills);
             Kit.Button("RocketsButton", hud.BottomRightSkills, hud, "UseRocketsButton");
             hud.AxeCountLabel = Kit.Label("AxeCountLabel", hud.BottomRightSkills);
             hud.RocketsCountLabel = Kit.Label("RocketsCountLabel", hud.BottomRightSkills);

@@ -394,8 +394,10 @@ public class Audio : MonoBehaviour
 				pitch = Mathf.Clamp01(pitch + 0.1f);
 				CoinSound.pitch = 0.7f + pitch * 2;	
 			}
-			else
+			else{
 				pitch = 0;
+				CoinSound.pitch = 0.7f + pitch * 2;
+			}
 			
 			lastTimePickUp = Time.time;
 		}

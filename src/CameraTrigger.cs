@@ -106,8 +106,9 @@ public class CameraTrigger : MonoBehaviour {
 
     void OnTriggerExit(Collider other)
     {
-        // Only height triggers revert on exit; the other kinds need a separate exit trigger.
-        if(ChangeCamera == SmoothFollow.ECameraType.HeightStandard)
+        // Only height triggers revert on exit, and only for the player as on enter; the other
+        // kinds need a separate exit trigger.
+        if(ChangeCamera == SmoothFollow.ECameraType.HeightStandard && other.name == "Player")
         {
             Camera.main.GetComponent<SmoothFollow>().SetCameraTarget(SmoothFollow.ECameraTarget.Standard);
             Debug.Log("LOWER CAMERA");

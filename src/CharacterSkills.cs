@@ -153,8 +153,11 @@ public class CharacterSkills : MonoBehaviour
     private void OnImmortal(bool enable)
     {
         CharacterState = enable ? ECharacterSkills.Immortal : ECharacterSkills.None;
-        // Called on both enable and disable, so a power-up is added whenever this skill toggles.
-        CharacterManager.Instance.AddPowerUp(CollectableManager.PowerUpType.Immortality);
+        // The power-up is added when the skill starts and taken away when it ends.
+        if (enable)
+            CharacterManager.Instance.AddPowerUp(CollectableManager.PowerUpType.Immortality);
+        else
+            CharacterManager.Instance.RemoveImmortal();
     }
 
     private void OnJetPack(bool enable)

@@ -41,9 +41,9 @@ public class HudPositionController : MonoBehaviour
 
 			transform.position = cameraFront;
 
-			// Faces away from a point behind it, which turns the element's forward along the
-			// camera's forward so it shows face-on to the camera.
-			transform.LookAt(transform.position - Camera.main.transform.forward, Camera.main.transform.up);
+			// Looks at a point ahead of it along the camera's forward, which turns the element's
+			// forward along the camera's forward so it shows face-on to the camera.
+			transform.LookAt(transform.position + Camera.main.transform.forward, Camera.main.transform.up);
 		}
 	}
 }

@@ -18,7 +18,8 @@ public class InputManager : SingletonBehaviour<InputManager>
 
     void Update()
     {
-        if (NGuiHud.Instance.IsPaused)
+        // While paused only the back key is read, so it can resume the run.
+        if (NGuiHud.Instance.IsPaused && !Input.GetKeyDown(KeyCode.Escape))
         {
             return;
         }
@@ -26,7 +27,7 @@ public class InputManager : SingletonBehaviour<InputManager>
         TouchInfo.Update();
 
 
-        if (TouchInfo.Fingers.Count > 0)
+        if (TouchInfo.Fingers.Count > 0 && !NGuiHud.Instance.IsPaused)
         {
             // Only the first finger drives both target hits and movement.
             if (TouchInfo.Fingers[0].touchedObject != null)
@@ -69,8 +70,8 @@ public class InputManager : SingletonBehaviour<InputManager>
         }
 
 
-        // GetKey stays true while held, so these branches can run on consecutive frames.
-        if (Input.GetKey(KeyCode.Escape))
+        // Read on the frame the key goes down only, so holding it acts once.
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             if (GameManager.Instance.State == GameManager.EGameState.Run && !NGuiHud.Instance.IsPaused)
             {

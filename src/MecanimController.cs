@@ -35,7 +35,7 @@ public delegate void AnimationEventDelegate();
 	private bool _isIdle = false;
 	private bool _waitingForIdleAnimation = false;
 	private bool _isAnimatorRoll = false;
-	private bool _isRollFinished = false;
+	private bool _isRollFinished = true;
 
 
 	private bool _doDoubleJump = false;
@@ -238,8 +238,8 @@ public delegate void AnimationEventDelegate();
 
 
 
-			// The Throw and ThrowBeer checks run one after the other, so a Throw transition sets
-			// IsThrowing and the following ThrowBeer else branch clears it in the same frame.
+			// The Throw and ThrowBeer checks run one after the other; the ThrowBeer else branch
+			// leaves the IsThrowing that a Throw transition set.
 			if (_nextState.IsName("Base Layer.Throw"))//disable entry bool params
 			{
 				_animator.SetBool( "Throw" , false );
@@ -262,7 +262,7 @@ public delegate void AnimationEventDelegate();
 			}
 			else
 			{
-				if (IsThrowing == true)
+				if (IsThrowing == true && !_nextState.IsName("Base Layer.Throw"))
 				{
 					IsThrowing = false;
 				}
@@ -278,10 +278,9 @@ public delegate void AnimationEventDelegate();
             }
 
 			// Fires once per roll when the Animator has left Roll and the roll bool is cleared.
-			// OnRollEnd must have a subscriber, or this call throws.
 			if (!_nextState.IsTag("Roll") && !_isRollFinished && !IsAnimatorRoll)
 			{
-                OnRollEnd();
+                if (OnRollEnd != null) OnRollEnd();
 				_isRollFinished = true;
 			}
 
@@ -359,13 +358,12 @@ public delegate void AnimationEventDelegate();
 	{	
 		float r = (float)WorldManager.Random.NextDouble();
 
-		// Any r above 0.333 already takes the first branch, so the 0.5 branch is never reached;
-		// jumpType is 0 about two thirds of the time, otherwise 1.
-		if (r > 0.333f)
+		// Each jump type comes about a third of the time.
+		if (r > 0.666f)
 		{
 			jumpType = 0;
 		}
-		else if (r > 0.666f)
+		else if (r > 0.333f)
 		{
 			jumpType = 0.5f;
 		}

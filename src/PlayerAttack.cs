@@ -114,6 +114,8 @@ public class PlayerAttack : MonoBehaviour
 	{
 		_chosenWeapon[0] = left;
 		_chosenWeapon[1] = right;
+		_slashEffect[0] = null;
+		_slashEffect[1] = null;
 		Transform transform = _chosenWeapon[0].transform.FindChild("slash_glow");
 		if (transform != null)
 		{

@@ -461,6 +461,11 @@ public class SmoothFollow : SingletonBehaviour<SmoothFollow>
     {
         StopCoroutine("CameraShakePosition");
         StopCoroutine("ActionPauseRoutine");
+        // What the stopped coroutines would have put back at their end.
+        ShakeVector = Vector3.zero;
+        Camera.main.fieldOfView = _defaultFov;
+        IsShaking = false;
+        Time.timeScale = 1f;
     }
 
     public void ShakeCameraPosition()
@@ -620,8 +625,8 @@ public class SmoothFollow : SingletonBehaviour<SmoothFollow>
 
         while (true)
         {
-            // This runs until ConstantShake(false) stops it. The rotation is applied on top of the
-            // LateUpdate slerp each frame, not restored.
+            // This runs until ConstantShake(false) stops it and clears IsShaking. The rotation is
+            // applied on top of the LateUpdate slerp each frame, not restored.
             float timer = (Time.time - hitTime) * shakeSpeed * 5;
             transform.RotateAround(transform.position, (transform.rotation * Vector3.up), Mathf.Sin(timer) / 3.5f);
 
@@ -645,6 +650,10 @@ public class SmoothFollow : SingletonBehaviour<SmoothFollow>
         if (enabled)
         {
             StartCoroutine("CameraShakeConst", 0.2f);
+        }
+        else
+        {
+            IsShaking = false;
         }
     }
 
@@ -827,8 +836,8 @@ public class SmoothFollow : SingletonBehaviour<SmoothFollow>
             Camera.main.fieldOfView = _defaultFov;
         }
 
-        // Normal speed is restored here only when the loop runs to the end. StopShake or a restart
-        // of this coroutine leaves whatever time scale was last set until a new pause finishes.
+        // Normal speed is restored here when the loop runs to the end, or by StopShake. A restart
+        // of this coroutine goes on from whatever time scale was last set.
         Time.timeScale = 1f;
     }
 }

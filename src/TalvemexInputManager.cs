@@ -102,8 +102,7 @@ public class TalvemexInputManager : MonoBehaviour
 			{
 				UpdateTouch(touch.position);
 				
-				// Only finger 0 records a swipe start. Any touch that ends is still compared
-				// against that last start point.
+				// Only finger 0 records a swipe start, and only its end is compared against it.
 				if(touch.fingerId == 0)
 				{
 					UpdateSwipeBegin(touch.position);
@@ -120,7 +119,10 @@ public class TalvemexInputManager : MonoBehaviour
 			else if (touch.phase ==TouchPhase.Ended )
 			{
 				UpdateTouchEnd(touch.position);
-				UpdateSwipeEnd(touch.position);
+				if(touch.fingerId == 0)
+				{
+					UpdateSwipeEnd(touch.position);
+				}
 			}							
 		} 						
 			

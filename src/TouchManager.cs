@@ -165,10 +165,11 @@ public class TouchManager
                     TouchPosition = touchPosition;
                     break;
                 case TouchPhase.Ended:
+                case TouchPhase.Canceled:
                     _beginTimer = 0;
                     ScreenPartTouched = ScreenPart.None;
-                    if (SwipeDirection != SwipeDirection.None)
-                        DoubleTapTimer = 0; // Force double tap detection to fail if a swipe was made.
+                    if (SwipeDirection != SwipeDirection.None || touchPhase == TouchPhase.Canceled)
+                        DoubleTapTimer = 0; // Force double tap detection to fail after a swipe or a cancel.
                     SwipeDirectionBegin = SwipeDirection.None;
                     break;
             }
@@ -471,7 +472,8 @@ public class TouchManager
 
     #region Book structure
     /// <summary>
-    /// Slots are handed out in rotation by fingerCounter: 0, 1, 2, 0, ... with three fingers.
+    /// Slots are handed out in rotation by fingerCounter: 0, 1, 2, 0, ... with three fingers,
+    /// passing over a slot whose finger is still down.
     /// </summary>
     private FingerInfo[] fingerPool = new FingerInfo[MAX_FINGERS];
     private int fingerCounter;
@@ -525,8 +527,14 @@ public class TouchManager
 
                 if (!foundFinger) {
                     //Get a new touch from the pool preinitialized
+                    // A slot whose finger is still down is passed over; a lifted finger kept for a
+                    // double tap gives its slot up.
+                    for (int n = 0; n < MAX_FINGERS && Fingers.Contains(fingerPool [fingerCounter]) &&
+                        (fingerPool [fingerCounter].IsDirty || fingerPool [fingerCounter].Phase < TouchPhase.Ended); n++)
+                        fingerCounter = (fingerCounter + 1) % MAX_FINGERS;
                     FingerInfo assignedFinger = fingerPool [fingerCounter];
-                    assignedFinger.Id = fingerId;
+                    Fingers.Remove(assignedFinger);
+                    assignedFinger.ResetFinger(fingerId);
                     assignedFinger.IsDirty = true;
                     Fingers.Add(assignedFinger);
                     assignedFinger.UpdateFingerInfo(touchPhase, position);

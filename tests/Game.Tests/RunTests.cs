@@ -221,6 +221,38 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheImmortalSkillSpendsOneChargeAndEndsWithItsTime()
+        {
+            Session s = Run(prefs: () => PlayerPrefs.SetInt("upgradeLevel_immortal", 3));
+            s.Execute("wait 1");
+            s.Execute("swipe left");
+            CharacterManager.Instance.SetSkill(CharacterSkills.ECharacterSkills.Immortal);
+            CharacterManager.Instance.OnSkillUse();
+            Assert.True(CharacterManager.Instance.IsImmortal);
+            s.Execute("wait " + (CharacterManager.Instance._skills.TimeImmortal + 1f));
+            Assert.False(CharacterManager.Instance._skills.IsUsingSkill);
+            Assert.False(CharacterManager.Instance.IsImmortal);
+            Assert.Equal(2, PlayerPrefs.GetInt("upgradeLevel_immortal"));
+        }
+
+        [Fact]
+        public void BackResumesAPausedRunAndThePauseLeavesNoShakeBehind()
+        {
+            Session s = Run();
+            s.Execute("wait 1");
+            // A hit's shake, then a pause in the middle of it.
+            SmoothFollow.Instance.ShakeCamera(SmoothFollow.EShakeType.Hit);
+            s.Execute("wait 0.1");
+            s.Execute("click Pause");
+            s.Execute("key Escape");
+            Assert.False(NGuiHud.Instance.IsPaused);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Contains("buttons: Pause", s.Show());
+            s.Execute("wait 1");
+            Assert.True((Camera.main.transform.localPosition - SmoothFollow.Instance.tpPosition).magnitude < 0.001f);
+        }
+
+        [Fact]
         public void PointsAndDistanceGrowAndEach250mShowsASideNotice()
         {
             Session s = Run();
