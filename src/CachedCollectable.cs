@@ -89,8 +89,12 @@ public class CachedCollectable : MonoBehaviour
 
 	public void OnTriggerEnter(Collider other)
 	{
-		// Marks the pickup so Disable does not release it a second time; release waits 1 second so
-		// the effect can play.
+		// Marks the pickup so Disable does not release it a second time, and a second collider
+		// entering before the release does not count it again; release waits 1 second so the
+		// effect can play.
+		if (IsUsed)
+			return;
+
 		IsUsed = true;
 
 		Invoke("Release", 1);

@@ -141,7 +141,7 @@ public class CoinDropController : MonoBehaviour
 				{
 					// Force grows with the square of closeness. With Max 10 and Range 5, distance
 					// 5 gives 1 + 0 = 1 and distance 2.5 gives 1 + 25 = 26.
-					float magnetForce = MinMagnetForce + Mathf.Pow(MaxMagnetForce * (MaxMagnetRange - distanceToPlayer)  / MaxMagnetRange, 2);
+					float magnetForce = MinMagnetForce + Mathf.Pow(MaxMagnetForce * Mathf.Max(MaxMagnetRange - distanceToPlayer, 0)  / MaxMagnetRange, 2);
 
 					ParticleList[i].velocity += VelocityModifier;
 

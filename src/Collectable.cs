@@ -130,7 +130,7 @@ public class Collectable : MonoBehaviour
 				hudDisplayObject.renderer.enabled = true;
 			}
 
-			if (transform.localPosition == Vector3.zero && transform.localScale == _targetLocalScale &&
+			if (transform.localPosition == _targetLocalPosition && transform.localScale == _targetLocalScale &&
 				transform.localRotation == Quaternion.identity &&
 				displayObject.localRotation == displayObjectOrginalRotation)
 			{

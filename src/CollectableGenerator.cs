@@ -82,9 +82,9 @@ public class CollectableGenerator : MonoBehaviour
 		int numberOfObjects = GetNumberOfObjects();
 		float restHeight = (height - distanceBetween)%distanceBetween;
 
-		// Spreads the truncated remainder over the gaps: height 3.5 with distanceBetween 1 gives 1
-		// + 0.5 / 1 = 1.5.
-		return distanceBetween + restHeight/(numberOfObjects - 1);
+		// Spreads the truncated remainder over the numberOfObjects gaps between the
+		// numberOfObjects + 1 coins: height 3.5 with distanceBetween 1 gives 1 + 0.5 / 2 = 1.25.
+		return distanceBetween + restHeight/numberOfObjects;
 	}
 
 	public void GenerateBonusLevel()

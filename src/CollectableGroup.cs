@@ -94,6 +94,9 @@ public class CollectableGroup : MonoBehaviour
 	
 		GameObject powerUpObj = null;
 
+		// The group shows first; the lucky coin is then hidden for the power-up.
+		Show();
+
 		foreach (Collectable unit in collectable)
 		{
 			if (Lucky == 0)

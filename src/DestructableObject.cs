@@ -92,11 +92,12 @@ public class DestructableObject : MonoBehaviour {
         {
             if(other.rigidbody != null && !other.rigidbody.isKinematic)
             {
+                float hitSpeed = other.rigidbody.velocity.magnitude;
                 other.rigidbody.velocity = Vector3.zero;
 
-                if(other.rigidbody.velocity.magnitude >= breakForce)
+                if(hitSpeed >= breakForce)
                 {
-                    Explode(other.transform.position, other.rigidbody.velocity.magnitude * 0.25f);
+                    Explode(other.transform.position, hitSpeed * 0.25f);
 
 
                     other.rigidbody.AddForce(Vector3.up * 100, ForceMode.VelocityChange);

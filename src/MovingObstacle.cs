@@ -191,9 +191,9 @@ private void PlayIdle()
                 {
                     _object.gameObject.SetActive(true);
                     charAnimation.Play("start");
-                    // Switches to idle at 90% of the start clip's length scaled by its speed, just
-                    // before the clip ends.
-                    var counter = charAnimation["start"].length*charAnimation["start"].speed*0.9f;
+                    // Switches to idle at 90% of the start clip's playing time (length over speed),
+                    // just before the clip ends.
+                    var counter = charAnimation["start"].length/charAnimation["start"].speed*0.9f;
                     Invoke("PlayIdle",counter);
                 }
             }
@@ -276,6 +276,7 @@ private void PlayIdle()
     {
         IsFinish = false;
         IsEnabled = false;
+        IsHit = false;
         // Position is restored before StartMethod, since StartMethod reads it as the new start
         // point.
         _object.localPosition = initialPosition;

@@ -12,10 +12,13 @@ public class OtherSkateScript : MonoBehaviour {
 	private bool IsInit = true;
 	
 	private Vector3 orginalPosition = Vector3.zero;
+	private Vector3 orginalGravity = Vector3.zero;
 	// Use this for initialization
 	void Start () {
 		// Local position of the root body, restored by Reset so the ragdoll returns to its spot.
 		orginalPosition = rootRigidbody.transform.localPosition;
+		// The scene's gravity, which the hit tilts and Reset puts back.
+		orginalGravity = Physics.gravity;
 		
 		Rigidbody[] rigids = gameObject.GetComponentsInChildren<Rigidbody>();
 
@@ -46,7 +49,7 @@ public class OtherSkateScript : MonoBehaviour {
 		}
 		
 		// Gravity is set scene-wide along this skater's down axis at 10 units, which affects every
-		// rigidbody in the scene.
+		// rigidbody in the scene until Reset.
 		Physics.gravity = transform.up*-10;
 		
 		Rigidbody[] rigids = gameObject.GetComponentsInChildren<Rigidbody>();
@@ -89,6 +92,7 @@ public class OtherSkateScript : MonoBehaviour {
 		
 		gameObject.animation.enabled = true;
 		collider.enabled = true;
+		Physics.gravity = orginalGravity;
 		
 	}
 	

@@ -31,9 +31,9 @@ public class ParticleConnectFrames : MonoBehaviour {
 		_billboard.transform.localScale = Vector3.forward * Vector3.Distance(_start.transform.position, _end.transform.position) + Vector3.right * _billboard.transform.localScale.x + Vector3.up * _billboard.transform.localScale.y;
 		
 		// Horizontal tiling shrinks at scaleSpeed per second and wraps to 1 below 0.2; at 4 per
-		// second that is about 0.2 s per cycle.
+		// second that is about 0.2 s per cycle. Vertically one frame of the strip shows.
 		scale = scale - Time.deltaTime*scaleSpeed;
-		_billboard.renderer.material.SetTextureScale("_MainTex", Vector2.right*scale + Vector2.up);
+		_billboard.renderer.material.SetTextureScale("_MainTex", Vector2.right*scale + Vector2.up*(1f/frameCount));
 		
 		if(scale < 0.2){
 			scale = 1;
@@ -45,7 +45,7 @@ public class ParticleConnectFrames : MonoBehaviour {
 		
 			// A random frame index times 1/frameCount; with 8 frames the offsets are 0, 0.125 …
 			// 0.875.
-			offset = (int)(Random.value*frameCount)*1f/frameCount;
+			offset = (int)(Random.value*frameCount)%frameCount*1f/frameCount;
 			_billboard.renderer.material.SetTextureOffset("_MainTex", Vector2.up*offset);
 			
 			timer_offset = 0f;

@@ -104,7 +104,7 @@ public class RocketBehaviour : MonoBehaviour
 		if ( !_detonated )
 		{
 			DisplayObject.SetActive( false );
-			GameObject e = ParticleManager.Spawn ( "RocketExplosion", other.transform.position, Quaternion.identity );
+			GameObject e = ParticleManager.Spawn ( "RocketExplosion", other.contacts[0].point, Quaternion.identity );
 			e.particleSystem.Play();
 			_detonated = true;
 			Audio.Instance.RocketExplosionAduio.Stop();

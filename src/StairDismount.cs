@@ -238,6 +238,7 @@ public class StairDismount : MonoBehaviour {
 			BonesElement.SetActive(false);
 
 			boneCache.ReleaseElement (BonesElement);
+			BonesElement = null;
 		}
 
        Hide = false;

@@ -127,6 +127,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void APickupMetByTheMagnetAndThenThePlayerGoesBackToItsPoolOnce()
+        {
+            Session s = Run();
+            s.Execute("wait 1");
+            s.Execute("swipe left");
+            PowerUpsOf(0, 0, 0, 1);
+            WaitUntil(s, () => CharacterManager.Instance.Magnet.activeSelf, 60);
+            ObjectCache pool = ObjectManager.Instance.FindCashe("PShield");
+            GameObject shield = pool.GetElement();
+            Transform player = PlayerMove.Instance.transform;
+            shield.transform.position = player.position + new Vector3(0, 0.5f, 10f);
+            shield.SetActive(true);
+            s.Execute("wait 3");
+            Assert.False(shield.activeSelf);
+            Assert.Equal(2, pool.Available + pool.InUse);
+        }
+
+        [Fact]
         public void TheBossBattleReachesTheBossWhoFallsToTheEnergyField()
         {
             Session s = Run(prefs: () => PlayerPrefs.SetInt("upgradeLevel_energy", 3));
@@ -163,6 +181,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ARocketBreaksAnObstacleItStrikesFasterThanItsBreakForce()
+        {
+            Session s = Run(prefs: () => PlayerPrefs.SetInt("upgradeLevel_energy", 3));
+            s.Execute("wait 1");
+            Transform player = PlayerMove.Instance.transform;
+            Func<DestructableObject> ahead = () => UnityEngine.Object.FindObjectsOfType<DestructableObject>().FirstOrDefault(o => o.collider.enabled
+                && !o.isCollision && o.transform.position.z > player.position.z + 12f && o.transform.position.z < player.position.z + 25f);
+            WaitUntil(s, () => ahead() != null, 60);
+            DestructableObject obstacle = ahead();
+            obstacle.breakForce = 5f;
+            s.Execute("click RocketsButton");
+            WaitUntil(s, () => obstacle.isCollision, 1);
+            Assert.True(obstacle.transform.position.z > player.position.z + 2f);
+        }
+
+        [Fact]
         public void TheBonusLevelStartsAndEndsAfterItsTime()
         {
             Session s = Run();
@@ -176,6 +210,22 @@ namespace Game.Tests
             s.Execute("wait 3");
             Assert.False(GameManager.IsBonusLevel);
             Assert.False(WorldManager.Instance.BonusLevelEnabled);
+        }
+
+        [Fact]
+        public void AShortBonusSegmentLaysItsCoinsWithinIt()
+        {
+            Session s = Run();
+            // 5 m with 2 m between coins: two coins, 3 m apart.
+            WorldManager.Instance.Prototypes.First(p => p.Type == PrefabPrototype.ESegmentType.Bonus).Prefab.GetComponent<CollectableGenerator>().height = 5f;
+            s.Execute("wait 1");
+            s.Execute("swipe left");
+            PowerUpsOf(0, 1, 1, 1);
+            WaitUntil(s, () => GameManager.IsBonusLevel, 60);
+            s.Execute("wait 1");
+            Collectable[] coins = UnityEngine.Object.FindObjectsOfType<CollectableGenerator>().SelectMany(g => g.GetComponentsInChildren<Collectable>()).ToArray();
+            Assert.NotEmpty(coins);
+            Assert.All(coins, c => Assert.True(float.IsFinite(c.transform.position.z)));
         }
 
         [Fact]
