@@ -916,9 +916,8 @@ public static class AchievementLibrary
         }
 
         // Skips past missions that were already finished. The IsComplete check stops the loop once
-        // everything is done; when only the last preset is complete the clamp in NextMissions
-        // keeps it there.
-        while(IsMissionComplete() && !IsComplete())
+        // everything is done, and the last preset stops it once every mission is done.
+        while(IsMissionComplete() && !IsComplete() && ActiveMission < MissionPresets.Count - 1)
         {
             NextMissions();
         }
@@ -972,6 +971,7 @@ public static class AchievementLibrary
             set.RecalculateAchivments();
         }
 
+        ActiveMission = 0;
         Save();
     }
 }

@@ -81,8 +81,8 @@ public class DailyChallenge : SingletonBehaviour<DailyChallenge> {
 	public void LoadChallenge() {
 		
 
-		if (ChallengeId >= MaxChallengeId)
-			IsChallengeFinished = true;
+		// Ids run 0 to MaxChallengeId, so only an id past it means every challenge is done.
+		IsChallengeFinished = ChallengeId > MaxChallengeId;
 
 		ResetMaterial();
 	}

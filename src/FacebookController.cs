@@ -228,7 +228,7 @@ public class FacebookController : SingletonBehaviour<FacebookController>
 				ScoreInfo.text = "FB: Score not found";
         }
 		var dict = Json.Deserialize(result.Text) as Dictionary<string, object>;
-		if(dict.ContainsKey("score"))
+		if(dict != null && dict.ContainsKey("score"))
 		{
 			var scoreDict = Json.Deserialize(dict["score"].ToString()) as Dictionary<string, object>;
 			if(scoreDict.ContainsKey("score"))
@@ -244,6 +244,10 @@ public class FacebookController : SingletonBehaviour<FacebookController>
 	void ReciveScoreCallback(FBResult result)
 	{
 		var dict = Json.Deserialize(result.Text) as Dictionary<string, object>;
+		if(!string.IsNullOrEmpty(result.Error) || dict == null)
+		{
+			return;
+		}
 		List<object> scores = (List<object>) dict ["data"];
 		if(scores.Count > 0)
 		{
@@ -262,7 +266,8 @@ public class FacebookController : SingletonBehaviour<FacebookController>
 					UserData.Save();
 					PostScore(UserData.globalPoints);
 				}
-				PostScore(UserData.globalPoints);
+				else
+					PostScore(UserData.globalPoints);
 			}
 		}		
 	}
@@ -274,6 +279,10 @@ public class FacebookController : SingletonBehaviour<FacebookController>
 			return;
 		}
 		var dict = Json.Deserialize(result.Text) as Dictionary<string, object>;
+		if(dict == null)
+		{
+			return;
+		}
 		List<object> scores = (List<object>) dict ["data"];
 
 		

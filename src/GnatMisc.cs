@@ -11,10 +11,10 @@ public static class GnatMisc
 	
 	public static int NextExcluding(this System.Random rand, int maxValue, int excluding)
 	{
-		int front = random.Next (maxValue);
+		int front = rand.Next (maxValue);
 		// Needs some value in [0, maxValue) other than excluding, or this never returns.
 		while (front == excluding) {
-			front = random.Next (maxValue);		
+			front = rand.Next (maxValue);		
 		}
 		return front;
 	}
@@ -23,7 +23,7 @@ public static class GnatMisc
 	{
 		// Draws among the allowed values, then steps past each excluded value at or below it.
 		// Example: maxValue 5, excluding {1,3}: 0 stays 0, 1 becomes 2, 2 becomes 4.
-		int front = random.Next (maxValue - excluding.Count ());
+		int front = rand.Next (maxValue - excluding.Distinct ().Count ());
 		foreach (int skipped in excluding.Distinct ().OrderBy (e => e)) {
 			if (skipped <= front) {
 				++front;

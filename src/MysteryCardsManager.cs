@@ -87,8 +87,8 @@ public class MysteryCardsManager : SingletonBehaviour<MysteryCardsManager>
 
 
     /// <summary>
-    /// Returns all prizes to the container, shuffles them, and then moves child 0 under each card
-    /// in turn.
+    /// Returns all prizes to the container, shuffles them, and then moves the first ones of the
+    /// shuffled array under the cards.
     /// </summary>
     void ChooseLotteryPrizes()
     {
@@ -102,9 +102,7 @@ public class MysteryCardsManager : SingletonBehaviour<MysteryCardsManager>
 
         for (int i = 0; i < _cards.Length; ++i)
         {
-            // Child 0 changes after every reparent, so each card receives the next remaining prize
-            // in the container's order.
-            _prizes[i] = ItemContainer.GetChild(0);
+            // Card i receives prize i of the shuffled array; the rest stay in the container.
             _prizes[i].parent = _icons[i];
             _prizes[i].localPosition = Vector3.zero;
             _prizes[i].collider.enabled = false;
@@ -321,6 +319,10 @@ public class MysteryCardsManager : SingletonBehaviour<MysteryCardsManager>
                 prize.parent.parent.localScale = Vector3.one;
             }
         }
+
+        // A card picked but not collected still has its icon doubled.
+        if (_chosenPrize != -1)
+            _icons[_chosenPrize].localScale *= 0.5f;
 
         ResetCards();
 

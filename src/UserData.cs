@@ -440,7 +440,8 @@ public class UserData : MonoBehaviour
 
     /// <summary>
     /// Any key that is missing falls back to its default, so a fresh install loads Grenades and
-    /// Rockets as 5 and DailyPrizeDay as -1. Load does not raise OnDataChange.
+    /// Rockets as 5 and DailyPrizeDay as -1. Load does not raise OnDataChange; it raises LoadEvent
+    /// at the end.
     /// </summary>
     public static void Load()
     {
@@ -542,6 +543,11 @@ public class UserData : MonoBehaviour
         }
 
         AchievementLibrary.Load();
+
+        if (loadEvent != null)
+        {
+            loadEvent();
+        }
     }
 
     public static float getFloatByName(string paramName)

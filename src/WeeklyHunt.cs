@@ -116,7 +116,13 @@ public class WeeklyHunt : MonoBehaviour
 		SetMark();
 		
 		// Progress is capped at the goal, so reaching the goal more than once does not go past it.
-		if(UserData.HunTreasure >= Value[ChallengeId])
+		// An id equal to the number of hunts has no goal left: every hunt is done.
+		if(ChallengeId == Value.Length)
+		{
+			IsDone = true;
+			Left = 0;
+		}
+		else if(UserData.HunTreasure >= Value[ChallengeId])
 		{
 			IsDone = true;
 			UserData.HunTreasure = Value[ChallengeId];			
@@ -124,6 +130,7 @@ public class WeeklyHunt : MonoBehaviour
 		}
 		else
 		{
+			IsDone = false;
 			Left = Value[ChallengeId] - UserData.HunTreasure;
 			Debug.Log ("Hunt Left: " + Left);
 		}
@@ -137,6 +144,7 @@ public class WeeklyHunt : MonoBehaviour
 		_timeLeft = MaxTime;
 		
 		PlayerPrefs.SetFloat("HuntTime",_timeLeft);
+		PlayerPrefs.SetString("HuntTimeTicks",currentDateTime.ToString("O"));
 		
 		// Failing the goal sets the id to -1, which NextChallange stores as 0, so the chain starts
 		// again from the first hunt.

@@ -245,7 +245,7 @@ namespace CardJackPot
 
             if (_activePlayer == _localPlayer)
             {
-                _view.BetRatio = bet > GameTablePot ? GameTablePot / (float)ActivePlayerChips : ratio;
+                _view.BetRatio = bet < (int)(ActivePlayerChips * ratio) ? GameTablePot / (float)ActivePlayerChips : ratio;
             }
             
             GameTableBet = bet;
@@ -467,10 +467,12 @@ namespace CardJackPot
                 }
 
                 // An empty pot marks the local player Out, which sends the next OnStartGame to the
-                // "Pot Cleared" summary.
+                // "Pot Cleared" summary; the hand is settled and input stays locked until then.
                 if (GameTablePot == 0)
                 {
                     _localPlayer.Status = BasePlayer.EPlayerStatus.Out;
+                    _gameStarted = false;
+                    _uiLocked = true;
                 }
                 else
                 {
@@ -594,11 +596,13 @@ namespace CardJackPot
         }
 
         /// <summary>
-        /// Saves before OnGameExit clears the pot and the labels.
+        /// Saves a game in progress (the buy-in panel hidden) before OnGameExit clears the pot and
+        /// the labels; a buy-in chosen but not played is not taken.
         /// </summary>
         void OnDisable()
         {
-            SaveDiamonds();
+            if (!_view.MenuPanelActive)
+                SaveDiamonds();
             OnGameExit();
         }
 
@@ -670,6 +674,10 @@ namespace CardJackPot
             if (_totalCoins < 10)
             {
                 _view.SummaryPlayButtonActive = false;
+            }
+            else
+            {
+                _view.SummaryPlayButtonActive = true;
             }
         }
 

@@ -151,6 +151,14 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AfterTheLastDayTheChallengeStartsAgainWithPiecesToCollect()
+        {
+            Menu(null, Challenge(6, 4, 60, 3600));
+            Assert.Equal(0, DailyChallenge.Instance.ChallengeId);
+            Assert.NotNull(DailyChallenge.Instance.GetCollectable());
+        }
+
+        [Fact]
         public void OpeningAChestPaysItsCardAndFreesTheSlot()
         {
             Session s = Menu(null, () => Chests((int)ChestManager.EChestType.Standard));
@@ -179,6 +187,27 @@ namespace Game.Tests
             s.Execute("click BuyChestStandard");
             Assert.Equal("Inventory is full", Label(s, "InfoLabel"));
             Assert.Equal(5000, UserData.coins);
+        }
+
+        [Fact]
+        public void TheMysteryCardsDealThePrizesTheShuffleDraws()
+        {
+            // Five cards and six prizes: the one left out is the shuffle's, so draws seeded apart differ.
+            string[] prizes = { "Coin2", "Coin3", "Exp2", "Diamond1", "Diamond2", "Chest3" };
+            Func<int, string> leftOut = seed =>
+            {
+                Session s = Menu(null, () =>
+                {
+                    Chests((int)ChestManager.EChestType.MysteryCard);
+                    WorldManager.Random = new System.Random(seed);
+                });
+                s.Execute("click MysteryBoxButton");
+                s.Execute("click Slot_1_1");
+                string[] dealt = s.Show().Split('\n').Where(l => l.StartsWith("  Prize: ")).Select(l => l.Substring(9)).ToArray();
+                Assert.Equal(5, dealt.Distinct().Count());
+                return prizes.Except(dealt).Single();
+            };
+            Assert.True(new[] { 1, 2, 3 }.Select(leftOut).Distinct().Count() > 1);
         }
 
         [Fact]
@@ -233,6 +262,59 @@ namespace Game.Tests
             Assert.Equal("2 Days left, 10/10, 5/25", hunt(1));
             Assert.Equal("7 Days left, 0/10, 0/25", hunt(7 * 24));
             Assert.Equal(0, PlayerPrefs.GetInt("HuntId"));
+        }
+
+        /// <summary>The weekly hunt's timer and four goals on the daily panel, a moment later.</summary>
+        static string Hunt(Session s)
+        {
+            System.Threading.Thread.Sleep(100);
+            s.Execute("wait 0.1");
+            return string.Join(", ", new[] { "HuntTimer", "HuntCount1", "HuntCount2", "HuntCount3", "HuntCount4" }.Select(n => Label(s, n)));
+        }
+
+        [Fact]
+        public void AReachedHuntGoalMovesToTheNextHuntAtExpiryAndAKilledAppKeepsIt()
+        {
+            string file = TempPrefs();
+            Session s = Menu(file, () =>
+            {
+                PlayerPrefs.SetInt("HuntId", 1);
+                PlayerPrefs.SetInt("HunTreasure", 25);
+                PlayerPrefs.SetFloat("HuntTime", 2 * 24 * 3600);
+                PlayerPrefs.SetString("HuntTimeTicks", DateTime.Now.AddDays(-7).ToString("O"));
+            });
+            s.Execute("click DailyButton");
+            Assert.Equal("7 Days left, 10/10, 25/25, 0/50, 0/100", Hunt(s));
+            Assert.False(WeeklyHunt.IsDone);
+            MenuManager.Instance.OnApplicationPause(true);
+            s = Menu(file); // killed in the background: no OnDestroy saved the hunt's timer
+            s.Execute("click DailyButton");
+            Assert.Equal("7 Days left, 10/10, 25/25, 0/50, 0/100", Hunt(s));
+            File.Delete(file);
+        }
+
+        [Fact]
+        public void TheLastHuntReachedEndsTheHuntsAtExpiryAndAfterARestart()
+        {
+            string file = TempPrefs();
+            StringWriter log = new StringWriter();
+            Session s = Menu(file, () =>
+            {
+                PlayerPrefs.SetInt("HuntId", 3);
+                PlayerPrefs.SetFloat("HuntTime", 3600);
+                PlayerPrefs.SetString("HuntTimeTicks", DateTime.Now.ToString("O"));
+                EngineHost.Log = log;
+            });
+            s.Execute("click DailyButton");
+            UserData.HunTreasure = 100; // the last goal reached, then the hour runs out
+            WeeklyHunt.currentDateTime = DateTime.Now.AddHours(-2);
+            Assert.Equal("Hunting Complete, 10/10, 25/25, 50/50, 100/100", Hunt(s));
+            s.Quit();
+            s = Menu(file, () => EngineHost.Log = log);
+            s.Execute("click DailyButton");
+            Assert.Equal("Hunting Complete, 10/10, 25/25, 50/50, 100/100", Hunt(s));
+            Assert.DoesNotContain("Exception", log.ToString());
+            File.Delete(file);
         }
     }
 }

@@ -97,6 +97,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AScoreRequestAnsweredWithAnErrorChangesNothing()
+        {
+            Host.Session s = Menu();
+            s.Execute("click LeaderBoardsButton");
+            s.Execute("click FacebookConnect");
+            FB.Logout(); // the session has ended, so the score request answers with an error
+            FacebookController.Instance.GetScore();
+            Assert.Equal(0, PlayerPrefs.GetInt("globalPoints"));
+        }
+
+        [Fact]
         public void SummaryVideoDoublesTheRunsCoins()
         {
             Host.Session s = Menu();

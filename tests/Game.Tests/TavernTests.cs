@@ -99,5 +99,41 @@ namespace Game.Tests
             Assert.Contains("SummaryDiamonds: -10", show);
             Assert.Equal(10, PlayerPrefs.GetInt("upgradeLevel_diamonds"));
         }
+
+        [Fact]
+        public void ABuyInChosenButNotPlayedCostsNothing()
+        {
+            Open(20);
+            _s.Execute("click BuyInAdd");
+            _s.Execute("click Exit");
+            _s.Execute("wait 3");
+            Assert.Equal(20, UserData.upgradeLevel_diamonds);
+        }
+
+        [Fact]
+        public void AWinThatEmptiesThePotIsPaidOnceWhenPlayIsPressedAgain()
+        {
+            Open(20);
+            Stack(5, 5, 5);
+            BuyInTenAndPlay();
+            // Three hands of 3 and 12 with a 9 between win 5, 10, then the last 5 of the pot;
+            // between them the three bots get pairs and pass.
+            for (int hand = 0; hand < 3; hand++)
+            {
+                _deck.RecoverDiscarded(); // the hands played so far back to the pile
+                Stack(6, 6, 6, 7, 7, 7, 8, 8, 8, 3, 12, 9);
+                _s.Execute(hand == 0 ? "click Pass" : "wait 2");
+                _s.Execute("wait 10.5");
+                _s.Execute("click AllIn");
+                _s.Execute("click PlayCard");
+            }
+            Assert.Contains("Pot: 0", _s.Show());
+            _s.Execute("click PlayCard");
+            _s.Execute("wait 2.5");
+            string show = _s.Show();
+            Assert.Contains("Pot Cleared", show);
+            Assert.Contains("SummaryDiamonds: 15", show);
+            Assert.Equal(35, PlayerPrefs.GetInt("upgradeLevel_diamonds"));
+        }
     }
 }
