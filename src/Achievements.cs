@@ -215,7 +215,8 @@ public static class AchievementLibrary
     public static int ActiveMission = 0;
     /// <summary>
     /// Each preset holds rows of {set key in dict, tier index in that set}; a mission is complete
-    /// when every row's tier is Done.
+    /// when every row's tier is Done. Coins and Points hold three tiers, so the later presets take
+    /// their top tier again.
     /// </summary>
     public static List<int[,]> MissionPresets;
 
@@ -249,7 +250,7 @@ public static class AchievementLibrary
             },
             new int[3, 2] //4
             {
-                {(int) Achievement.EAchivmentType.Coins, 3},
+                {(int) Achievement.EAchivmentType.Coins, 2},
                 {(int) Achievement.EAchivmentType.Points, 2},
                 {(int) Achievement.EAchivmentType.ThrowKill, 0}
             },
@@ -263,12 +264,12 @@ public static class AchievementLibrary
             {
                 {(int) Achievement.EAchivmentType.Obstacle, 1},
                 {(int) Achievement.EAchivmentType.Banner, 0},
-                {(int) Achievement.EAchivmentType.Points, 3}
+                {(int) Achievement.EAchivmentType.Points, 2}
             },
             new int[3, 2] //7
             {
-                {(int) Achievement.EAchivmentType.Coins, 4},
-                {(int) Achievement.EAchivmentType.Points, 4},
+                {(int) Achievement.EAchivmentType.Coins, 2},
+                {(int) Achievement.EAchivmentType.Points, 2},
                 {(int) Achievement.EAchivmentType.Item, 0}
             },
             new int[3, 2] //8

@@ -103,6 +103,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AProfilePastTheFourthMissionLoadsAtTheFifth()
+        {
+            // Done (not yet collected) tiers of the first four missions: Coins 0-2, Points 0-1, CaveSkeleton 0, King 0-1,
+            // PerfectKill 0-1, DoubleKill 0-1.
+            string[] done = { "111", "110", "000", "100", "110", "110", "110" };
+            Session s = Menu(null, () => PlayerPrefs.SetString("AchievementsComplete", string.Concat(Enumerable.Range(0, 48)
+                .Select(i => (i / 3 < done.Length && done[i / 3][i % 3] == '1') + ";False;"))));
+            Assert.Equal(4, AchievementLibrary.ActiveMission);
+            s.Execute("click MissionsButton");
+            Assert.Contains("MissionSetInfo: 6/48", s.Show());
+        }
+
+        [Fact]
         public void TheDailyPrizeOpensOnANewDayAndNotAgainThatDay()
         {
             string file = TempPrefs();
