@@ -14,6 +14,9 @@ namespace Host
             hud.CoinCounter = Kit.Label("CoinCounter", panel, "0$");
             hud.PointsCounter = Kit.Label("PointsCounter", panel, "0");
             hud.PointsCounter.gameObject.AddComponent<UIPlayTween>();
+            hud.MedalRoot = Kit.Go("Medals", panel).transform;
+            GameObject medals = Kit.Go("CoinMedals", hud.MedalRoot.gameObject);
+            for (int i = 1; i <= 5; i++) Kit.Go("HudMedal" + i, medals, i == 1);
 
             hud.TextObject = Kit.Go("TextObject", panel);
             UIPlayAnimation text = hud.TextObject.AddComponent<UIPlayAnimation>();

@@ -91,6 +91,9 @@ using UnityEngine;
                 InfoText2.text = "Buy";
             }
 
+            localPosition.y = showOffset;
+            transform.localPosition = localPosition;
+
             isShown = true;
         }
 

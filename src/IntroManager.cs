@@ -88,6 +88,11 @@ public class IntroManager : MonoBehaviour {
     }
     public void OnSkipIntro()
     {
+        // The parts' pending steps are dropped, so the hidden intro does not go on or end twice.
+        CancelInvoke("Init");
+        CancelInvoke("PlayPartAnimation");
+        CancelInvoke("OnNextPart");
+        CancelInvoke("NextPart");
         // Every intro part is taken to share one parent, which is hidden as a whole.
         IntroParts[0].transform.parent.gameObject.SetActive(false);
         LoadingTween.PlayForward();

@@ -199,6 +199,7 @@ public class MenuAchivments : SingletonBehaviour<MenuAchivments>
 			}
 			
 			NGuiHud.AchievementsMultiplier = 20;
+			NGuiHud.Instance.MultiplierLabel.text = "x" + NGuiHud.AchievementsMultiplier;
 			for(int i = 0; i < Achivments.Length; i++)
 				Achivments[i].gameObject.SetActive(false);
 		}
@@ -265,6 +266,7 @@ public class MenuAchivments : SingletonBehaviour<MenuAchivments>
 				
 				if(achive.Global)
 				{
+					ProgressBar[i].gameObject.SetActive(true);
 					float value = ((float)achives[i].GlobalValue/(float)achive.MaxValue);
 					int percent = (int)Mathf.Clamp(value*100,0,100);					
 					

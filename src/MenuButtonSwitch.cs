@@ -5,7 +5,11 @@ public class MenuButtonSwitch : MenuButton
 {
 	void Start () 
 	{
-	
+		// This Start hides MenuButton's, so it does the same: the active mesh starts hidden.
+		if(activeMesh != null)
+			activeMesh.renderer.enabled = false;
+		
+		Init();
 	}
 	
 	public override void OnTouch()

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public class MenuCharacters : SingletonBehaviour<MenuCharacters>
 {
@@ -129,8 +130,8 @@ public class MenuCharacters : SingletonBehaviour<MenuCharacters>
 			return;
 		}
 		
-		SingletonBehaviour<BanerMesh>.Instance.mainColor = new Color(float.Parse(cc[0]),float.Parse(cc[1]),float.Parse(cc[2]),float.Parse(cc[3]));
-		SingletonBehaviour<BanerMesh>.Instance.themeColor = new Color(float.Parse(cc[4]),float.Parse(cc[5]),float.Parse(cc[6]),float.Parse(cc[7]));
+		SingletonBehaviour<BanerMesh>.Instance.mainColor = new Color(float.Parse(cc[0], CultureInfo.InvariantCulture),float.Parse(cc[1], CultureInfo.InvariantCulture),float.Parse(cc[2], CultureInfo.InvariantCulture),float.Parse(cc[3], CultureInfo.InvariantCulture));
+		SingletonBehaviour<BanerMesh>.Instance.themeColor = new Color(float.Parse(cc[4], CultureInfo.InvariantCulture),float.Parse(cc[5], CultureInfo.InvariantCulture),float.Parse(cc[6], CultureInfo.InvariantCulture),float.Parse(cc[7], CultureInfo.InvariantCulture));
 		SingletonBehaviour<BanerMesh>.Instance.SetBaner();
 	}
 
@@ -138,9 +139,10 @@ public class MenuCharacters : SingletonBehaviour<MenuCharacters>
 	{
 		string data = string.Empty;
 		// Stored as eight comma-separated floats, main RGBA then theme RGBA; SetDefaultBannerColor
-		// reads them back by position, so the order and count must match on both sides.
-		data += main.r + "," + main.g + "," + main.b + "," + main.a + ",";
-		data += theme.r + "," + theme.g + "," + theme.b + "," + theme.a;
+		// reads them back by position, so the order and count must match on both sides. The
+		// invariant culture keeps a decimal comma out of the list.
+		data += string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3},", main.r, main.g, main.b, main.a);
+		data += string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3}", theme.r, theme.g, theme.b, theme.a);
 		
 		UserData.BannerCollors = data;
 	}
@@ -362,7 +364,7 @@ public class MenuCharacters : SingletonBehaviour<MenuCharacters>
                 {
                     var completeParts = price - UserData.Parts.Get(currency);
                     SingletonBehaviour<MenuManager>.Instance.ModalWindow.ShowWindow("Use " + completeParts + "# to complete this Item?", OnCompleteWeapon);
-                    SingletonBehaviour<MenuManager>.Instance.HeroPanel.SetActive(true);
+                    SingletonBehaviour<MenuManager>.Instance.HeroPanel.SetActive(false);
                 }
             }
 		}

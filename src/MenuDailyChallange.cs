@@ -73,6 +73,7 @@ public class MenuDailyChallange : SingletonBehaviour<MenuDailyChallange>
 		if(left <= 0)
 		{	
 			ResetChallanges();			
+			left = _timeLeft;
 		}
 		
 		// Only hours, minutes and seconds are shown, so a gap of a day or more would not show the

@@ -31,4 +31,10 @@ public abstract class MenuSwipe : MonoBehaviour
 		Debug.Log("Unsub");
 		TalvemexInputManager.Swipe -= OnSwipe;
 	}
+	
+	private void OnDestroy()
+	{
+		// A menu destroyed while shown is never hidden, so its handler is removed here.
+		TalvemexInputManager.Swipe -= OnSwipe;
+	}
 };

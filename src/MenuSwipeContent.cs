@@ -108,9 +108,8 @@ public class MenuSwipeContent : Touchable
 		
 		SwipeTransform.localPosition = newPosition;
 		
-		// Position as a fraction of the range. With the defaults -2..2 this runs from -0.5 to 0.5,
-		// not 0 to 1.
-		float t_bar = (newPosition.z/(maxOffset-minOffset));
+		// Position as a fraction of the range, from 0 at minOffset to 1 at maxOffset.
+		float t_bar = ((newPosition.z-minOffset)/(maxOffset-minOffset));
 		
 		newPosition = BarTransform.localPosition;		
 		newPosition.z = barMinOffset + (barMaxOffset - barMinOffset)*(1-t_bar);

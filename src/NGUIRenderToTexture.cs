@@ -101,11 +101,12 @@ public class NGUIRenderToTexture : SingletonBehaviour<NGUIRenderToTexture>
     {
         _root = GetComponent<UIRoot>();
         _camera = GetComponentInChildren<Camera>();
+        Destroy(rt);
         rt = new RenderTexture(_camera.pixelWidth, _camera.pixelHeight, 32);
 
         
         
-        _target.mainTexture = CreateScreenshot(screenSize, _camera);
+        _target.mainTexture = CreateScreenshot(new Vector2(BannerRect.width, BannerRect.height), _camera);
     }
 
     public Texture2D GetTexture()
@@ -119,7 +120,9 @@ public class NGUIRenderToTexture : SingletonBehaviour<NGUIRenderToTexture>
         float ratio = (float)Screen.width / (float)Screen.height;
         
 
-        if (Antialiasing)
+        // Anti-aliasing can be set only before the render texture is created, so a texture that
+        // already has it is left as it is.
+        if (Antialiasing && rt.antiAliasing != AntialisaingLevel)
             rt.antiAliasing = AntialisaingLevel;
         RenderTexture.active = rt;
         mycamera.targetTexture = rt;
@@ -127,9 +130,8 @@ public class NGUIRenderToTexture : SingletonBehaviour<NGUIRenderToTexture>
         // The camera renders to the screen again, while rt stays active for ReadPixels below.
         mycamera.targetTexture = null;
 
-        // Both operands are int: a 1440-pixel camera over activeHeight 720 gives 2, while 1080
-        // over 720 gives 1.
-        float ratioPixelPerPoint = mycamera.pixelHeight / _root.activeHeight;
+        // A 1440-pixel camera over activeHeight 720 gives 2, and 1080 over 720 gives 1.5.
+        float ratioPixelPerPoint = (float)mycamera.pixelHeight / _root.activeHeight;
 
 
 
@@ -156,7 +158,7 @@ public class NGUIRenderToTexture : SingletonBehaviour<NGUIRenderToTexture>
 
     private Texture2D CreateTexture(Vector2 resolution, Camera mycamera)
     {
-        float ratioPixelPerPoint = mycamera.pixelHeight / _root.activeHeight;
+        float ratioPixelPerPoint = (float)mycamera.pixelHeight / _root.activeHeight;
         Texture2D newTexture = new Texture2D((int)(resolution.x * ratioPixelPerPoint), (int)(resolution.y * ratioPixelPerPoint), TextureFormat.RGB24, false);
         return newTexture;
     }

@@ -234,6 +234,13 @@ public class NGuiHud : SingletonBehaviour<NGuiHud>
 
 		UserData.OnDataChange += InfoChanged;
 
+		// Medals are gathered two levels deep (groups under MedalRoot, then their children), as in
+		// the menu.
+		Medals = new System.Collections.Generic.List<GameObject>();
+		foreach (Transform parent in MedalRoot)
+			foreach (Transform child in parent)
+				Medals.Add(child.gameObject);
+
 		AddPointsLabel.text = string.Empty;
 		ComboPointsLabel.text = string.Empty;
 
@@ -264,6 +271,11 @@ public class NGuiHud : SingletonBehaviour<NGuiHud>
 		_deathCounter.gameObject.SetActive(false);
 
 		RocketsCount = UserData.RocketsCount;
+	}
+
+	void OnDestroy()
+	{
+		UserData.OnDataChange -= InfoChanged;
 	}
 
 	public void SetProfilePicture(Texture2D texture)
@@ -330,13 +342,15 @@ public class NGuiHud : SingletonBehaviour<NGuiHud>
 		TextObject.GetComponent<UIPlayAnimation>().resetOnPlay = true;
 		TextObject.GetComponent<UIPlayAnimation>().Play(true);
 
-		// Each call schedules another hide, so an earlier pending hide can cut a later message
-		// short.
+		// A pending hide of an earlier message is dropped, so each message shows for 2 seconds.
+		CancelInvoke("HideInfoText");
 		Invoke("HideInfoText", 2);
 	}
 
 	public void ShowInfo(string text)
 	{
+		// Stays until hidden, so a hide still pending from WriteInfo is dropped.
+		CancelInvoke("HideInfoText");
 		InfoLabel.text = text;
 		TextObject.SetActive(true);
 		TextObject.GetComponent<UIPlayAnimation>().Play(true);
@@ -755,10 +769,9 @@ public class NGuiHud : SingletonBehaviour<NGuiHud>
 
 	public static void UpdateScore(int points)
 	{
-		// Computed but not applied to points.
 		int doubleMultiplier = (GameManager.Instance.PointMultiplier + AchievementsMultiplier);
 
-		points = points * NGuiHud.Instance.StaticMultiplier;
+		points = points * doubleMultiplier * NGuiHud.Instance.StaticMultiplier;
 
 		Score += points;
 		// Capped at 9,999,999 so the displayed total stays within seven digits.
@@ -816,9 +829,8 @@ public class NGuiHud : SingletonBehaviour<NGuiHud>
 
 	void ComboTimeEnd()
   	{
-		// Achievement gets the multiplier already advanced past the last hit, one higher than the
-		// hit count.
-		SingletonBehaviour<ScoreScript>.Instance.OnAchivment(Achievement.EAchivmentType.Combo, true, comboMultiplier, true);
+		// The multiplier is already advanced past the last hit, so the hit count is one lower.
+		SingletonBehaviour<ScoreScript>.Instance.OnAchivment(Achievement.EAchivmentType.Combo, true, comboMultiplier - 1, true);
 
         Score += comboPoints;
 		Score = Mathf.Min(Score, 9999999);

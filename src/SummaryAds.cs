@@ -21,6 +21,9 @@ public class SummaryAds : MonoBehaviour
         // reward once.
         UIEventListener.Get(earnBtn).onClick += delegate
         {
+            // Removed first, so a second tap before the video ends does not subscribe them twice.
+            SingletonBehaviour<VideoAdsController>.Instance.OnVideoAdWatched -= OnVideoWatched;
+            SingletonBehaviour<VideoAdsController>.Instance.OnVideoAdFailure -= OnVideoFailed;
             SingletonBehaviour<VideoAdsController>.Instance.OnVideoAdWatched += OnVideoWatched;
             SingletonBehaviour<VideoAdsController>.Instance.OnVideoAdFailure += OnVideoFailed;
             SingletonBehaviour<VideoAdsController>.Instance.ShowVideoAd(PluginsConfiguration.VideoAdsZones.defaultZone);

@@ -1,5 +1,7 @@
 // The main menu, the coin shop and store, and the characters, driven through the host's commands.
 using System;
+using System.Globalization;
+using System.IO;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -135,6 +137,74 @@ namespace Game.Tests
             Assert.Contains("BannerLock: Locked", s.Show());
             Assert.Equal(5000, PlayerPrefs.GetInt("coins"));
             Assert.False(UserData.IsBannerUnlocked(2));
+        }
+
+        [Fact]
+        public void ABannerColourPickedWhereTheDecimalMarkIsACommaComesBackAtTheNextStart()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture, comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            comma.NumberFormat.NumberDecimalSeparator = ",";
+            comma.NumberFormat.NumberGroupSeparator = ".";
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
+            try
+            {
+                CultureInfo.CurrentCulture = comma;
+                Session s = Menu(file);
+                s.Execute("click BannerButton");
+                s.Execute("click MainRed");
+                s.Quit();
+                Menu(file, () => { });
+                Assert.Equal(Color.red, BanerMesh.Instance.mainColor);
+                Assert.Equal(new Color(1, 1, 0, 0.75f), BanerMesh.Instance.themeColor);
+            }
+            finally { CultureInfo.CurrentCulture = culture; File.Delete(file); }
+        }
+
+        [Fact]
+        public void TheBannerTextureTakesTheCamerasPixelsPerUIPoint()
+        {
+            Menu();
+            Texture texture = BanerMesh.Instance.GetComponent<MeshRenderer>().materials[1].mainTexture;
+            // The banner rect's 256 x 128 points at 1136 pixels over the UI's 720 points.
+            Assert.Equal(403, texture.width);
+            Assert.Equal(201, texture.height);
+        }
+
+        [Fact]
+        public void ALegacySwitchButtonStartsWithItsActiveMeshHidden()
+        {
+            Session s = Menu();
+            GameObject go = new GameObject("NewSwitchButton");
+            MenuButtonSwitch button = go.AddComponent<MenuButtonSwitch>();
+            button.activeMesh = go.AddComponent<MeshRenderer>();
+            s.Execute("wait 0.1");
+            Assert.False(button.activeMesh.enabled);
+        }
+
+        [Fact]
+        public void TheLegacyContentDraggedToItsEndPutsItsBarAtTheOtherEnd()
+        {
+            Session s = Menu();
+            MenuSwipeContent content = UnityEngine.Object.FindObjectOfType<MenuSwipeContent>();
+            content.barMinOffset = -1;
+            content.barMaxOffset = 1;
+            Vector3 p = Camera.main.WorldToScreenPoint(content.collider.bounds.center);
+            EngineHost.Swipe(new Vector2(p.x, p.y), new Vector2(p.x, p.y + 20));
+            s.Execute("wait 1");
+            Assert.Equal(content.maxOffset, content.SwipeTransform.localPosition.z);
+            Assert.Equal(content.barMinOffset, content.BarTransform.localPosition.z);
+        }
+
+        [Fact]
+        public void AfterARunTheSwipeEventKeepsNoHandlerOfTheMenuLeft()
+        {
+            // The legacy side menu listens to swipes while it is shown.
+            Session s = Run(() => PlayerPrefs.SetInt("Tutorial", 1), "tap MenuBarButton");
+            Assert.NotNull(TalvemexInputManager.Swipe);
+            foreach (string c in new[] { "click Play", "wait 1", "click Pause", "click Quit", "wait 3" }) s.Execute(c);
+            Assert.Contains("Title: SummaryPanel", s.Show());
+            Delegate[] handlers = TalvemexInputManager.Swipe?.GetInvocationList() ?? new Delegate[0];
+            Assert.DoesNotContain(handlers, d => d.Target is UnityEngine.Object o && o == null);
         }
     }
 }

@@ -76,6 +76,8 @@ namespace Game.Tests
         {
             Session s = Run();
             WaitUntil(s, () => s.Show().Contains("Buy 1# more to revive!"), 90);
+            DeathCounter counter = NGuiHud.Instance._deathCounter;
+            Assert.Equal(counter.showOffset, counter.transform.localPosition.y);
             s.Execute("click Revive");
             Assert.Single(IAP.StandInPurchaseRequests);
             s.Execute("wait 1");
@@ -124,6 +126,20 @@ namespace Game.Tests
             Assert.Equal(0, SplineMove.Instance.currentSpline);
             // It lasts as long as the bonus level, then lets go.
             WaitUntil(s, () => !CharacterManager.Instance.Magnet.activeSelf, GameManager.Instance.BonusLevelTime);
+        }
+
+        [Fact]
+        public void DoublePointsAddTheirMultiplierToEachStepsPoints()
+        {
+            Session s = Run();
+            s.Execute("wait 1");
+            s.Execute("swipe left");
+            PowerUpsOf(0, 0, 1, 1);
+            WaitUntil(s, () => GameManager.Instance.PointMultiplier == 2, 60);
+            int score = NGuiHud.Score;
+            NGuiHud.AddPoints();
+            // Double points' 2 and the achievements' 1.
+            Assert.Equal(score + 3, NGuiHud.Score);
         }
 
         [Fact]
