@@ -102,17 +102,26 @@ namespace Game.Tests
             File.Delete(file);
         }
 
-        [Fact]
-        public void AProfilePastTheFourthMissionLoadsAtTheFifth()
+        /// <summary>A saved "AchievementsComplete": the tiers (set * 3 + tier) that done picks are done, none collected.</summary>
+        static string Done(Func<int, bool> done)
         {
-            // Done (not yet collected) tiers of the first four missions: Coins 0-2, Points 0-1, CaveSkeleton 0, King 0-1,
-            // PerfectKill 0-1, DoubleKill 0-1.
-            string[] done = { "111", "110", "000", "100", "110", "110", "110" };
-            Session s = Menu(null, () => PlayerPrefs.SetString("AchievementsComplete", string.Concat(Enumerable.Range(0, 48)
-                .Select(i => (i / 3 < done.Length && done[i / 3][i % 3] == '1') + ";False;"))));
+            return string.Concat(Enumerable.Range(0, 48).Select(i => done(i) + ";False;"));
+        }
+
+        [Fact]
+        public void AProfileLoadsAtItsFirstUnfinishedMissionOrTheLast()
+        {
+            // The first four missions: Coins 0-2, Points 0-1, CaveSkeleton 0, King 0-1, PerfectKill 0-1,
+            // DoubleKill 0-1.
+            string[] tiers = { "111", "110", "000", "100", "110", "110", "110" };
+            Session s = Menu(null, () => PlayerPrefs.SetString("AchievementsComplete", Done(i => i / 3 < tiers.Length && tiers[i / 3][i % 3] == '1')));
             Assert.Equal(4, AchievementLibrary.ActiveMission);
             s.Execute("click MissionsButton");
             Assert.Contains("MissionSetInfo: 6/48", s.Show());
+            // Every mission done, but not the Collect and Social sets, which no mission holds.
+            PlayerPrefs.SetString("AchievementsComplete", Done(i => i < 42));
+            Assert.True(System.Threading.Tasks.Task.Run(AchievementLibrary.Load).Wait(10000));
+            Assert.Equal(AchievementLibrary.MissionPresets.Count - 1, AchievementLibrary.ActiveMission);
         }
 
         [Fact]
