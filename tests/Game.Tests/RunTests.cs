@@ -98,24 +98,26 @@ namespace Game.Tests
             Assert.True(PlayerMove.Instance.TotalDistance > distance);
         }
 
-        /// <summary>Every coin group of the nodes laid from now on gives up a coin to the power-up asked for.</summary>
-        static void PowerUpsOf(float lifeBound, float bonusBound, float doubleBound, float magnetBound)
+        /// <summary>A run steered to the left lane, where every coin group of the nodes laid from then on
+        /// gives up a coin to the power-up asked for.</summary>
+        static Session RunWithPowerUps(float lifeBound, float bonusBound, float doubleBound, float magnetBound)
         {
+            Session s = Run();
+            s.Execute("wait 1");
+            s.Execute("swipe left");
             PowerUps p = WorldManager.Instance.PowerUpManager;
             p.Probability = 1f;
             p.LifeSpawnProbability = lifeBound;
             p.BonusLevelSpawnProbability = bonusBound;
             p.DoublePointsSpawnProbability = doubleBound;
             p.CollectAllSpawnProbability = magnetBound;
+            return s;
         }
 
         [Fact]
         public void AMagnetPullsACoinFromAnotherLane()
         {
-            Session s = Run();
-            s.Execute("wait 1");
-            s.Execute("swipe left");
-            PowerUpsOf(0, 0, 0, 1);
+            Session s = RunWithPowerUps(0, 0, 0, 1);
             WaitUntil(s, () => CharacterManager.Instance.Magnet.activeSelf, 60);
             Transform player = PlayerMove.Instance.transform;
             Func<Collectable> farCoin = () => UnityEngine.Object.FindObjectsOfType<Collectable>().FirstOrDefault(c => c.name == "Item(Clone)"
@@ -131,10 +133,7 @@ namespace Game.Tests
         [Fact]
         public void APickupMetByTheMagnetAndThenThePlayerGoesBackToItsPoolOnce()
         {
-            Session s = Run();
-            s.Execute("wait 1");
-            s.Execute("swipe left");
-            PowerUpsOf(0, 0, 0, 1);
+            Session s = RunWithPowerUps(0, 0, 0, 1);
             WaitUntil(s, () => CharacterManager.Instance.Magnet.activeSelf, 60);
             ObjectCache pool = ObjectManager.Instance.FindCashe("PShield");
             GameObject shield = pool.GetElement();
@@ -149,10 +148,7 @@ namespace Game.Tests
         [Fact]
         public void DoublePointsAddTheirMultiplierToEachStepsPoints()
         {
-            Session s = Run();
-            s.Execute("wait 1");
-            s.Execute("swipe left");
-            PowerUpsOf(0, 0, 1, 1);
+            Session s = RunWithPowerUps(0, 0, 1, 1);
             WaitUntil(s, () => GameManager.Instance.PointMultiplier == 2, 60);
             int score = NGuiHud.Score;
             NGuiHud.AddPoints();
@@ -215,10 +211,7 @@ namespace Game.Tests
         [Fact]
         public void TheBonusLevelStartsAndEndsAfterItsTime()
         {
-            Session s = Run();
-            s.Execute("wait 1");
-            s.Execute("swipe left");
-            PowerUpsOf(0, 1, 1, 1);
+            Session s = RunWithPowerUps(0, 1, 1, 1);
             WaitUntil(s, () => GameManager.IsBonusLevel, 60);
             Assert.True(WorldManager.Instance.BonusLevelEnabled);
             s.Execute("wait " + (GameManager.Instance.BonusLevelTime - 1f));
@@ -231,12 +224,9 @@ namespace Game.Tests
         [Fact]
         public void AShortBonusSegmentLaysItsCoinsWithinIt()
         {
-            Session s = Run();
+            Session s = RunWithPowerUps(0, 1, 1, 1);
             // 5 m with 2 m between coins: two coins, 3 m apart.
             WorldManager.Instance.Prototypes.First(p => p.Type == PrefabPrototype.ESegmentType.Bonus).Prefab.GetComponent<CollectableGenerator>().height = 5f;
-            s.Execute("wait 1");
-            s.Execute("swipe left");
-            PowerUpsOf(0, 1, 1, 1);
             WaitUntil(s, () => GameManager.IsBonusLevel, 60);
             s.Execute("wait 1");
             Collectable[] coins = UnityEngine.Object.FindObjectsOfType<CollectableGenerator>().SelectMany(g => g.GetComponentsInChildren<Collectable>()).ToArray();
